@@ -1,0 +1,21 @@
+using UnityEngine;
+
+public class gestures_mocap_02_follow_player : MonoBehaviour
+{
+    public GameObject Player;
+    public float cameraHeight = 10f, cameraDistance = 5f;
+
+    /// <summary>
+    /// Copies the player's position each frame, then pins Y to cameraHeight and shifts X by
+    /// cameraDistance; Z follows the player unchanged.
+    /// </summary>
+    private void Update()
+    {
+        Vector3 nChangeObjPos = Player.transform.position;
+        Debug.Log(nChangeObjPos.x);
+        nChangeObjPos.y = cameraHeight;
+        nChangeObjPos.x = cameraDistance + nChangeObjPos.x;
+
+        transform.position = nChangeObjPos;
+    }
+}
