@@ -225,7 +225,7 @@ public class AllShareScreenManager : MonoBehaviour
 
 	public void HS_WhatsApp()
 	{
-		CALVILIO_GameView.pHero.playSound(HEROSWORD.SOUND_ENUM.MENUBUTTON_SOUND, 1.0f, false);
+		CALVILIO_GameView.pHero.playSound(CALVILIO_Sound_Enums.ID_TapButton_1, 1.0f, false);
 		if (CALVILIO_GameView.pHero.isConnectedInternet())
 		{
 			// Foreground ads are turned off before leaving the app to share, so returning from the
@@ -241,7 +241,7 @@ public class AllShareScreenManager : MonoBehaviour
 
 	public void HS_Twitter()
 	{
-        CALVILIO_GameView.pHero.playSound(HEROSWORD.SOUND_ENUM.MENUBUTTON_SOUND, 1.0f, false);
+        CALVILIO_GameView.pHero.playSound(CALVILIO_Sound_Enums.ID_TapButton_1, 1.0f, false);
 		if (CALVILIO_GameView.pHero.isConnectedInternet())
 		{
 			CALVILIO_GameView.pHero.bCanShowAdOnForeGround = false;
@@ -255,7 +255,7 @@ public class AllShareScreenManager : MonoBehaviour
 
 	public void HS_Message()
 	{
-        CALVILIO_GameView.pHero.playSound(HEROSWORD.SOUND_ENUM.MENUBUTTON_SOUND, 1.0f, false);
+        CALVILIO_GameView.pHero.playSound(CALVILIO_Sound_Enums.ID_TapButton_1, 1.0f, false);
         CALVILIO_GameView.pHero.bCanShowAdOnForeGround = false;
         // This channel is sent without an internet check. The link is appended to the message
         // body, since no separate title or URL argument is passed.
@@ -264,7 +264,7 @@ public class AllShareScreenManager : MonoBehaviour
 	
 	public void HS_Mail()
 	{
-        CALVILIO_GameView.pHero.playSound(HEROSWORD.SOUND_ENUM.MENUBUTTON_SOUND, 1.0f, false);
+        CALVILIO_GameView.pHero.playSound(CALVILIO_Sound_Enums.ID_TapButton_1, 1.0f, false);
 		if (CALVILIO_GameView.pHero.isConnectedInternet())
 		{
 			CALVILIO_GameView.pHero.bCanShowAdOnForeGround = false;
@@ -280,7 +280,7 @@ public class AllShareScreenManager : MonoBehaviour
 
 	public void HS_FB()
 	{
-        CALVILIO_GameView.pHero.playSound(HEROSWORD.SOUND_ENUM.MENUBUTTON_SOUND, 1.0f, false);
+        CALVILIO_GameView.pHero.playSound(CALVILIO_Sound_Enums.ID_TapButton_1, 1.0f, false);
 		// The app-not-installed alert flag is cleared before each attempt on this channel.
 		CALVILIO_GameView.bAppNotInstalledAlert = false;
 		if (CALVILIO_GameView.pHero.isConnectedInternet())
@@ -312,7 +312,7 @@ public class AllShareScreenManager : MonoBehaviour
 	public void CloseAllShare(bool sound = true)
 	{
 		if(sound)
-			CALVILIO_GameView.pHero.playSound(HEROSWORD.SOUND_ENUM.MENUBUTTON_SOUND, 1.0f, false);
+			CALVILIO_GameView.pHero.playSound(CALVILIO_Sound_Enums.ID_TapButton_1, 1.0f, false);
 			
 		MasterObj.GetComponent<Animation>().Play("AlertDisappearToRight");
 		// The 1.1 second delay lets the exit animation finish before the object is hidden.

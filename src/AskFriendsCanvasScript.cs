@@ -349,7 +349,7 @@ public class AskFriendsCanvasScript : MonoBehaviour {
 	public void HS_CloseAlert(bool sound = true)
 	{
         if (sound)
-            CALVILIO_GameView.pHero.playSound((int)SOUNDS.SND_UI_BUTTON_CLICK, 1f);
+            CALVILIO_GameView.pHero.playSound(CALVILIO_Sound_Enums.ID_TapButton_1, 1f);
         HomeScreenManager.Hide8Buttons(false);
         gameObject.SetActive(false);
 	}
@@ -359,7 +359,7 @@ public class AskFriendsCanvasScript : MonoBehaviour {
 
 	public void ListBtnClick() //onSelect 
 	{
-        CALVILIO_GameView.pHero.playSound((int)SOUNDS.SND_UI_BUTTON_CLICK, 1f);
+        CALVILIO_GameView.pHero.playSound(CALVILIO_Sound_Enums.ID_TapButton_1, 1f);
         GameObject ButtonRef = EventSystem.current.currentSelectedGameObject;
         // The row's name is its index in listAskLife, set in OnEnable; a row with a non-numeric
         // name throws here.
@@ -405,7 +405,7 @@ public class AskFriendsCanvasScript : MonoBehaviour {
 
 	public void HS_CheckAll()
 	{
-        CALVILIO_GameView.pHero.playSound((int)SOUNDS.SND_UI_BUTTON_CLICK, 1f);
+        CALVILIO_GameView.pHero.playSound(CALVILIO_Sound_Enums.ID_TapButton_1, 1f);
         int tempCount = 0;
         Debug.Log("btn called " + CALVILIO_GameView.listAskLife.Count);
 
@@ -457,7 +457,7 @@ public class AskFriendsCanvasScript : MonoBehaviour {
 
 	public void HS_FacebookBtn()
 	{
-        CALVILIO_GameView.pHero.playSound((int)SOUNDS.SND_UI_BUTTON_CLICK, 1f);
+        CALVILIO_GameView.pHero.playSound(CALVILIO_Sound_Enums.ID_TapButton_1, 1f);
         if (CALVILIO_GameView.pHero.isConnectedInternet()) {
 
 			if (!CALVILIO_GameView.pFacebook.isFBLoginSucess ()) 
@@ -468,10 +468,10 @@ public class AskFriendsCanvasScript : MonoBehaviour {
 				CALVILIO_GameView.pHero.bCanShowAdOnForeGround = false;
 				// On these screens the leaderboard display states are reset and the loading timer
 				// restarted, so they reload after login.
-				if (CALVILIO_GameView.nScreenMode == (int)ScreenMode.SCR_EXIT || 
-					CALVILIO_GameView.nScreenMode == (int)ScreenMode.SCR_GAMEOVER ||
-					CALVILIO_GameView.nScreenMode == (int)ScreenMode.SCR_INTERMISSION ||
-					CALVILIO_GameView.nScreenMode == (int)ScreenMode.SCR_WIN_2D)
+				if (CALVILIO_GameView.nScreenMode == (int)CALVILIO_GameView.SCRN_MSG.SCR_EXIT || 
+					CALVILIO_GameView.nScreenMode == (int)CALVILIO_GameView.SCRN_MSG.SCR_GAMEOVER ||
+					CALVILIO_GameView.nScreenMode == (int)CALVILIO_GameView.SCRN_MSG.SCR_INTERMISSION ||
+					CALVILIO_GameView.nScreenMode == (int)CALVILIO_GameView.SCRN_MSG.SCR_WIN_2D)
 				{
 					CALVILIO_GameView.nLeaderBoard_Chase_DispState = CALVILIO_GameView.nLeaderBoard_Mission_DispState = (int)LEADERBOARD_STATES.LB_NOT_DISPLAYED;
 					CALVILIO_GameView.fLoadingStrtTime = Time.time;

@@ -167,10 +167,13 @@ public class HomeScreenManager : MonoBehaviour {
         // Restarts the 5 second delay before hand hints can appear.
         AnimStartTime = Time.time;
         Hide8Buttons(false);
-        if (CALVILIO_GameView.pHero.nChaseNewBadge == 0 && !ChaseBtnNew.activeInHierarchy)
+        if (CALVILIO_GameView.pHero.nChaseNewBadge == 0)
         {
-            ChaseBtnNewText.text = CALVILIO_Constants.New;
-            ChaseBtnNew.SetActive(true);
+            if (!ChaseBtnNew.activeInHierarchy)
+            {
+                ChaseBtnNewText.text = CALVILIO_Constants.New;
+                ChaseBtnNew.SetActive(true);
+            }
         }
         else
         {
@@ -179,10 +182,13 @@ public class HomeScreenManager : MonoBehaviour {
         }
         // The More Games badge is shown only when the chase badge is not showing. That is why the
         // chase badge is evaluated first.
-        if (CALVILIO_GameView.bNewBadgeInMoreGames && !MoreGamesNew.activeInHierarchy && !ChaseBtnNew.activeInHierarchy)
+        if (CALVILIO_GameView.bNewBadgeInMoreGames && !ChaseBtnNew.activeInHierarchy)
         {
-            MoreGamesNewText.text = CALVILIO_Constants.New;
-            MoreGamesNew.SetActive(true);
+            if (!MoreGamesNew.activeInHierarchy)
+            {
+                MoreGamesNewText.text = CALVILIO_Constants.New;
+                MoreGamesNew.SetActive(true);
+            }
         }
         else
         {
@@ -310,9 +316,9 @@ public class HomeScreenManager : MonoBehaviour {
                         StartUpAlerts.ChooseAlert(nshowAlertwinType);
                         CALVILIO_GameView.StartupAlertCanvas.SetActive(true);
                         CALVILIO_GameView.nAlertWin = nshowAlertwinType;
-                        // The chosen alert type indexes the StartupAlertWin enum names to get the
+                        // The chosen alert type indexes the StartupAlertType enum names to get the
                         // analytics label, so it must lie within that enum's range.
-                        CALVILIO_GameView.pHero.post_Analytics_Popup(Enum.GetNames(typeof(StartupAlertWin)).GetValue(nshowAlertwinType).ToString());
+                        CALVILIO_GameView.pHero.post_Analytics_Popup(Enum.GetNames(typeof(StartupAlertType)).GetValue(nshowAlertwinType).ToString());
                     }
                 }
             }
@@ -324,7 +330,7 @@ public class HomeScreenManager : MonoBehaviour {
                     StartUpAlerts.ChooseAlert(nshowAlertwinType);
                     CALVILIO_GameView.StartupAlertCanvas.SetActive(true);
                     CALVILIO_GameView.nAlertWin = nshowAlertwinType;
-                    CALVILIO_GameView.pHero.post_Analytics_Popup(Enum.GetNames(typeof(StartupAlertWin)).GetValue(nshowAlertwinType).ToString());
+                    CALVILIO_GameView.pHero.post_Analytics_Popup(Enum.GetNames(typeof(StartupAlertType)).GetValue(nshowAlertwinType).ToString());
                 }
             }
         }
@@ -364,7 +370,7 @@ public class HomeScreenManager : MonoBehaviour {
                 !CALVILIO_GameView.MailBoxCanvas.activeInHierarchy &&
                 !CALVILIO_GameView.AllShareAlert.activeInHierarchy &&
                 !CALVILIO_GameView.AchievementAlertCanvas.activeInHierarchy &&
-                CALVILIO_GameView.nScreenMode != (int)TestMode.DailyChallenges)
+                CALVILIO_GameView.nScreenMode != (int)CALVILIO_GameView.SCRN_MSG.DailyChallenges)
             {
                 if (ChaseUnlockedAlert.activeInHierarchy)
                 {
@@ -730,7 +736,7 @@ public class HomeScreenManager : MonoBehaviour {
             CALVILIO_GameView.MoreGamesCanvas.SetActive(true);
             // The More Games badge is cleared, and its shown time is saved, only when opened from
             // the home screen mode. Opening it from elsewhere keeps the badge.
-            if (CALVILIO_GameView.bNewBadgeInMoreGames && CALVILIO_GameView.nScreenMode == (int)TestMode.HomeScreen)
+            if (CALVILIO_GameView.bNewBadgeInMoreGames && CALVILIO_GameView.nScreenMode == (int)CALVILIO_GameView.SCRN_MSG.HomeScreen)
             {
                 CALVILIO_Preference.getInstance()._Set<float>(CALVILIO_Constants.playerPref_NewBadgeMoreGamesHomeScreen_Time, CALVILIO_GameView.currentTimeSecs());
                 CALVILIO_Preference.getInstance()._Set<int>(CALVILIO_Constants.playerPref_isNewBadgeMoreGamesHomeScreenShown, 1);
@@ -887,8 +893,8 @@ public class HomeScreenManager : MonoBehaviour {
         // 0 restarts its fade timing from the start.
         if (CALVILIO_GameView.pHero.bCanPlayDailyChallenges())
         {
-            CALVILIO_GameView.setScreenMode((int)TestMode.DailyChallenges);
-            CALVILIO_GameView.pHero.pBezierAnimation.Clear();
+            CALVILIO_GameView.setScreenMode((int)CALVILIO_GameView.SCRN_MSG.DailyChallenges);
+            CALVILIO_GameView.pHero.pBezierAnimation_Group.Clear();
             CALVILIO_GameView.DailyChallengeScreenCanvas.SetActive(true);
             CALVILIO_GameView.HomeScreenCanvas.SetActive(false);
             // Opening daily challenges permanently retires its hand hint, and the change is saved
@@ -918,8 +924,8 @@ public class HomeScreenManager : MonoBehaviour {
         else
         {
             CALVILIO_GameView.HomeScreenCanvas.SetActive(false);
-            CALVILIO_GameView.pHero.nGameMode = (int)GameMode.Mission;
-            CALVILIO_GameView.setScreenMode((int)TestMode.MissionScreen);
+            CALVILIO_GameView.pHero.nGameMode = (int)GameType.GAME_MISSION;
+            CALVILIO_GameView.setScreenMode((int)CALVILIO_GameView.SCRN_MSG.MissionScreen);
         }
         // With at least two map positions, the mission hand hint is anchored at the second
         // position, converted from world to viewport coordinates.

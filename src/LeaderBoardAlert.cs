@@ -373,7 +373,7 @@ public class LeaderBoardAlert : MonoBehaviour {
     /// </summary>
     public void ChaseBtn()
     {
-        CALVILIO_GameView.pHero.playSound(SoundID.Ui_Bt);
+        CALVILIO_GameView.pHero.playSound(CALVILIO_Sound_Enums.ID_TapButton_1);
         currentTab = 0;
         MissionSet.SetActive(false);
         ChaseSet.SetActive(true);
@@ -405,7 +405,7 @@ public class LeaderBoardAlert : MonoBehaviour {
     /// </summary>
     public void MissionBtn()
     {
-        CALVILIO_GameView.pHero.playSound(SoundID.Ui_Bt);
+        CALVILIO_GameView.pHero.playSound(CALVILIO_Sound_Enums.ID_TapButton_1);
         currentTab = 2;
 
         bMission = true;
@@ -439,7 +439,7 @@ public class LeaderBoardAlert : MonoBehaviour {
     /// </summary>
     public void ChsWorld()
     {
-        CALVILIO_GameView.pHero.playSound(SoundID.Ui_Bt);
+        CALVILIO_GameView.pHero.playSound(CALVILIO_Sound_Enums.ID_TapButton_1);
         currentTab = 1;
         Chs_World.SetActive(true);
         Chs_Friends.SetActive(false);
@@ -461,7 +461,7 @@ public class LeaderBoardAlert : MonoBehaviour {
 
     public void ChsFriends()
     {
-        CALVILIO_GameView.pHero.playSound(SoundID.Ui_Bt);
+        CALVILIO_GameView.pHero.playSound(CALVILIO_Sound_Enums.ID_TapButton_1);
         currentTab = 0;
         Chs_World.SetActive(false);
         Chs_Friends.SetActive(true);
@@ -485,7 +485,7 @@ public class LeaderBoardAlert : MonoBehaviour {
     /// </summary>
     public void MsnWorld()
     {
-        CALVILIO_GameView.pHero.playSound(SoundID.Ui_Bt);
+        CALVILIO_GameView.pHero.playSound(CALVILIO_Sound_Enums.ID_TapButton_1);
         currentTab = 3;
         Msn_World.SetActive(true);
         Msn_Friends.SetActive(false);
@@ -503,7 +503,7 @@ public class LeaderBoardAlert : MonoBehaviour {
 
     public void MsnFriends()
     {
-        CALVILIO_GameView.pHero.playSound(SoundID.Ui_Bt);
+        CALVILIO_GameView.pHero.playSound(CALVILIO_Sound_Enums.ID_TapButton_1);
         currentTab = 2;
         Msn_World.SetActive(false);
         Msn_Friends.SetActive(true);
@@ -526,7 +526,7 @@ public class LeaderBoardAlert : MonoBehaviour {
     {
         if (sound)
         {
-            CALVILIO_GameView.pHero.playSound(SoundID.Ui_Bt);
+            CALVILIO_GameView.pHero.playSound(CALVILIO_Sound_Enums.ID_TapButton_1);
         }
         // Only deactivates the canvas. The view flags are reset on the next OnEnable.
         CALVILIO_GameView.LeaderBoardCanvasAlert.SetActive(false);
@@ -538,21 +538,21 @@ public class LeaderBoardAlert : MonoBehaviour {
     /// </summary>
     public void RetryButton()
     {
-        CALVILIO_GameView.pHero.playSound(SoundID.Ui_Bt);
+        CALVILIO_GameView.pHero.playSound(CALVILIO_Sound_Enums.ID_TapButton_1);
 
         pgameView.refreshFBListIfneeded();
         int nenable = 0;
-        if (CALVILIO_GameView.nScreenMode == (int)ScreenMode.HomeScreen || CALVILIO_GameView.nScreenMode == (int)ScreenMode.GameResult)
+        if (CALVILIO_GameView.nScreenMode == (int)CALVILIO_GameView.SCRN_MSG.HomeScreen || CALVILIO_GameView.nScreenMode == (int)CALVILIO_GameView.SCRN_MSG.GameResult)
         {
             nenable = 2; //to get both missions and chase datas
         }
-        else if (CALVILIO_GameView.nScreenMode == (int)ScreenMode.Leaderboard)
+        else if (CALVILIO_GameView.nScreenMode == (int)CALVILIO_GameView.SCRN_MSG.Leaderboard)
         {
             // From the standalone Leaderboard screen only chase data is fetched, even if the
             // Mission view is showing.
             nenable = 1; //to get only chases datas
         }
-        else if (CALVILIO_GameView.nScreenMode == (int)ScreenMode.GameInProgress)
+        else if (CALVILIO_GameView.nScreenMode == (int)CALVILIO_GameView.SCRN_MSG.GameInProgress)
         {
             // During play the current game mode decides: mode 0 fetches missions, any other mode
             // fetches chases.
@@ -1174,7 +1174,7 @@ public class LeaderBoardAlert : MonoBehaviour {
     /// </summary>
     public void HS_FB_Connect()
     {
-        CALVILIO_GameView.pHero.playSound(SoundID.Ui_Bt);
+        CALVILIO_GameView.pHero.playSound(CALVILIO_Sound_Enums.ID_TapButton_1);
 
         if (CALVILIO_GameView.pHero.isConnectedInternet())
         {
@@ -1204,7 +1204,7 @@ public class LeaderBoardAlert : MonoBehaviour {
                 
 								// Any other screen mode leaves the display states and the timer as
 								// they were.
-								if (CALVILIO_GameView.nScreenMode == (int)ScreenMode.HomeScreen || CALVILIO_GameView.nScreenMode == (int)ScreenMode.GameResult || CALVILIO_GameView.nScreenMode == (int)ScreenMode.GameInProgress || CALVILIO_GameView.nScreenMode == (int)ScreenMode.Leaderboard){
+								if (CALVILIO_GameView.nScreenMode == (int)CALVILIO_GameView.SCRN_MSG.HomeScreen || CALVILIO_GameView.nScreenMode == (int)CALVILIO_GameView.SCRN_MSG.GameResult || CALVILIO_GameView.nScreenMode == (int)CALVILIO_GameView.SCRN_MSG.GameInProgress || CALVILIO_GameView.nScreenMode == (int)CALVILIO_GameView.SCRN_MSG.Leaderboard){
 									CALVILIO_GameView.nLeaderBoard_Chase_DispState = CALVILIO_GameView.nLeaderBoard_Mission_DispState = 0; 
 									CALVILIO_GameView.fLoadingStrtTime = Time.time;
 				}

@@ -69,7 +69,7 @@ public class MapScreenManager : MonoBehaviour
         CALVILIO_GameView.pHero.playSound(6, 1.0f);
         // The same shop tab is opened with a different scroll target: 322.5917 for keys and 0 for
         // coins.
-        ShopScreenManager.setScrollValInTab(570f, 322.5917f, 0.6f);
+        ShopScreenManager.setScrollValInTab(570f, 322.5917f, 0.6f, 0);
         ShopScreenManager.SetCurrentTab(0);
         CALVILIO_GameView.setScreenMode(6);
         gameObject.SetActive(false);
@@ -85,7 +85,7 @@ public class MapScreenManager : MonoBehaviour
             return;
 
         CALVILIO_GameView.pHero.playSound(6, 1.0f);
-        ShopScreenManager.setScrollValInTab(570f, 0f, 0.6f);
+        ShopScreenManager.setScrollValInTab(570f, 0f, 0.6f, 0);
         ShopScreenManager.SetCurrentTab(0);
         CALVILIO_GameView.setScreenMode(6);
         gameObject.SetActive(false);

@@ -64,7 +64,7 @@ public class NoMoreLives : MonoBehaviour
 		{
 			return;
 		}
-		HomeScreenManager.Hide3Buttons(enable: true);
+		HomeScreenManager.Hide3Buttons(true);
 		if (CALVILIO_GameView.pHero.pCalviLio_LifeCalc.getCurrentLifeCount() <= 0)
 		{
 			RemainingLivesTxt.text = CALVILIO_Constants.NoMoreLives;
@@ -139,7 +139,7 @@ public class NoMoreLives : MonoBehaviour
 			}
 			else if (CALVILIO_GameView.AskFriendsCanvas.activeInHierarchy)
 			{
-				HomeScreenManager.Hide8Buttons(close: false);
+				HomeScreenManager.Hide8Buttons(false);
 				CALVILIO_GameView.AskFriendsCanvas.SetActive(false);
 			}
 			else if (!NoMoreLifeAnim.isPlaying)
@@ -174,7 +174,7 @@ public class NoMoreLives : MonoBehaviour
 
 	public void CloseAlertAfterTime()
 	{
-		HomeScreenManager.Hide3Buttons(enable: false);
+		HomeScreenManager.Hide3Buttons(false);
 		base.gameObject.SetActive(false);
 	}
 
@@ -218,7 +218,7 @@ public class NoMoreLives : MonoBehaviour
 		gameViewObj.refreshFBListIfneeded();
 		if (CALVILIO_GameView.pHero.isConnectedInternet())
 		{
-			HomeScreenManager.Hide8Buttons(close: true);
+			HomeScreenManager.Hide8Buttons(true);
 			if (CALVILIO_GameView.pFacebook.isFBLoginSucess())
 			{
 				// The list is rebuilt on each open with every friend except the "Me" entry, all
@@ -236,7 +236,7 @@ public class NoMoreLives : MonoBehaviour
 				}
 			}
 			base.gameObject.SetActive(false);
-			HomeScreenManager.Hide8Buttons(close: true);
+			HomeScreenManager.Hide8Buttons(true);
 			CALVILIO_GameView.AskFriendsCanvas.SetActive(true);
 		}
 		else

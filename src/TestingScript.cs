@@ -19,7 +19,7 @@ public class TestingScript : MonoBehaviour
 	/// </summary>
 	public void LevelUp()
 	{
-		if(CALVILIO_GameView.pHero.nGameMode == (int)GameMode.MISSION_MODE)
+		if(CALVILIO_GameView.pHero.nGameMode == (int)GameType.GAME_MISSION)
 		{
 			CALVILIO_GameView.pHero.setData_MissionCompleted ();
 		}

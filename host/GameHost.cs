@@ -1,0 +1,260 @@
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+using System.Reflection;
+using System.Text;
+using System.Text.RegularExpressions;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+
+/// <summary>Unity's part: the scene's root objects, the frames, and the commands (tap, key, type, wait, net, show).</summary>
+public static class GameHost
+{
+    public const float FRAME = 1f / 30f;
+
+    // Root name : script type name, in scene order ("" = no script).
+    static readonly string[] s_pCanvases =
+    {
+        "HomeScreenCanvas:HomeScreenManager", "ShopScreenCanvas:ShopScreenManager", "MenuScreenCanvas:MenuScreenManager",
+        "SettingsCanvas:SettingsScreenManager", "EditNickNameCanvas:NickNameScreenManager", "MapScreenCanvas:MapScreenManager",
+        "NoMoreLivesCanvas:NoMoreLives", "LeaderBoardCanvasAlert:LeaderBoardAlert", "MailBoxCanvas:MailBoxCanvasScript",
+        "SendLifeCanvas:SendLifeCanvasScript", "AskFriendsCanvas:AskFriendsCanvasScript", "AllShareAlert:AllShareScreenManager",
+        "DailyChallengeScreenCanvas:DailyChallengeScreenEvents", "PauseAlertCanvas:PauseAlertScript", "StartupAlertCanvas:StartUpAlerts",
+        "AchievementAlertCanvas:AchievementAlertScript", "TutorialHandTapCanvas:TutorialHandTapScript", "ChaseEndCanvas:ChaseEndManager",
+        "MissionEndCanvas:MissionEndManager", "MissionInfoCanvas:MissionInfoScript", "ChaseTapToContinueCanvas:ChaseTapToContinue",
+        "ToastCanvas:ToastScript", "DistanceAlertCanvas:DistanceExceededScript", "MoreGamesCanvas:", "NoInternetConnectionAlert:",
+        "RateItAlertCanvas:", "LuckyWheelCanvas:", "TestingCanvas:TestingScript",
+    };
+
+    // The roots the scene has active at load (engine.md §7.1), after Terrian, Main Camera and Player.
+    static readonly string[] s_pActiveAtLoad =
+    {
+        "HomeScreenCanvas", "StartupAlertCanvas", "TutorialHandTapCanvas", "PauseAlertCanvas", "ShopScreenCanvas",
+        "DailyChallengeScreenCanvas", "SettingsCanvas", "LeaderBoardCanvasAlert", "MissionEndCanvas", "TestingCanvas",
+    };
+
+    static Assembly s_pGame;
+    static Assembly Game => s_pGame ?? (s_pGame = Assembly.Load(new AssemblyName("Game")));
+
+    static Type FindType(string name) =>
+        Game.GetType(name) ?? typeof(GameObject).Assembly.GetTypes().FirstOrDefault(t => t.Name == name && typeof(Component).IsAssignableFrom(t));
+
+    static GameObject Root(string name, params string[] scripts)
+    {
+        GameObject g = new GameObject(name);
+        g.SetActive(false);
+        foreach (string s in scripts)
+        {
+            Type t = s.Length > 0 ? FindType(s) : null;
+            if (t != null) g.AddComponent(t);
+        }
+        return g;
+    }
+
+    /// <summary>A fresh engine and the scene: every root inactive while laid out, then Terrian, Main Camera, Player and the load-time canvases activated, then one frame.</summary>
+    public static void Build()
+    {
+        EngineLoop.Reset();
+        GameObject terrain = Root("Terrian");
+        GameObject camera = Root("Main Camera", "Camera", "gestures_mocap_01_follow_player", "gestures_mocap_02_follow_player");
+        camera.tag = "MainCamera";
+        foreach (string s in s_pCanvases)
+        {
+            string[] p = s.Split(':');
+            GameObject canvas = Root(p[0], "Canvas", "CanvasScaler", "GraphicRaycaster");
+            if (p[1].Length > 0) AddScript(canvas, p[1]);
+        }
+        GameObject player = Root("Player", "CALVILIO_GameView");
+        player.tag = "Player";
+        foreach (Component c in camera.GetComponents<Component>())
+            c.GetType().GetField("Player", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)?.SetValue(c, player);
+
+        terrain.SetActive(true);
+        camera.SetActive(true);
+        player.SetActive(true);
+        foreach (string name in s_pActiveAtLoad) FindRoot(name)?.SetActive(true);
+        EngineLoop.Step(FRAME);
+    }
+
+    static void AddScript(GameObject g, string script)
+    {
+        Type t = FindType(script);
+        if (t != null) g.AddComponent(t);
+    }
+
+    static GameObject FindRoot(string name) =>
+        UnityEngine.SceneManagement.SceneManager.GetActiveScene().GetRootGameObjects().FirstOrDefault(g => g.name == name);
+
+    /// <summary>The object at a "/" path from a root (inactive ones included); missing children are created when bCreate, else null.</summary>
+    public static GameObject FindPath(string path, bool bCreate)
+    {
+        string[] parts = path.Trim('/').Split('/');
+        GameObject g = FindRoot(parts[0]);
+        for (int i = 1; i < parts.Length && g != null; i++)
+        {
+            if (parts[i].Length == 0) continue;
+            Transform c = null;
+            foreach (Transform t in g.transform) if (t.name == parts[i]) { c = t; break; }
+            g = c != null ? c.gameObject : bCreate ? g.transform.Find(parts[i]).gameObject : null;
+        }
+        return g;
+    }
+
+    /// <summary>Runs one command line and returns what it printed (empty when nothing).</summary>
+    public static string Run(string commandLine)
+    {
+        string strLine = (commandLine ?? "").Trim();
+        int nSpace = strLine.IndexOf(' ');
+        string strCmd = nSpace < 0 ? strLine : strLine.Substring(0, nSpace);
+        string strRest = nSpace < 0 ? "" : strLine.Substring(nSpace + 1).Trim();
+        try
+        {
+            switch (strCmd)
+            {
+                case "tap": return Tap(strRest);
+                case "key":
+                    if (!strRest.Equals("escape", StringComparison.OrdinalIgnoreCase)) return "error: unknown key: " + strRest;
+                    Input.SetKeyUp(KeyCode.Escape);
+                    EngineLoop.Step(FRAME);
+                    return "";
+                case "type": return TypeText(strRest);
+                case "wait":
+                    if (!float.TryParse(strRest, NumberStyles.Float, CultureInfo.InvariantCulture, out float fSeconds) || fSeconds < 0) return "error: wait SECONDS";
+                    for (int i = (int)Math.Round(fSeconds * 30); i > 0; i--) EngineLoop.Step(FRAME);
+                    return "";
+                case "net":
+                    if (strRest != "on" && strRest != "off") return "error: net on|off";
+                    Application.internetReachability = strRest == "on" ? NetworkReachability.ReachableViaLocalAreaNetwork : NetworkReachability.NotReachable;
+                    return "";
+                case "show": return Show(strRest.Length == 0 ? null : strRest);
+                case "": return "";
+                default: return "error: unknown command: " + strCmd;
+            }
+        }
+        catch (Exception ex) { return Error(ex); }
+    }
+
+    static string Error(Exception ex)
+    {
+        if (ex is TargetInvocationException && ex.InnerException != null) ex = ex.InnerException;
+        StringBuilder b = new StringBuilder("error: " + ex.GetType().Name + ": " + ex.Message);
+        foreach (string s in (ex.StackTrace ?? "").Split('\n').Select(s => s.Trim()).Where(s => s.Length > 0).Take(3)) b.Append("\n  " + s);
+        return b.ToString();
+    }
+
+    static string Tap(string args)
+    {
+        string[] tokens = args.Split(' ');
+        int nAt = Array.FindIndex(tokens, 1, t => Regex.IsMatch(t, @"^[A-Za-z_]\w*\.[A-Za-z_]\w*$"));
+        if (nAt < 0) return "error: tap PATH Component.Method [arg]";
+        string strPath = string.Join(" ", tokens.Take(nAt));
+        string[] target = tokens[nAt].Split('.');
+        string strArg = nAt + 1 < tokens.Length ? string.Join(" ", tokens.Skip(nAt + 1)) : null;
+
+        GameObject g = FindPath(strPath, true);
+        if (g == null) return "error: no root object " + strPath.Split('/')[0];
+        if (!g.activeInHierarchy) { EngineLoop.Step(FRAME); return "tap ignored: " + strPath + " is not active"; }
+        Button pButton = g.GetComponents<Button>().FirstOrDefault();
+        Image pImage = g.GetComponents<Image>().FirstOrDefault();
+        if (pButton != null && (!pButton.enabled || !pButton.interactable) || pImage != null && !pImage.enabled)
+        {
+            EngineLoop.Step(FRAME);
+            return "tap ignored: " + strPath + " takes no taps (button or image disabled)";
+        }
+
+        Type t = FindType(target[0]);
+        if (t == null) return "error: no component type " + target[0];
+        MethodInfo[] methods = t.GetMethods(BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic)
+            .Where(m => m.Name == target[1]).OrderByDescending(m => m.IsPublic).ToArray();
+        MethodInfo method = methods.FirstOrDefault(m => strArg == null ? m.GetParameters().All(p => p.IsOptional) : m.GetParameters().Length >= 1 && m.GetParameters().Skip(1).All(p => p.IsOptional));
+        if (method == null) return "error: no method " + t.Name + "." + target[1] + (strArg == null ? "()" : "(arg)");
+        Component pTarget = null;
+        if (!method.IsStatic)
+        {
+            pTarget = g.GetComponentInParent(t) ?? Resources.FindObjectsOfTypeAll(t).FirstOrDefault() as Component;
+            if (pTarget == null) return "error: no " + t.Name + " in the scene";
+        }
+
+        GameObject pOld = EventSystem.current.currentSelectedGameObject;
+        if (pOld != null && pOld != g) foreach (InputField f in pOld.GetComponents<InputField>()) f.DeactivateInputField();
+        EventSystem.current.currentSelectedGameObject = g;
+
+        ParameterInfo[] ps = method.GetParameters();
+        object[] values = ps.Select((p, i) => i == 0 && strArg != null ? Convert(strArg, p.ParameterType) : p.DefaultValue).ToArray();
+        string strOut = "";
+        try { method.Invoke(pTarget, values); }
+        catch (Exception ex) { strOut = Error(ex); }
+        EngineLoop.Step(FRAME);
+        return strOut;
+    }
+
+    static object Convert(string s, Type t)
+    {
+        if (t == typeof(string)) return s;
+        if (t == typeof(bool)) return s == "1" || s.Equals("true", StringComparison.OrdinalIgnoreCase);
+        if (t.IsEnum) return Enum.Parse(t, s, true);
+        return System.Convert.ChangeType(s, t, CultureInfo.InvariantCulture);
+    }
+
+    static string TypeText(string args)
+    {
+        // The longest leading part that names an existing object is the path; the rest is the text.
+        string[] tokens = args.Split(' ');
+        int n = 1;
+        for (int i = tokens.Length; i >= 1; i--) if (FindPath(string.Join(" ", tokens.Take(i)), false) != null) { n = i; break; }
+        GameObject g = FindPath(string.Join(" ", tokens.Take(n)), true);
+        if (g == null) return "error: no root object " + tokens[0];
+        if (!g.activeInHierarchy) { EngineLoop.Step(FRAME); return "type ignored: " + tokens[0] + " is not active"; }
+        InputField f = g.GetComponent<InputField>();
+        EventSystem.current.currentSelectedGameObject = g;
+        f.ActivateInputField();
+        f.text = string.Join(" ", tokens.Skip(n));
+        EngineLoop.Step(FRAME);
+        return "";
+    }
+
+    /// <summary>The screen: every active object under path (all roots when null) that shows something or holds something shown, indented by depth.</summary>
+    public static string Show(string path = null)
+    {
+        List<string> lines = new List<string>();
+        if (path == null)
+        {
+            foreach (GameObject g in UnityEngine.SceneManagement.SceneManager.GetActiveScene().GetRootGameObjects())
+                if (g.activeSelf) ShowTree(g, 0, lines);
+        }
+        else
+        {
+            GameObject g = FindPath(path, false);
+            if (g == null) return "error: no object " + path;
+            if (!g.activeInHierarchy) return path + " is not active";
+            ShowTree(g, 0, lines);
+        }
+        return string.Join("\n", lines);
+    }
+
+    static bool ShowTree(GameObject g, int nDepth, List<string> lines)
+    {
+        int nAt = lines.Count;
+        string strWhat = Describe(g);
+        foreach (Transform t in g.transform)
+            if (t.gameObject.activeSelf) ShowTree(t.gameObject, nDepth + 1, lines);
+        if (strWhat.Length == 0 && lines.Count == nAt) return false;
+        lines.Insert(nAt, new string(' ', nDepth * 2) + g.name + strWhat);
+        return true;
+    }
+
+    static string Describe(GameObject g)
+    {
+        StringBuilder b = new StringBuilder();
+        foreach (Component c in g.GetComponents<Component>())
+        {
+            if (c is Text txt && txt.enabled && txt.text.Length > 0) b.Append(" \"" + txt.text.Replace("\n", "\\n") + "\"");
+            else if (c is Image img && img.enabled && img.sprite != null) b.Append(" [" + img.sprite.name + "]");
+            else if (c is Toggle tg) b.Append(tg.isOn ? " (on)" : " (off)");
+            else if (c is InputField f) b.Append(" <" + f.text + ">");
+        }
+        return b.ToString();
+    }
+}
