@@ -57,6 +57,8 @@ public static class GameHost
     public static void Build()
     {
         EngineLoop.Reset();
+        GameObject player = Root("Player", "CALVILIO_GameView");
+        player.tag = "Player";
         GameObject terrain = Root("Terrian");
         GameObject camera = Root("Main Camera", "Camera", "gestures_mocap_01_follow_player", "gestures_mocap_02_follow_player");
         camera.tag = "MainCamera";
@@ -66,8 +68,6 @@ public static class GameHost
             GameObject canvas = Root(p[0], "Canvas", "CanvasScaler", "GraphicRaycaster");
             if (p[1].Length > 0) AddScript(canvas, p[1]);
         }
-        GameObject player = Root("Player", "CALVILIO_GameView");
-        player.tag = "Player";
         foreach (Component c in camera.GetComponents<Component>())
             c.GetType().GetField("Player", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)?.SetValue(c, player);
 
@@ -81,7 +81,35 @@ public static class GameHost
     static void AddScript(GameObject g, string script)
     {
         Type t = FindType(script);
-        if (t != null) g.AddComponent(t);
+        if (t != null) Wire(g.AddComponent(t));
+    }
+
+    /// <summary>The scene's inspector references: each empty public or serialized field gets a child named after it
+    /// (a GameObject or one of its components), or blank art of its type (arrays: ten of them).</summary>
+    static void Wire(Component c)
+    {
+        foreach (FieldInfo f in c.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
+        {
+            if (!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null || f.GetValue(c) != null) continue;
+            Type t = f.FieldType.IsArray ? f.FieldType.GetElementType() : f.FieldType;
+            if (!typeof(UnityEngine.Object).IsAssignableFrom(t)) continue;
+            if (f.FieldType.IsArray)
+            {
+                Array a = Array.CreateInstance(t, 10);
+                for (int i = 0; i < a.Length; i++) a.SetValue(Art(t, f.Name + i), i);
+                f.SetValue(c, a);
+            }
+            else if (t == typeof(GameObject)) f.SetValue(c, c.transform.Find(f.Name).gameObject);
+            else if (typeof(Component).IsAssignableFrom(t)) f.SetValue(c, c.transform.Find(f.Name).GetComponent(t));
+            else f.SetValue(c, Art(t, f.Name));
+        }
+    }
+
+    static UnityEngine.Object Art(Type t, string name)
+    {
+        UnityEngine.Object o = Resources.Load(name, t) ?? (UnityEngine.Object)Activator.CreateInstance(t, true);
+        o.name = name;
+        return o;
     }
 
     static GameObject FindRoot(string name) =>

@@ -391,16 +391,9 @@ public partial class CALVILIO_GameView : MonoBehaviour
         pHero.bRestart = false;
         pHero.nGameMode = (int)GameType.GAME_MISSION;
         if (bDailyChallenge)
-        {
             nDailyChallengeCurIndex = index;
-            pHero.setMissionData(index % CALVILIO_MissionData.Count);
-            MissionInfo = pHero.pCALVILIO_DailyChallenge[index].sDescription;
-        }
-        else
-        {
-            pHero.setMissionData(index);
-            MissionInfo = pHero.pMissionData.sMissionInfo;
-        }
+        pHero.setMissionData(bDailyChallenge ? pHero.pCALVILIO_DailyChallenge[index].nMissionIndex : index);
+        MissionInfo = pHero.pMissionData.sMissionInfo;
         pMissionInfo_TextureName = pHero.pMissionData.sTextureName;
         pHero.startMissionRun();
         MapScreenCanvas.SetActive(false);

@@ -43,8 +43,8 @@ public class CALVILIO_Hero : MonoBehaviour
     public int nMissionNewBadge { get { return m_nMissionNewBadge; } set { m_nMissionNewBadge = value; setPref(kMissionNewBadge, value); } }
     public int nLuckyWheelHandAnim { get { return m_nLuckyWheelHandAnim; } set { m_nLuckyWheelHandAnim = value; setPref(kLuckyWheelHandAnim, value); } }
     public int nLuckyWheel_SpinCount { get { return m_nLuckyWheel_SpinCount; } set { m_nLuckyWheel_SpinCount = value; setPref(kLuckyWheelSpins, value); } }
-    /* A robber runs ahead of the hero in the chase. */
-    public bool isAIplayerAvailable { get { return nGameMode == (int)GameType.GAME_CHASE; } }
+    /* A robber runs ahead of the hero in the chase and in the catch-the-robber missions (type 2). */
+    public bool isAIplayerAvailable { get { return nGameMode == (int)GameType.GAME_CHASE || (pMissionData != null && pMissionData.nMissionType == 2); } }
 
     const string kChaseNewBadge = "ChaseNewBadge", kMissionNewBadge = "MissionNewBadge", kLuckyWheelHandAnim = "LuckyWheelHandAnim",
         kLuckyWheelSpins = "LuckyWheelSpinCount", kTutorial = "TutorialDone", kChaseAttempts = "ChaseTotAttempts",
@@ -52,7 +52,7 @@ public class CALVILIO_Hero : MonoBehaviour
         kCaughtCount = "CaughtCount_", kAIPlayerIndex = "AIPlayerIndex", k10thEnemyCaught = "TenthEnemyCaught",
         kTotScoreMission = "TotScoreMission", kLevelScore = "LevelScore_", kDailyChallengeDay = "DailyChallengeDay",
         kDailyChallengeState = "DailyChallengeState";
-    const int NUM_ROBBERS = 10, NUM_SOUNDS = 17, NUM_MUSIC = 3, NUM_BRINGBACK = 5, MAX_LIVES = 5, SECS_PER_DAY = 86400;
+    const int NUM_ROBBERS = 10, NUM_SOUNDS = 17, NUM_MUSIC = 3, NUM_BRINGBACK = 3, MAX_LIVES = 5, SECS_PER_DAY = 86400;
     const float MUSIC_FADE_STEP = 0.1f;
 
     int m_nChaseNewBadge, m_nMissionNewBadge, m_nLuckyWheelHandAnim, m_nLuckyWheel_SpinCount;
@@ -102,6 +102,7 @@ public class CALVILIO_Hero : MonoBehaviour
 
         pCalviLio_LifeCalc = new CalviLio_LifeCalc(MAX_LIVES);
         PlayerObj = new CALVILIO_Player();
+        setMissionData(0);
         getRemainingTimeFor_DailyChallenge();
 
         pCALVILIO_IAPManagerAssist = new CALVILIO_IAPManagerAssist();
@@ -122,7 +123,7 @@ public class CALVILIO_Hero : MonoBehaviour
 
         player = new GameObject("HeroModel");
         player.transform.SetParent(transform);
-        CALVILIO_AnimStatesCntrler.HeroAnimator = player.AddComponent<Animator>();
+        player.AddComponent<Animator>();
         Chase_RobbScene_DataSel();
 
         if (nMusic == 0)
@@ -397,19 +398,14 @@ public class CALVILIO_Hero : MonoBehaviour
         fPlayerAlpha = restore ? 1f : 0.5f;
     }
 
-    /* Takes one life; the refill timer starts when the count drops from the free maximum. */
+    /* Takes one life, if there is one. */
     public bool canDecrease_Life()
     {
-        int nLives = pCalviLio_LifeCalc.getCurrentLifeCount();
-        if (nLives <= 0)
+        if (pCalviLio_LifeCalc.getCurrentLifeCount() <= 0)
         {
             return false;
         }
         pCalviLio_LifeCalc.decreaseLifeCount(1);
-        if (nLives == pCalviLio_LifeCalc.getTotalGivenLifeCount())
-        {
-            pCalviLio_LifeCalc.setLastLifeAddedTime();
-        }
         return true;
     }
 

@@ -222,7 +222,7 @@ namespace UnityEngine
     /// <summary>A real HTTP GET (POST with a form) sent to GAME_SERVER_URL with the url's path and query kept; fails as offline when unset.</summary>
     public class WWW : IDisposable
     {
-        static readonly HttpClient s_pClient = new HttpClient { Timeout = TimeSpan.FromSeconds(15) };
+        static readonly HttpClient s_pClient = new HttpClient(new HttpClientHandler { UseProxy = false }) { Timeout = TimeSpan.FromSeconds(15) };
         static readonly List<WWW> s_pPending = new List<WWW>();
         readonly Task m_pTask;
         volatile bool m_bDone;
