@@ -268,7 +268,7 @@ public static class GameHost
         string strWhat = Describe(g);
         foreach (Transform t in g.transform)
             if (t.gameObject.activeSelf) ShowTree(t.gameObject, nDepth + 1, lines);
-        if (strWhat.Length == 0 && lines.Count == nAt) return false;
+        if (strWhat.Length == 0 && lines.Count == nAt && nDepth > 0) return false;
         lines.Insert(nAt, new string(' ', nDepth * 2) + g.name + strWhat);
         return true;
     }

@@ -96,7 +96,7 @@ public partial class CALVILIO_GameView : MonoBehaviour
     /// <summary>Seconds of energy a run starts with; the meter drains while a run is on.</summary>
     const float RUN_ENERGY_SECS = 60f;
     static readonly int[] startupAlertRotation = { 1, 2, 3, 4, 5, 7 };
-    const string playerPref_StartupAlertIdx = "StartupAlertIdx";
+    const string playerPref_StartupAlertIdx = "StartupAlertIdx", playerPref_StartupAlertDay = "StartupAlertDay";
     static readonly DateTime timeBase = new DateTime(2026, 1, 1, 0, 0, 0, DateTimeKind.Utc);
 
     void Awake()
@@ -451,9 +451,13 @@ public partial class CALVILIO_GameView : MonoBehaviour
         ShopScreenCanvas.GetComponent<ShopScreenManager>().SendMessage("ChangeShopLanguage");
     }
 
+    /// <summary>
+    /// Startup alerts come at most once a day, so the other start-up popups (the update alert)
+    /// get their turn on the later starts.
+    /// </summary>
     public bool CanShowStartUpAlerts()
     {
-        return !bIsShowGPluseLoginAlert;
+        return !bIsShowGPluseLoginAlert && CALVILIO_Preference.getInstance()._Get<int>(playerPref_StartupAlertDay, -1) != currentTimeSecs() / 86400;
     }
 
     /// <summary>
@@ -462,6 +466,7 @@ public partial class CALVILIO_GameView : MonoBehaviour
     /// </summary>
     public int Select_startupAlertWinType()
     {
+        CALVILIO_Preference.getInstance()._Set<int>(playerPref_StartupAlertDay, (int)(currentTimeSecs() / 86400));
         if (CALVILIO_Preference.getInstance()._Get<int>(CALVILIO_Constants.GDPR_String) == 0 && pAds.php_canShowGDPR > 0)
             return (int)StartupAlertType.GDPR;
         int nIdx = CALVILIO_Preference.getInstance()._Get<int>(playerPref_StartupAlertIdx);

@@ -412,6 +412,7 @@ public class CALVILIO_Hero : MonoBehaviour
     public void add_LuckyWheel_SpinCount(int n)
     {
         nLuckyWheel_SpinCount += n;
+        HomeScreenManager.StartLuckyWheelAnim();
     }
 
     //================================== Daily challenges ==================================//

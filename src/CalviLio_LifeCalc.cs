@@ -6,7 +6,7 @@ public class CalviLio_LifeCalc
 {
     int nMaxLives;
     int nLifeCount;
-    int nLastLifeAddedTime;     // Wall-clock seconds since 2020-01-01 UTC.
+    int nLastLifeAddedTime;     // CALVILIO_GameView.currentTimeSecs() of the last refill.
 
     public CalviLio_LifeCalc(int nMaxLives)
     {
@@ -17,7 +17,7 @@ public class CalviLio_LifeCalc
 
     static int nowSecs()
     {
-        return (int)(DateTime.UtcNow - new DateTime(2020, 1, 1, 0, 0, 0, DateTimeKind.Utc)).TotalSeconds;
+        return (int)CALVILIO_GameView.currentTimeSecs();
     }
 
     /* Adds the lives that refilled since the last one, keeping the remainder of the running interval */

@@ -169,11 +169,9 @@ public class HomeScreenManager : MonoBehaviour {
         Hide8Buttons(false);
         if (CALVILIO_GameView.pHero.nChaseNewBadge == 0)
         {
+            ChaseBtnNewText.text = CALVILIO_Constants.New;
             if (!ChaseBtnNew.activeInHierarchy)
-            {
-                ChaseBtnNewText.text = CALVILIO_Constants.New;
                 ChaseBtnNew.SetActive(true);
-            }
         }
         else
         {
@@ -184,11 +182,9 @@ public class HomeScreenManager : MonoBehaviour {
         // chase badge is evaluated first.
         if (CALVILIO_GameView.bNewBadgeInMoreGames && !ChaseBtnNew.activeInHierarchy)
         {
+            MoreGamesNewText.text = CALVILIO_Constants.New;
             if (!MoreGamesNew.activeInHierarchy)
-            {
-                MoreGamesNewText.text = CALVILIO_Constants.New;
                 MoreGamesNew.SetActive(true);
-            }
         }
         else
         {
