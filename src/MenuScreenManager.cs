@@ -96,9 +96,9 @@ public class MenuScreenManager : MonoBehaviour {
             MenuScreen_Left.SetActive(true);
 
 
-        if (CALVILIO_GameView.centre_character == 1 && MenuScreen_Right.activeInHierarchy)
+        if (CALVILIO_GameView.centre_character == CALVILIO_GameView.array_size - 1 && MenuScreen_Right.activeInHierarchy)
             MenuScreen_Right.SetActive(false);
-        else if (CALVILIO_GameView.centre_character != 1 && !MenuScreen_Right.activeInHierarchy)
+        else if (CALVILIO_GameView.centre_character != CALVILIO_GameView.array_size - 1 && !MenuScreen_Right.activeInHierarchy)
             MenuScreen_Right.SetActive(true);
 
         // The About credits scroll up 0.9 units per call and wrap to -480 once past 325. The step
@@ -125,12 +125,6 @@ public class MenuScreenManager : MonoBehaviour {
             Price.GetComponentInParent<RectTransform>().transform.localPosition = new Vector2(7.5f, 0.0f);
             Icon.SetActive(true);
         }
-        if (!pCoinAnim.GetAnimStatus())
-            Icon.SetActive(false);
-
-        RectTransform rect1 = Price.GetComponentInParent<RectTransform>();
-        if (rect1 != null)
-            rect1.transform.localPosition = new Vector2(0.0f, 0.7f);
     }
 
     void Update() {
@@ -205,7 +199,7 @@ public class MenuScreenManager : MonoBehaviour {
         else if (CALVILIO_GameView.centre_character != CALVILIO_GameView.array_size - 1 && !MenuScreen_Right.activeInHierarchy)
             MenuScreen_Right.SetActive(true);
 
-        Description.text = CALVILIO_GameView.Character_DisplayString[CALVILIO_GameView.centre_character];
+        Description.text = CALVILIO_GameView.Character_DisplayString[CALVILIO_GameView.charDisplayMapping(CALVILIO_GameView.centre_character)];
 
         // At 0.9 units per frame, 60 fps gives about 54 units a second, so one loop of roughly 805
         // units takes about 15 seconds. The speed depends on frame rate.

@@ -156,7 +156,11 @@ public class SettingsScreenManager : MonoBehaviour
             else if (CALVILIO_GameView.EditNickNameCanvas.activeInHierarchy == true)
                 CALVILIO_GameView.EditNickNameCanvas.SetActive(false);
             else if (LanguageTab.activeInHierarchy == true)
+            {
+                // Leaving without OK drops the unapplied choice.
+                CALVILIO_GameView.selectedLanguage = CALVILIO_GameView.previousLanguageIdx;
                 LanguageTab.SetActive(false);
+            }
             else if (!SettingAnim.isPlaying)
                 HS_CloseSettings(false);
         }
