@@ -68,6 +68,13 @@ public static class GameHost
             GameObject canvas = Root(p[0], "Canvas", "CanvasScaler", "GraphicRaycaster");
             if (p[1].Length > 0) AddScript(canvas, p[1]);
         }
+        // The settings' language tab: one toggle per language, named by its index, its label a direct child.
+        for (int i = 0; i < CALVILIO_Constants.strLanguageNames.Length; i++)
+        {
+            GameObject pLang = FindPath("SettingsCanvas/LanguageTab/BG/LayoutGroup/" + i, true);
+            pLang.AddComponent<Toggle>();
+            pLang.transform.Find("Label").gameObject.AddComponent<Text>().text = CALVILIO_Constants.strLanguageNames[i];
+        }
         foreach (Component c in camera.GetComponents<Component>())
             c.GetType().GetField("Player", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)?.SetValue(c, player);
 
