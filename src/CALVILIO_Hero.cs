@@ -525,6 +525,10 @@ public class CALVILIO_Hero : MonoBehaviour
     {
         CALVILIO_Constants.nTotNoOfCoins += CALVILIO_Constants.nNoOfCollectedCoins;
         setPref(CALVILIO_Constants.playerPref_TotCoins, CALVILIO_Constants.nTotNoOfCoins);
+        // The result screen counts the run's coins up from 0, or offers the video that doubles them.
+        CALVILIO_GameView.fCoinWatchVideoPrevVal = 0;
+        CALVILIO_GameView.pAnim_NoSpin.resetAllValues();
+        CALVILIO_GameView.bCoinWatchVideoEnable = CALVILIO_GameView.bRewardedVideoTimeUp = CALVILIO_Constants.nNoOfCollectedCoins > 0;
     }
 
     /// <summary>

@@ -594,6 +594,7 @@ public class MissionEndManager : MonoBehaviour
 	{
         if (CALVILIO_GameView.nLeaderBoard_Mission_DispState == 1)
 		{
+			Msn_FInviteBtn.SetActive(false);
 			Msn_NoInternetTxt.text=CALVILIO_Constants.NoInternet;
 			if(!Msn_NoInternetTxt.enabled)
 			{
@@ -628,6 +629,7 @@ public class MissionEndManager : MonoBehaviour
 		}
 		else if (CALVILIO_GameView.nLeaderBoard_Mission_DispState == 3)
 		{
+			Msn_FInviteBtn.SetActive(false);
 			Msn_NoInternetTxt.text=CALVILIO_Constants.ConnectionFailed;
 			if(!Msn_NoInternetTxt.enabled)
 			{
@@ -666,6 +668,7 @@ public class MissionEndManager : MonoBehaviour
 		}
 		else if (CALVILIO_GameView.nLeaderBoard_Mission_DispState == 0)
 		{
+			Msn_FInviteBtn.SetActive(false);
 		
 			if(Msn_NoInternetTxt.enabled)
 			{

@@ -86,6 +86,8 @@ public class PauseAlertScript : MonoBehaviour {
             CALVILIO_GameView.pHero.dChaseModeStrtTime += Time.time - CALVILIO_Constants.fPauseScreenStrtTime;
         }
         if (CALVILIO_GameView.bDailyChallenge) {
+            CALVILIO_Hero.bPauseButton = false;
+            CALVILIO_Hero.bStrtButton = false;
             gameObject.SetActive(false);
             CALVILIO_GameView.homeScreenButtonEvents();
             CALVILIO_GameView.HomeScreenCanvas.SetActive(false);
