@@ -68,6 +68,14 @@ public static class GameHost
             GameObject canvas = Root(p[0], "Canvas", "CanvasScaler", "GraphicRaycaster");
             if (p[1].Length > 0) AddScript(canvas, p[1]);
         }
+        // The chase result's robber faces: their reveal script, the crosses' art, clips played by the script only.
+        Transform faces = FindRoot("ChaseEndCanvas").transform.Find("AI_Faces");
+        AddScript(faces.gameObject, "AiFacesAnim");
+        for (int i = 0; i < 10; i++)
+        {
+            faces.Find("CaughtCross_" + i).GetComponent<Image>().sprite = (Sprite)Art(typeof(Sprite), "CaughtCross");
+            faces.Find("CaughtCross_" + i).GetComponent<Animation>().playAutomatically = faces.Find("AI_" + i).GetComponent<Animation>().playAutomatically = false;
+        }
         foreach (Component c in camera.GetComponents<Component>())
             c.GetType().GetField("Player", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)?.SetValue(c, player);
 

@@ -95,6 +95,7 @@ public partial class CALVILIO_GameView : MonoBehaviour
 
     /// <summary>Seconds of energy a run starts with; the meter drains while a run is on.</summary>
     const float RUN_ENERGY_SECS = 60f;
+    const float RUN_SPEED_MPS = 10f, COIN_EVERY_METRES = 10f;
     static readonly int[] startupAlertRotation = { 1, 2, 3, 4, 5, 7 };
     const string playerPref_StartupAlertIdx = "StartupAlertIdx";
     static readonly DateTime timeBase = new DateTime(2026, 1, 1, 0, 0, 0, DateTimeKind.Utc);
@@ -256,6 +257,12 @@ public partial class CALVILIO_GameView : MonoBehaviour
             return;
         CALVILIO_Player player = pHero.PlayerObj;
         player.nEnergyMeter -= Time.deltaTime / RUN_ENERGY_SECS;
+        if (pHero.nGameMode == (int)GameType.GAME_CHASE)
+        {
+            // The chase's street run: the distance grows, and a coin lies every COIN_EVERY_METRES.
+            player.fTotDistTraveled += RUN_SPEED_MPS * Time.deltaTime;
+            CALVILIO_Constants.nNoOfCollectedCoins = (int)(player.fTotDistTraveled / COIN_EVERY_METRES);
+        }
         if (player.nEnergyMeter <= 0 && !bOutOfEnergyTextAlert && CALVILIO_AnimStatesCntrler.nGameOverAnimFinshd == 0)
         {
             player.nEnergyMeter = 0;

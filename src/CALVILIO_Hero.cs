@@ -601,6 +601,8 @@ public class CALVILIO_Hero : MonoBehaviour
             setPref(kHighScoreChase, nHigh_Score_Chase);
         }
         addCollectedCoins();
+        // Coins collected: the result screen offers a video that doubles them.
+        CALVILIO_GameView.bCoinWatchVideoEnable = CALVILIO_GameView.bRewardedVideoTimeUp = CALVILIO_Constants.nNoOfCollectedCoins > 0;
         CALVILIO_CaughtDet pTally = pCALVILIO_CaughtDet[nAIPlayerIndex];
         pTally.nAttempts++;
         setPref(kCaughtAttempts + nAIPlayerIndex, pTally.nAttempts);
