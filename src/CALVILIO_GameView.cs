@@ -282,6 +282,7 @@ public partial class CALVILIO_GameView : MonoBehaviour
             if (pHero.nGameMode == (int)GameType.GAME_CHASE)
             {
                 pHero.setData_ChaseEnded();
+                getScoreFromInternet(0);
                 setScreenMode((int)SCRN_MSG.GameInProgress);
                 ChaseEndCanvas.SetActive(true);
             }
