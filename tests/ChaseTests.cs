@@ -70,6 +70,8 @@ public class ChaseTests
         Assert.Equal(20, Pref("TotCoins"));
         Assert.Equal(new[] { 1, 1, 1 }, new[] { Pref("CaughtAttempts_0"), Pref("CaughtCount_0"), Pref("AIPlayerIndex") });
         Assert.False(On("HomeScreenCanvas"));
+        Assert.Contains(AudioSource.Log, l => l.StartsWith("Play") && l.EndsWith("Sound_14"));   // the level-complete music
+        Assert.NotNull(Obj("ChaseEndCanvas").GetComponent<Canvas>().worldCamera);
         Assert.Empty(Debug.Errors);
     }
 
@@ -130,6 +132,20 @@ public class ChaseTests
         Assert.Equal(0, CALVILIO_GameView.nCurBustedBadgeIdx);
         Assert.False(Img("ChaseEndCanvas/AI_Faces/AI_9").enabled);
         Assert.False(Img("ChaseEndCanvas/AI_Faces/CaughtCross_0").enabled);
+    }
+
+    [Fact]
+    public void RateAlertHoldsTheFacesAndTheBackKeyClosesItFirst()
+    {
+        Build();
+        Scene.Run(Chase, "wait 1", LevelUp, "wait 0.2");
+        CALVILIO_GameView.RateItAlertCanvas.SetActive(true);
+        Scene.Run("wait 3");
+        Assert.False(Img("ChaseEndCanvas/AI_Faces/AI_1").enabled);
+        Scene.Run("key escape", "wait 2");
+        Assert.False(CALVILIO_GameView.RateItAlertCanvas.activeSelf);
+        Assert.True(On("ChaseEndCanvas"));
+        Assert.True(Img("ChaseEndCanvas/AI_Faces/AI_1").enabled);
     }
 
     [Fact]
@@ -216,6 +232,8 @@ public class ChaseTests
         Assert.Contains("CoinText \"20\"", Scene.Run("show ChaseEndCanvas/CoinCnt"));
         Assert.Equal(20, CALVILIO_Constants.nTotNoOfCoins);
         Assert.Equal(20, Pref("TotCoins"));
+        Assert.Contains(AudioSource.Log, l => l.StartsWith("Play") && l.EndsWith("Sound_16"));   // the count-up loop, until the count ends
+        Assert.Contains(AudioSource.Log, l => l.StartsWith("Stop") && l.EndsWith("Sound_16"));
     }
 
     [Fact]
