@@ -79,6 +79,7 @@ public class AskFriendsCanvasScript : MonoBehaviour {
         askFriendsHeadingText.text = CALVILIO_Constants.AskLife;
         FConnectBtn.transform.localPosition = new Vector2(0f, -16.1f);
         statusText.enabled = true;
+        Contents.SetActive(false);
         Contents.transform.localPosition = new Vector2(0, 0);
 
         // The array is sized from the list even when offline, so OnDisable always has an array to

@@ -452,10 +452,9 @@ public partial class CALVILIO_GameView
     public void FBLoginFailed()
     {
         bInviteReLogin = bShareReLogin = bLikeReGamePage = bProcessDeleteAppReqCall = false;
-        if (nLeaderBoard_Chase_DispState == 0 || nLeaderBoard_Mission_DispState == 0)
-        {
-            getScoreFromInternet(2);
-        }
+        nLeaderBoard_Chase_DispState = nLeaderBoard_Chase_DispState == 0 ? 3 : nLeaderBoard_Chase_DispState;
+        nLeaderBoard_Mission_DispState = nLeaderBoard_Mission_DispState == 0 ? 3 : nLeaderBoard_Mission_DispState;
+        Start_Toast(CALVILIO_Constants.ConnectionFailed);
     }
 
     public void FBLogoutCompleted()

@@ -1126,7 +1126,6 @@ public class HomeScreenManager : MonoBehaviour {
         gameViewObj.refreshFBListIfneeded();
         if (CALVILIO_GameView.pHero.isConnectedInternet()) {
             Hide8Buttons(true);
-            CALVILIO_GameView.SendLifeCanvas.SetActive(true);
             if (CALVILIO_GameView.pFacebook.isFBLoginSucess())
             {
                 // The send-life list is rebuilt from the Facebook friend list on every open,
@@ -1143,6 +1142,7 @@ public class HomeScreenManager : MonoBehaviour {
                     }
                 }
             }
+            CALVILIO_GameView.SendLifeCanvas.SetActive(true);
         } else {
             CALVILIO_GameView.HS_ShowNoInternetAlert();
         }

@@ -301,9 +301,10 @@ public class MailBoxCanvasScript : MonoBehaviour
                 CALVILIO_GameView.dMailBoxisLoading = false;
             }
 
-            else if (CALVILIO_GameView.listAskSend != null && CALVILIO_GameView.listAskSend.Count > 0 && !CALVILIO_GameView.dMailBoxisLoading)
+            else if (CALVILIO_GameView.listAskSend != null && CALVILIO_GameView.listAskSend.Count > 0)
             {
-                // Rows are already built; this branch only hides the prompts and reveals the list.
+                // Rows are already built; this branch hides the prompts and reveals the list, or
+                // shows the loading text while the requests are fetched again.
                 if (NoNewMsg.gameObject.activeInHierarchy)
                 {
                     NoNewMsg.gameObject.SetActive(false);
@@ -311,8 +312,6 @@ public class MailBoxCanvasScript : MonoBehaviour
 
                 FConnectBtn.SetActive(false);
 
-                // This test repeats the outer condition, so the else branch below, the loading
-                // text, cannot run from here.
                 if (!CALVILIO_GameView.dMailBoxisLoading)
                 {
                     if (!CheckBtn.gameObject.activeInHierarchy)
