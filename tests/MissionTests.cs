@@ -398,6 +398,7 @@ public class MissionTests
         Scene.Run("tap StartupAlertCanvas/MasterObj/GDPR/OK StartUpAlerts.GDPR_OK", "wait 1.5");
         Assert.False(On("StartupAlertCanvas"));
         Assert.Equal(1, Pref._Get<int>(K.GDPR_String));
+        Pref._Set<int>("StartupAlertDay", -1);
         Scene.Build(true, "GAME_SERVER_URL=file://" + srv);
         Assert.False(On("StartupAlertCanvas/MasterObj/GDPR"));
         Assert.True(On("StartupAlertCanvas/MasterObj/CoinPack"));
@@ -408,7 +409,7 @@ public class MissionTests
     {
         Scene.Build(env);
         Pref._Set<int>("StartupAlertIdx", n);
-        Pref._SaveAll();
+        Pref._Set<int>("StartupAlertDay", -1);
         Scene.Build(true, env);
     }
 
@@ -453,6 +454,7 @@ public class MissionTests
         Scene.Run("tap StartupAlertCanvas/MasterObj/FaceBookConnect/FBConnect StartUpAlerts.FConnectBtn", "wait 1");
         Assert.False(On("StartupAlertCanvas"));
         Assert.True(GV.pFacebook.isFBLoginSucess());
+        Pref._Set<int>("StartupAlertDay", -1);
         Scene.Build(true, "FB_ACCOUNT_FILE=" + fb + "/fb.json");
         Assert.True(On("StartupAlertCanvas/MasterObj/FaceBookInviteAskFriends"));
         Scene.Run("tap StartupAlertCanvas/MasterObj/FaceBookInviteAskFriends/FEngAskFriends StartUpAlerts.AskFriendsBtn", "wait 1");
