@@ -68,6 +68,9 @@ public static class GameHost
             GameObject canvas = Root(p[0], "Canvas", "CanvasScaler", "GraphicRaycaster");
             if (p[1].Length > 0) AddScript(canvas, p[1]);
         }
+        // The shop's tab rows "0".."n-1", one per purchase item of the tab, in order (the rest of each row is found by name).
+        foreach (string s in new[] { "StoreTab_Content:12", "ComboTab_Content:6", "BoostTab_Content:9", "FreeTab_Content:7" })
+            for (int i = 0; i < int.Parse(s.Split(':')[1]); i++) FindPath("ShopScreenCanvas/" + s.Split(':')[0] + "/Scroll View/Viewport/Content/" + i, true);
         foreach (Component c in camera.GetComponents<Component>())
             c.GetType().GetField("Player", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)?.SetValue(c, player);
 

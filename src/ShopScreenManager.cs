@@ -204,7 +204,7 @@ public class ShopScreenManager : MonoBehaviour {
 		whatsappBtnImg = FreeScrollRT.gameObject.transform.Find("4").transform.Find("PriceButton").GetComponent<Image>();
 		mailBtnImg = FreeScrollRT.gameObject.transform.Find("5").transform.Find("PriceButton").GetComponent<Image>();
 		msgBtnImg = FreeScrollRT.gameObject.transform.Find("6").transform.Find("PriceButton").GetComponent<Image>();
-		freeTabFBimg = FreeScrollRT.gameObject.transform.Find("1").transform.Find("Icon").GetComponent<Image>();
+		freeTabFBimg = FreeScrollRT.gameObject.transform.Find("3").transform.Find("Icon").GetComponent<Image>();
 
 		watchvideoHeading2Txt = FreeScrollRT.gameObject.transform.Find("0").transform.Find("Heading2").GetComponent<Text>();
 		moregamesHeading2Txt = FreeScrollRT.gameObject.transform.Find("2").transform.Find("Heading2").GetComponent<Text>();
@@ -304,6 +304,10 @@ public class ShopScreenManager : MonoBehaviour {
 			boostContent.SetActive(false);
 			freeContent.SetActive(true);
 		}
+		storeHeadingOBJ.transform.localScale = currentTab == 0 ? new Vector3(1.1f,1.1f,1.1f) : new Vector3(1,1,1);
+		comboHeadingOBJ.transform.localScale = currentTab == 1 ? new Vector3(1.1f,1.1f,1.1f) : new Vector3(1,1,1);
+		boostHeadingOBJ.transform.localScale = currentTab == 2 ? new Vector3(1.1f,1.1f,1.1f) : new Vector3(1,1,1);
+		freeHeadingOBJ.transform.localScale = currentTab == 3 ? new Vector3(1.1f,1.1f,1.1f) : new Vector3(1,1,1);
 		
 		if (!CALVILIO_GameView.pHero.bRemoveAds)
 		{
@@ -812,6 +816,7 @@ public class ShopScreenManager : MonoBehaviour {
 				Color color = tmpTrans.GetComponent<Image>().color;
 				tmpTrans.GetComponent<Image>().color = new Color(color.r,color.g,color.b,0.4f);
 				tmpTrans.transform.Find("PriceButton").gameObject.SetActive(false);
+				count++;
 			}
 			else if(CALVILIO_GameView.pHero.pCALVILIO_IAPManagerAssist.isInitialisedSuccess())
 			{
@@ -1246,7 +1251,7 @@ public class ShopScreenManager : MonoBehaviour {
 			showItemInShopVal = 2;
 
 			notEnoughAlert_Heading.text = "Need<color=\"yellow\"><b> "+(price-CALVILIO_GameView.pHero.pCalviLio_LifeCalc.getCurrentLifeCount()).ToString()+" </b></color>Lives";
-			notEnoughAlert_Description.text = "Would you like to get more coins?";
+			notEnoughAlert_Description.text = "Would you like to get more lives?";
 		}
 		
 		return retBool;
@@ -1544,6 +1549,10 @@ public class ShopScreenManager : MonoBehaviour {
 		comboContent.SetActive(false);
 		boostContent.SetActive(false);
 		freeContent.SetActive(false);
+		storeHeadingOBJ.transform.localScale = new Vector3(1.1f,1.1f,1.1f);
+		comboHeadingOBJ.transform.localScale = new Vector3(1,1,1);
+		boostHeadingOBJ.transform.localScale = new Vector3(1,1,1);
+		freeHeadingOBJ.transform.localScale = new Vector3(1,1,1);
 	}
 	//---------------More GAMES -----------------------// 
 	private static void MoreGamesButtonEvents()
@@ -1686,7 +1695,7 @@ public class ShopScreenManager : MonoBehaviour {
     public string getgetTimeStringFromMinutes(double refInterval, double secondsVal)
     {
         double minVal = (refInterval - secondsVal) / 3600;
-        double secondVal = (refInterval - secondsVal / 60) % 60;
+        double secondVal = ((refInterval - secondsVal) / 60) % 60;
         double milliSecVal = 60 - secondsVal % 60;
         if (milliSecVal == 60)
         {
