@@ -71,6 +71,7 @@ public static class GameHost
         // The shop's tab rows "0".."n-1", one per purchase item of the tab, in order (the rest of each row is found by name).
         foreach (string s in new[] { "StoreTab_Content:12", "ComboTab_Content:6", "BoostTab_Content:9", "FreeTab_Content:7" })
             for (int i = 0; i < int.Parse(s.Split(':')[1]); i++) FindPath("ShopScreenCanvas/" + s.Split(':')[0] + "/Scroll View/Viewport/Content/" + i, true);
+        AddScript(FindPath("HomeScreenCanvas/Shop_Icon", true), "CanvasButtonAnimation");   // the home shop button's press animation
         foreach (Component c in camera.GetComponents<Component>())
             c.GetType().GetField("Player", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)?.SetValue(c, player);
 
