@@ -221,11 +221,7 @@ public partial class CALVILIO_GameView : MonoBehaviour
         // An owned character in front of the menu is the one the hero plays with.
         if (MenuScreenCanvas.activeInHierarchy && !mov_btn && ready_character_idx[centre_character] == 1)
             playing_character = centre_character;
-    }
 
-    // After every Update, so the screen the back key returns to does not take the same press.
-    void LateUpdate()
-    {
         if (LuckyWheelCanvas.activeInHierarchy && Input.GetKeyUp(KeyCode.Escape))
         {
             LuckyWheel_Setup(false);
