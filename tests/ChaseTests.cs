@@ -3,6 +3,7 @@ using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static Scene;
 
 /// <summary>Chase runs and the chase result screen (ChaseEndManager, ChaseTapToContinue, AiFacesAnim), through the host.</summary>
 public class ChaseTests
@@ -24,7 +25,6 @@ public class ChaseTests
     static void Build(params string[] prefs) => Build(prefs, new string[0]);
 
     static GameObject Obj(string path) => GameHost.FindPath(path, false);
-    static bool On(string path) => Obj(path) != null && Obj(path).activeInHierarchy;
     static Image Img(string path) => Obj(path).GetComponent<Image>();
     static int Pref(string key) => PlayerPrefs.GetInt(key);
     static string Server() => "GAME_SERVER_URL=file://" + Scene.Folder(("apps/unity/unity_leaderboard.php", "w1,Walt,50000,0\n"));

@@ -3,12 +3,11 @@ using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using static Scene;
 
 /// <summary>The home screen, the hub's screen rules, the saved state and the debug screen.</summary>
 public class HomeTests
 {
-    static bool Active(string path) => GameHost.FindPath(path, false)?.activeInHierarchy ?? false;
-
     /// <summary>A start past the first, with today's startup alert already shown.</summary>
     static void BuildQuiet(params string[] env) => BuildQuiet(false, env);
 
@@ -48,7 +47,7 @@ public class HomeTests
     {
         BuildQuiet();
         Assert.Equal("", Scene.Run("tap HomeScreenCanvas/Btn HomeScreenManager." + handler, "wait 1"));
-        Assert.True(Active(canvas));
+        Assert.True(On(canvas));
     }
 
     [Fact]
@@ -56,15 +55,15 @@ public class HomeTests
     {
         BuildQuiet();
         Scene.Run("tap HomeScreenCanvas/MoreGames HomeScreenManager.HS_MoreGames", "wait 1");
-        Assert.True(Active("MoreGamesCanvas"));
+        Assert.True(On("MoreGamesCanvas"));
         Assert.Contains(WebViewSdk.WebView.ShownUrls, u => u.Contains("/mobileads/moregames/an/an_moregames_v2.php"));
         Scene.Run("key escape");
-        Assert.False(Active("MoreGamesCanvas"));
+        Assert.False(On("MoreGamesCanvas"));
 
         Scene.Run("net off", "tap HomeScreenCanvas/MoreGames HomeScreenManager.HS_MoreGames");
-        Assert.True(Active("NoInternetConnectionAlert"));
+        Assert.True(On("NoInternetConnectionAlert"));
         Scene.Run("key escape");
-        Assert.False(Active("NoInternetConnectionAlert"));
+        Assert.False(On("NoInternetConnectionAlert"));
     }
 
     [Fact]
@@ -84,12 +83,12 @@ public class HomeTests
         Scene.Run("tap HomeScreenCanvas/DailyChallengeBtn HomeScreenManager.HS_dailyCHallenge");
         Assert.Contains("UnlockToast \"" + CALVILIO_Constants.Complete10Mission + "\"", Scene.Run("show HomeScreenCanvas"));
         Scene.Run("wait 3.5");
-        Assert.False(Active("HomeScreenCanvas/UnlockToast"));
+        Assert.False(On("HomeScreenCanvas/UnlockToast"));
 
         for (int i = 0; i < 10; i++)
             CALVILIO_GameView.pMapObj.insertLevelStarData(i, 3);
         Scene.Run("tap HomeScreenCanvas/DailyChallengeBtn HomeScreenManager.HS_dailyCHallenge", "wait 1");
-        Assert.True(Active("DailyChallengeScreenCanvas"));
+        Assert.True(On("DailyChallengeScreenCanvas"));
         Assert.Equal(22, CALVILIO_GameView.nScreenMode);
     }
 
@@ -98,12 +97,12 @@ public class HomeTests
     {
         BuildQuiet();
         Scene.Run("tap HomeScreenCanvas/Missions HomeScreenManager.HS_Missions");
-        Assert.True(Active("EditNickNameCanvas"));
+        Assert.True(On("EditNickNameCanvas"));
         Scene.Run("key escape", "wait 2");
         PlayerPrefs.SetString(CALVILIO_GameView.kGetNickName, "Ann");
         Scene.Run("tap HomeScreenCanvas/Missions HomeScreenManager.HS_Missions", "wait 1");
-        Assert.True(Active("MapScreenCanvas"));
-        Assert.False(Active("HomeScreenCanvas"));
+        Assert.True(On("MapScreenCanvas"));
+        Assert.False(On("HomeScreenCanvas"));
         Assert.Equal(9, CALVILIO_GameView.nScreenMode);
     }
 
@@ -124,7 +123,7 @@ public class HomeTests
         CALVILIO_GameView.pHero.nChaseTotAttemps = 5;
         CALVILIO_GameView.pHero.pCalviLio_LifeCalc.decreaseLifeCount(5);
         Scene.Run("tap HomeScreenCanvas/ChaseBtn HomeScreenManager.HS_ChaseBtn", "wait 1");
-        Assert.True(Active("NoMoreLivesCanvas"));
+        Assert.True(On("NoMoreLivesCanvas"));
         Assert.Equal(0, CALVILIO_GameView.nScreenMode);
     }
 
@@ -134,11 +133,11 @@ public class HomeTests
         BuildQuiet();
         CALVILIO_GameView.pHero.nTutorial = 1;
         Scene.Run("tap HomeScreenCanvas/MenuBtn HomeScreenManager.HS_MenuBtn", "wait 1", "key escape", "wait 1");
-        Assert.True(Active("HomeScreenCanvas/ChaseUnlockedAlert"));
+        Assert.True(On("HomeScreenCanvas/ChaseUnlockedAlert"));
         Scene.Run("tap HomeScreenCanvas/ChaseUnlockedAlert/Close HomeScreenManager.HS_ChaseUnlockedClose");
-        Assert.False(Active("HomeScreenCanvas/ChaseUnlockedAlert"));
+        Assert.False(On("HomeScreenCanvas/ChaseUnlockedAlert"));
         BuildQuiet();
-        Assert.False(Active("HomeScreenCanvas/ChaseUnlockedAlert"));
+        Assert.False(On("HomeScreenCanvas/ChaseUnlockedAlert"));
     }
 
     [Fact]
@@ -146,14 +145,14 @@ public class HomeTests
     {
         BuildQuiet();
         Scene.Run("key escape");
-        Assert.True(Active("HomeScreenCanvas/ExitAlert"));
+        Assert.True(On("HomeScreenCanvas/ExitAlert"));
         Scene.Run("wait 1", "key escape", "wait 1.5");
-        Assert.False(Active("HomeScreenCanvas/ExitAlert"));
+        Assert.False(On("HomeScreenCanvas/ExitAlert"));
 
         string dir = Scene.Folder(("rc.txt", "back_method=0"));
         BuildQuiet("REMOTE_CONFIG_FILE=" + Path.Combine(dir, "rc.txt"));
         Scene.Run("key escape");
-        Assert.False(Active("HomeScreenCanvas/ExitAlert"));
+        Assert.False(On("HomeScreenCanvas/ExitAlert"));
         Assert.Contains(Application.Log, l => l.Contains("moveTaskToBack"));
     }
 
@@ -164,12 +163,12 @@ public class HomeTests
     {
         string dir = Scene.Folder(("apps/unity/unity_gamever.php", version));
         BuildQuiet("GAME_SERVER_URL=file://" + dir);
-        Assert.Equal(shown, Active("HomeScreenCanvas/UpdateAlert"));
+        Assert.Equal(shown, On("HomeScreenCanvas/UpdateAlert"));
         if (!shown) return;
         Scene.Run("tap HomeScreenCanvas/UpdateAlert/UpdateBg/OkBtn HomeScreenManager.HS_Update");
         Assert.Contains("[Application] OpenURL market://details?id=com.example.streetchaser", Application.Log);
         Scene.Run("key escape", "wait 1.5");
-        Assert.False(Active("HomeScreenCanvas/UpdateAlert"));
+        Assert.False(On("HomeScreenCanvas/UpdateAlert"));
     }
 
     [Fact]
@@ -178,9 +177,9 @@ public class HomeTests
         Scene.Build();
         CALVILIO_Preference.getInstance()._Set<int>(CALVILIO_Constants.playerPref_GSignInOnGameFirstOpen, 1);
         Scene.Build(true);
-        Assert.True(Active("StartupAlertCanvas"));
+        Assert.True(On("StartupAlertCanvas"));
         Scene.Build(true);
-        Assert.False(Active("StartupAlertCanvas"));
+        Assert.False(On("StartupAlertCanvas"));
     }
 
     [Fact]
@@ -188,9 +187,9 @@ public class HomeTests
     {
         BuildQuiet();
         Scene.Run("wait 4");
-        Assert.False(Active("HomeScreenCanvas/HandTapAnimationMission"));
+        Assert.False(On("HomeScreenCanvas/HandTapAnimationMission"));
         Scene.Run("wait 2");
-        Assert.True(Active("HomeScreenCanvas/HandTapAnimationMission"));
+        Assert.True(On("HomeScreenCanvas/HandTapAnimationMission"));
     }
 
     [Fact]
@@ -198,10 +197,10 @@ public class HomeTests
     {
         BuildQuiet();
         Scene.Run("tap HomeScreenCanvas/LifeBtn HomeScreenManager.HS_AddLife", "wait 1");
-        Assert.False(Active("HomeScreenCanvas/Missions"));
+        Assert.False(On("HomeScreenCanvas/Missions"));
         Scene.Run("key escape", "wait 2");
-        Assert.False(Active("NoMoreLivesCanvas"));
-        Assert.True(Active("HomeScreenCanvas/Missions"));
+        Assert.False(On("NoMoreLivesCanvas"));
+        Assert.True(On("HomeScreenCanvas/Missions"));
     }
 
     [Fact]
@@ -214,8 +213,8 @@ public class HomeTests
         Assert.Equal(new[] { 0, 9, 6 }, new[] { CALVILIO_GameView.nBeforePrevScreenMode, CALVILIO_GameView.nPrevScreenMode, CALVILIO_GameView.nScreenMode });
         Scene.Run("tap ShopScreenCanvas/Back ShopScreenManager.ShopBackBtnEvent", "wait 1");
         Assert.Equal(9, CALVILIO_GameView.nScreenMode);
-        Assert.True(Active("MapScreenCanvas"));
-        Assert.False(Active("ShopScreenCanvas"));
+        Assert.True(On("MapScreenCanvas"));
+        Assert.False(On("ShopScreenCanvas"));
     }
 
     [Fact]

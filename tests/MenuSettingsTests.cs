@@ -4,6 +4,7 @@ using Firebase.Analytics;
 using UnityEngine;
 using WebViewSdk;
 using Xunit;
+using static Scene;
 using GV = CALVILIO_GameView;
 using K = CALVILIO_Constants;
 
@@ -17,7 +18,6 @@ public class MenuSettingsTests
     static string Settings(string handler, string path = "SettingsCanvas") => Tap(path, "SettingsScreenManager." + handler);
     static string Share(string handler) => Tap("AllShareAlert", "AllShareScreenManager." + handler);
     static string Show(string path) => Scene.Run("show " + path);
-    static bool On(string path) { GameObject g = GameHost.FindPath(path, false); return g != null && g.activeInHierarchy; }
     static void OpenMenu() => Tap("HomeScreenCanvas/MenuBtn", "HomeScreenManager.HS_MenuBtn");
     static void Right() { Menu("HS_CharRightBtn"); Scene.Run("wait 0.4"); }
 

@@ -4,6 +4,7 @@ using UnityEngine;
 using UnityEngine.Purchasing;
 using WebViewSdk;
 using Xunit;
+using static Scene;
 using K = CALVILIO_Constants;
 using GV = CALVILIO_GameView;
 
@@ -12,7 +13,6 @@ public class MissionTests
 {
     static CALVILIO_Hero H => GV.pHero;
     static CALVILIO_Preference Pref => CALVILIO_Preference.getInstance();
-    static bool On(string path) => GameHost.FindPath(path, false)?.activeInHierarchy == true;
     const string Tap = "tap MissionInfoCanvas/MasterObj/TapToContinue MissionInfoScript.HS_TapToContinue";
     const string LevelUp = "tap TestingCanvas/LevelUp TestingScript.LevelUp";
 

@@ -19,6 +19,9 @@ static class Scene
         GameHost.Build();
     }
 
+    /// <summary>Whether the object at the path exists and is active in the hierarchy.</summary>
+    public static bool On(string path) => GameHost.FindPath(path, false)?.activeInHierarchy ?? false;
+
     /// <summary>Runs host commands; returns what they printed.</summary>
     public static string Run(params string[] commands) => string.Join("\n", commands.Select(GameHost.Run).Where(s => s.Length > 0));
 

@@ -7,6 +7,7 @@ using UnityEngine.Purchasing;
 using UnityEngine.UI;
 using WebViewSdk;
 using Xunit;
+using static Scene;
 using GV = CALVILIO_GameView;
 using K = CALVILIO_Constants;
 
@@ -20,7 +21,6 @@ public class ShopTests
     static string Buy(string tab, int i) => Tap(Row(tab, i) + "/PriceButton", "ShopScreenManager.ShopBtnClick");
     static string Shop(string handler) => Tap(SHOP + "Back", "ShopScreenManager." + handler);
     static string Show(string path) => Scene.Run("show " + path);
-    static bool On(string path) { GameObject g = GameHost.FindPath(path, false); return g != null && g.activeInHierarchy; }
     static T Get<T>(string path) where T : Component => GameHost.FindPath(path, false).GetComponent<T>();
     static int Lives => GV.pHero.pCalviLio_LifeCalc.getCurrentLifeCount();
     /// <summary>A fresh start; the pause flag is a static that a paused run of an earlier test leaves set.</summary>
