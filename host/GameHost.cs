@@ -22,10 +22,12 @@ public static class GameHost
         "NoMoreLivesCanvas:NoMoreLives", "LeaderBoardCanvasAlert:LeaderBoardAlert", "MailBoxCanvas:MailBoxCanvasScript",
         "SendLifeCanvas:SendLifeCanvasScript", "AskFriendsCanvas:AskFriendsCanvasScript", "AllShareAlert:AllShareScreenManager",
         "DailyChallengeScreenCanvas:DailyChallengeScreenEvents", "PauseAlertCanvas:PauseAlertScript", "StartupAlertCanvas:StartUpAlerts",
-        "AchievementAlertCanvas:AchievementAlertScript", "TutorialHandTapCanvas:TutorialHandTapScript", "ChaseEndCanvas:ChaseEndManager",
+        "TutorialHandTapCanvas:TutorialHandTapScript", "ChaseEndCanvas:ChaseEndManager",
         "MissionEndCanvas:MissionEndManager", "MissionInfoCanvas:MissionInfoScript", "ChaseTapToContinueCanvas:ChaseTapToContinue",
         "ToastCanvas:ToastScript", "DistanceAlertCanvas:DistanceExceededScript", "MoreGamesCanvas:", "NoInternetConnectionAlert:",
-        "RateItAlertCanvas:", "LuckyWheelCanvas:", "TestingCanvas:TestingScript",
+        "RateItAlertCanvas:", "LuckyWheelCanvas:",
+        // The achievement alert overlays the screens; they come first, so their back-key guards see it up.
+        "AchievementAlertCanvas:AchievementAlertScript", "TestingCanvas:TestingScript",
     };
 
     // The roots the scene has active at load (engine.md §7.1), after Terrian, Main Camera and Player.

@@ -42,7 +42,7 @@ public class CALVILIO_GameView : MonoBehaviour
         EditNickNameCanvas, HomeScreenCanvas, LeaderBoardCanvasAlert, MailBoxCanvas, MapScreenCanvas, MenuScreenCanvas,
         MoreGamesCanvas, NoInternetConnectionAlert, NoMoreLivesCanvas, PauseAlertCanvas, RateItAlertCanvas, SendLifeCanvas,
         SettingsCanvas, ShopScreenCanvas, StartupAlertCanvas, TutorialHandTapCanvas, ChaseEndCanvas, MissionEndCanvas,
-        MissionInfoCanvas, ToastCanvas, DistanceAlertCanvas, LuckyWheelCanvas;
+        MissionInfoCanvas, ToastCanvas, DistanceAlertCanvas, LuckyWheelCanvas, ChaseTapToContinueCanvas;
 
     public static Camera HS_selectionCamera;
     public static GameObject heroSelection_onGUICam;
@@ -100,6 +100,9 @@ public class CALVILIO_GameView : MonoBehaviour
     /// <summary>Seconds of energy a run starts with; the meter drains while a run is on.</summary>
     const float RUN_ENERGY_SECS = 60f;
     const float RUN_SPEED_MPS = 10f, COIN_EVERY_METRES = 10f;
+    /// <summary>Seconds each hand hint of a tutorial mission's intro is shown.</summary>
+    const float HAND_HINT_SECS = 3f;
+    float fIntroTime;
     static readonly int[] startupAlertRotation = { 1, 2, 3, 4, 5, 7 };
     const string playerPref_StartupAlertIdx = "StartupAlertIdx", playerPref_StartupAlertDay = "StartupAlertDay";
     static readonly DateTime timeBase = new DateTime(2026, 1, 1, 0, 0, 0, DateTimeKind.Utc);
@@ -140,6 +143,7 @@ public class CALVILIO_GameView : MonoBehaviour
         ToastCanvas = root("ToastCanvas");
         DistanceAlertCanvas = root("DistanceAlertCanvas");
         LuckyWheelCanvas = root("LuckyWheelCanvas");
+        ChaseTapToContinueCanvas = root("ChaseTapToContinueCanvas");
         HandTapParent = TutorialHandTapCanvas.transform.Find("HandTapParent").GetComponent<RectTransform>();
         nickNameTxt = transform.Find("NickNameTxt").GetComponent<Text>();
 
@@ -172,6 +176,7 @@ public class CALVILIO_GameView : MonoBehaviour
     {
         foreach (GameObject canvas in new[] { StartupAlertCanvas, TutorialHandTapCanvas, PauseAlertCanvas, LeaderBoardCanvasAlert, MissionEndCanvas })
             canvas.SetActive(false);
+        bDailyChallenge_HandAnimEnabled = pHero.bCanPlayDailyChallenges();
     }
 
     void loadCharacters()
@@ -241,14 +246,24 @@ public class CALVILIO_GameView : MonoBehaviour
 
         if (nScreenMode == 1 || nScreenMode == 20 || nScreenMode == 21)
             updateRun();
+        // A run that ended during the intro (not paused, nor in the pause's shop) takes its hint down.
+        else if (TutorialHandTapCanvas.activeSelf && nScreenMode != 2 && nScreenMode != 6)
+            endTutorialIntro();
     }
 
     /// <summary>
     /// A run in progress: the back key pauses, the energy meter drains, and the run ends when the
-    /// out-of-energy alert has finished or the hero has taken the game-over hit.
+    /// out-of-energy alert has finished or the hero has taken the game-over hit. A caught robber
+    /// (the hit) first shows the "Tap to continue" prompt, whose tap (mode 20) brings the result.
     /// </summary>
     void updateRun()
     {
+        if (pHero.bLevelUpButtonPressed)
+        {
+            pHero.bLevelUpButtonPressed = false;
+            showChaseResult();
+            return;
+        }
         if (Input.GetKeyUp(KeyCode.Escape) && !DistanceAlertCanvas.activeInHierarchy && !MissionInfoCanvas.activeInHierarchy)
         {
             CALVILIO_Hero.bPauseButton = true;
@@ -261,12 +276,11 @@ public class CALVILIO_GameView : MonoBehaviour
             return;
         CALVILIO_Player player = pHero.PlayerObj;
         player.nEnergyMeter -= Time.deltaTime / RUN_ENERGY_SECS;
-        if (pHero.nGameMode == (int)GameType.GAME_CHASE)
-        {
-            // The chase's street run: the distance grows, and a coin lies every COIN_EVERY_METRES.
-            player.fTotDistTraveled += RUN_SPEED_MPS * Time.deltaTime;
-            CALVILIO_Constants.nNoOfCollectedCoins = (int)(player.fTotDistTraveled / COIN_EVERY_METRES);
-        }
+        // The street run of both modes: the distance grows, and a coin lies every COIN_EVERY_METRES.
+        player.fTotDistTraveled += RUN_SPEED_MPS * Time.deltaTime;
+        CALVILIO_Constants.nNoOfCollectedCoins = (int)(player.fTotDistTraveled / COIN_EVERY_METRES);
+        if (nScreenMode == 21 && CALVILIO_Hero.bMissionIntro)
+            updateTutorialIntro();
         if (player.nEnergyMeter <= 0 && !bOutOfEnergyTextAlert && CALVILIO_AnimStatesCntrler.nGameOverAnimFinshd == 0)
         {
             player.nEnergyMeter = 0;
@@ -283,13 +297,13 @@ public class CALVILIO_GameView : MonoBehaviour
             CALVILIO_AnimStatesCntrler.nGameOverAnimFinshd = 0;
             if (heroAnimator != null)
                 heroAnimator.Play("Idle", 1);
-            if (pHero.nGameMode == (int)GameType.GAME_CHASE)
+            if (bGameOverHit)
             {
-                pHero.setData_ChaseEnded();
-                getScoreFromInternet(0);
-                setScreenMode((int)SCRN_MSG.GameInProgress);
-                ChaseEndCanvas.SetActive(true);
+                setScreenMode((int)SCRN_MSG.SCR_INTERMISSION);
+                ChaseTapToContinueCanvas.SetActive(true);
             }
+            else if (pHero.nGameMode == (int)GameType.GAME_CHASE)
+                showChaseResult();
             else
             {
                 pHero.setData_MissionFailed();
@@ -299,9 +313,39 @@ public class CALVILIO_GameView : MonoBehaviour
         }
     }
 
+    void showChaseResult()
+    {
+        pHero.setData_ChaseEnded();
+        getScoreFromInternet(0);
+        setScreenMode((int)SCRN_MSG.GameInProgress);
+        ChaseEndCanvas.SetActive(true);
+    }
+
+    /// <summary>
+    /// A tutorial mission's intro: the hand hints in TutorialHandTapType order, HAND_HINT_SECS each.
+    /// They stand for the tutorial obstacles of the 3D run, which is not rebuilt. The last one ends it.
+    /// </summary>
+    void updateTutorialIntro()
+    {
+        int nHint = (int)(fIntroTime / HAND_HINT_SECS);
+        fIntroTime += Time.deltaTime;
+        if (nHint <= (int)TutorialHandTapScript.TutorialHandTapType.Tap)
+            TutorialHandTapScript.enableHandTap(nHint);
+        else
+            endTutorialIntro();
+    }
+
+    void endTutorialIntro()
+    {
+        TutorialHandTapCanvas.SetActive(false);
+        CALVILIO_Hero.bMissionIntro = false;
+        fIntroTime = 0;
+    }
+
     /// <summary>
     /// Shifts the three-step history (no de-duplication) and brings up the screens of the modes
-    /// whose callers don't: the shop, the mission map and the daily challenges.
+    /// whose callers don't: the shop, the mission map, the tutorial intro's first hint and the daily
+    /// challenges.
     /// </summary>
     public static void setScreenMode(int mode)
     {
@@ -318,6 +362,9 @@ public class CALVILIO_GameView : MonoBehaviour
                 pMapObj.showMapButtons();
                 pHero.nMissionNewBadge = 1;
                 break;
+            case 21:
+                TutorialHandTapScript.enableHandTap((int)TutorialHandTapScript.TutorialHandTapType.Left);
+                break;
             case 22:
                 DailyChallengeScreenCanvas.SetActive(true);
                 break;
@@ -331,6 +378,7 @@ public class CALVILIO_GameView : MonoBehaviour
         pHero.Chase_RobbScene_DataSel();
         bDailyChallenge = false;
         pHero.PlayerObj.ShowGiven_Streets(25, false, false);
+        bDailyChallenge_HandAnimEnabled = pHero.bCanPlayDailyChallenges();
         HomeScreenCanvas.SetActive(true);
     }
 
@@ -440,7 +488,8 @@ public class CALVILIO_GameView : MonoBehaviour
             pHero.dMissionStrtTime += fPaused;
         else
             pHero.dChaseModeStrtTime += fPaused;
-        setScreenMode(1);
+        // A pause during a tutorial intro (its hint up) resumes the intro.
+        setScreenMode(TutorialHandTapCanvas.activeSelf ? 21 : 1);
     }
 
     /// <summary>

@@ -619,6 +619,7 @@ public class CALVILIO_Hero : MonoBehaviour
             {
                 b10thEnemyCaught = true;
                 setPref(k10thEnemyCaught, 1);
+                CALVILIO_GameView.start_AchievementAlert(pCalvilioTranslator.getString("Catch_tenthRobber"));
             }
             else
             {

@@ -9,6 +9,7 @@ using static Scene;
 public class ChaseTests
 {
     const string Chase = "tap HomeScreenCanvas/ChaseBtn HomeScreenManager.HS_ChaseBtn", LevelUp = "tap TestingCanvas/LevelUp TestingScript.LevelUp";
+    const string Continue = "tap ChaseTapToContinueCanvas ChaseTapToContinue.HS_TapToContinue";
     const string Fb = "{\"player\":{\"id\":\"p1\",\"name\":\"Pat\",\"chaseScore\":500},\"permissions\":[\"user_friends\"],"
         + "\"friends\":[{\"id\":\"f1\",\"name\":\"Ann\",\"chaseScore\":9000},{\"id\":\"f2\",\"name\":\"Bob\",\"chaseScore\":100}]}";
 
@@ -59,7 +60,7 @@ public class ChaseTests
     public void CaughtRobberShowsTheResult()
     {
         Build();
-        Scene.Run(Chase, "wait 20", LevelUp, "tap ChaseEndCanvas/T ChaseEndManager.LB_TopChaseBtn", "wait 1");
+        Scene.Run(Chase, "wait 20", LevelUp, Continue, "tap ChaseEndCanvas/T ChaseEndManager.LB_TopChaseBtn", "wait 1");
         string s = Scene.Run("show ChaseEndCanvas");
         Assert.Equal(5, CALVILIO_GameView.nScreenMode);
         Assert.Contains("DistanceCountTxt \"200\"", s);
@@ -79,7 +80,7 @@ public class ChaseTests
     public void LowerScoreKeepsTheHighScore()
     {
         Build("HighScoreChase=5000");
-        Scene.Run(Chase, "wait 2", LevelUp, "tap ChaseEndCanvas/T ChaseEndManager.LB_TopChaseBtn", "wait 1");
+        Scene.Run(Chase, "wait 2", LevelUp, Continue, "tap ChaseEndCanvas/T ChaseEndManager.LB_TopChaseBtn", "wait 1");
         Assert.Equal(5000, Pref("HighScoreChase"));
         Assert.Contains("ScoreCnt \"5000\"", Scene.Run("show ChaseEndCanvas/RetryBtn"));
         Assert.Contains("ScoreCountTxt \"206\"", Scene.Run("show ChaseEndCanvas"));
@@ -117,7 +118,7 @@ public class ChaseTests
     public void FacesRevealOneByOneWithCrossesForTheCaught()
     {
         Build("AIPlayerIndex=2");
-        Scene.Run(Chase, "wait 1", LevelUp, "wait 0.2");
+        Scene.Run(Chase, "wait 1", LevelUp, Continue, "wait 0.2");
         Assert.True(Img("ChaseEndCanvas/AI_Faces/AI_0").enabled);
         Assert.False(Img("ChaseEndCanvas/AI_Faces/AI_1").enabled);
         Scene.Run("wait 12");
@@ -138,7 +139,7 @@ public class ChaseTests
     public void RateAlertHoldsTheFacesAndTheBackKeyClosesItFirst()
     {
         Build();
-        Scene.Run(Chase, "wait 1", LevelUp, "wait 0.2");
+        Scene.Run(Chase, "wait 1", LevelUp, Continue, "wait 0.2");
         CALVILIO_GameView.RateItAlertCanvas.SetActive(true);
         Scene.Run("wait 3");
         Assert.False(Img("ChaseEndCanvas/AI_Faces/AI_1").enabled);
@@ -152,7 +153,11 @@ public class ChaseTests
     public void TenthRobberCaughtCrossesAllTen()
     {
         Build("AIPlayerIndex=9");
-        Scene.Run(Chase, "wait 1", LevelUp, "wait 12");
+        Scene.Run(Chase, "wait 1", LevelUp, Continue, "wait 12");
+        Assert.Contains("AchievementTxt \"You caught the tenth robber!\"", Scene.Run("show AchievementAlertCanvas"));
+        Scene.Run("key escape");
+        Assert.False(On("AchievementAlertCanvas"));
+        Assert.True(On("ChaseEndCanvas"));   // the back key went to the alert alone
         Assert.True(CALVILIO_GameView.pHero.b10thEnemyCaught);
         Assert.Equal(1, Pref("TenthEnemyCaught"));
         Assert.Equal(9, Pref("AIPlayerIndex"));
@@ -163,7 +168,7 @@ public class ChaseTests
     public void TabsSwitchBetweenFriendsTopChaseAndCaught()
     {
         Build(new string[0], Server());
-        Scene.Run(Chase, "wait 1", LevelUp, "wait 1");
+        Scene.Run(Chase, "wait 1", LevelUp, Continue, "wait 1");
         Assert.InRange(CALVILIO_GameView.nGameoverScrollType, 0, 2);
         Scene.Run("tap ChaseEndCanvas/C ChaseEndManager.LB_CaughtBtn", "wait 1");
         string s = Scene.Run("show ChaseEndCanvas");
@@ -188,7 +193,7 @@ public class ChaseTests
     {
         string dir = Scene.Folder(("fb.json", Fb));
         Build(new string[0], Server(), "FB_ACCOUNT_FILE=" + dir + "/fb.json");
-        Scene.Run(Chase, "wait 10", LevelUp, "tap ChaseEndCanvas/F ChaseEndManager.LB_friendsBtn", "wait 1");
+        Scene.Run(Chase, "wait 10", LevelUp, Continue, "tap ChaseEndCanvas/F ChaseEndManager.LB_friendsBtn", "wait 1");
         Assert.True(On("ChaseEndCanvas/FConnectBtn"));
         Scene.Run("tap ChaseEndCanvas/FConnectBtn ChaseEndManager.FB_ConnectionBtn", "wait 1");
         string s = Scene.Run("show ChaseEndCanvas");
@@ -206,7 +211,7 @@ public class ChaseTests
     public void FailedBoardShowsRetryWhichReloadsIt()
     {
         Build(new string[0], Server(), "UNITY_OFFLINE=1");
-        Scene.Run(Chase, "wait 1", LevelUp, "tap ChaseEndCanvas/T ChaseEndManager.LB_TopChaseBtn", "wait 1");
+        Scene.Run(Chase, "wait 1", LevelUp, Continue, "tap ChaseEndCanvas/T ChaseEndManager.LB_TopChaseBtn", "wait 1");
         string s = Scene.Run("show ChaseEndCanvas");
         Assert.Contains("Connection \"" + CALVILIO_Constants.NoInternet + "\"", s);
         Assert.Contains("retryTxt \"" + CALVILIO_Constants.Retry + "\"", s);
@@ -222,7 +227,7 @@ public class ChaseTests
     public void WatchVideoDoublesTheCoinsOnlineAndAlertsOffline()
     {
         Build();
-        Scene.Run(Chase, "wait 10", LevelUp, "wait 0.1", "net off", "tap ChaseEndCanvas/CoinCntWatchVideo/Watch ChaseEndManager.WatchVideoBtnEvent");
+        Scene.Run(Chase, "wait 10", LevelUp, Continue, "wait 0.1", "net off", "tap ChaseEndCanvas/CoinCntWatchVideo/Watch ChaseEndManager.WatchVideoBtnEvent");
         Assert.True(On("NoInternetConnectionAlert"));
         Assert.Equal(1, Pref(CALVILIO_Constants.playerPref_CoinWatchvideo_HandAnim));
         Scene.Run("key escape", "net on", "tap ChaseEndCanvas/CoinCntWatchVideo/Watch ChaseEndManager.WatchVideoBtnEvent", "wait 2");
@@ -240,11 +245,11 @@ public class ChaseTests
     public void RetryStartsANewChaseOrAsksForLives()
     {
         Build("ChaseTotAttempts=4", "LifeCount=0");
-        Scene.Run(Chase, "wait 1", LevelUp, "tap ChaseEndCanvas/Retry ChaseEndManager.LevelUpRetryBtn");
+        Scene.Run(Chase, "wait 1", LevelUp, Continue, "tap ChaseEndCanvas/Retry ChaseEndManager.LevelUpRetryBtn");
         Assert.True(On("NoMoreLivesCanvas"));
         Assert.True(On("ChaseEndCanvas"));
         Build("ChaseTotAttempts=4");
-        Scene.Run(Chase, "wait 1", LevelUp, "tap ChaseEndCanvas/Retry ChaseEndManager.LevelUpRetryBtn", "wait 1");
+        Scene.Run(Chase, "wait 1", LevelUp, Continue, "tap ChaseEndCanvas/Retry ChaseEndManager.LevelUpRetryBtn", "wait 1");
         Assert.False(On("ChaseEndCanvas"));
         Assert.Equal(1, CALVILIO_GameView.nScreenMode);
         Assert.Equal(6, Pref("ChaseTotAttempts"));
@@ -255,7 +260,7 @@ public class ChaseTests
     public void BackKeyClosesTheAlertFirstThenGoesHome()
     {
         Build();
-        Scene.Run(Chase, "wait 1", LevelUp, "wait 0.1", "net off", "tap ChaseEndCanvas/CoinCntWatchVideo/Watch ChaseEndManager.WatchVideoBtnEvent", "key escape");
+        Scene.Run(Chase, "wait 1", LevelUp, Continue, "wait 0.1", "net off", "tap ChaseEndCanvas/CoinCntWatchVideo/Watch ChaseEndManager.WatchVideoBtnEvent", "key escape");
         Assert.False(On("NoInternetConnectionAlert"));
         Assert.True(On("ChaseEndCanvas"));
         Scene.Run("key escape");
@@ -265,19 +270,15 @@ public class ChaseTests
     }
 
     [Fact]
-    public void TapToContinueResumesTheChase()
+    public void CaughtRobberWaitsForTapToContinue()
     {
         Build();
-        Scene.Run(Chase, "wait 1");
-        Obj("ChaseTapToContinueCanvas").SetActive(true);   // the run's level-up shows it
+        Scene.Run(Chase, "wait 4", LevelUp, "wait 2");
         Assert.Contains("TapToContinue \"" + CALVILIO_Constants.Tap + "\"", Scene.Run("show ChaseTapToContinueCanvas"));
-        float fDist = CALVILIO_GameView.pHero.PlayerObj.fTotDistTraveled;
-        Scene.Run("tap ChaseTapToContinueCanvas/TapToContinue ChaseTapToContinue.HS_TapToContinue", "wait 1");
+        Assert.False(On("ChaseEndCanvas"));
+        Scene.Run(Continue, "wait 1");
         Assert.False(On("ChaseTapToContinueCanvas"));
-        Assert.Equal(20, CALVILIO_GameView.nScreenMode);
-        Assert.True(CALVILIO_GameView.pHero.bLevelUpButtonPressed);
-        Assert.True(CALVILIO_GameView.pHero.PlayerObj.fTotDistTraveled > fDist);
-        Scene.Run(LevelUp);
-        Assert.True(On("ChaseEndCanvas"));
+        Assert.Contains("DistanceCountTxt \"40\"", Scene.Run("show ChaseEndCanvas"));   // the run held while the prompt waited
+        Assert.False(CALVILIO_GameView.pHero.bLevelUpButtonPressed);
     }
 }

@@ -193,6 +193,29 @@ public class HomeTests
     }
 
     [Fact]
+    public void DailyHandHintOnceTenMissionsAreDone_UntilDailyOpens()
+    {
+        Scene.Build();
+        CALVILIO_Preference pPref = CALVILIO_Preference.getInstance();
+        foreach (string k in new[] { "MissionNewBadge", "ChaseNewBadge", "LuckyWheelHandAnim", "TutorialDone" }) pPref._Set<int>(k, 1);
+        for (int i = 0; i < 9; i++) pPref._Set<int>(CALVILIO_Constants.playerPref_LevelStar + i, 2);
+        BuildQuiet(true);
+        Scene.Run("wait 6");
+        Assert.False(On("HomeScreenCanvas/HandTapAnimationDailyChal"));
+        CALVILIO_GameView.pMapObj.insertLevelStarData(9, 2);   // the tenth mission done in this session
+        Scene.Run("tap HomeScreenCanvas/ChaseBtn HomeScreenManager.HS_ChaseBtn", "wait 1", "key escape", "wait 1",
+            "tap PauseAlertCanvas/ParentObj/PauseBg/QuitBtn PauseAlertScript.Quit", "wait 6");
+        Assert.True(On("HomeScreenCanvas/HandTapAnimationDailyChal"));
+        CALVILIO_GameView.bDailyChallenge_HandAnimEnabled = false;   // as in a fresh process
+        BuildQuiet(true);
+        Scene.Run("wait 6");
+        Assert.True(On("HomeScreenCanvas/HandTapAnimationDailyChal"));
+        Scene.Run("tap HomeScreenCanvas/DailyChallengeBtn HomeScreenManager.HS_dailyCHallenge", "wait 1", "key escape", "wait 6");
+        Assert.False(On("HomeScreenCanvas/HandTapAnimationDailyChal"));
+        Assert.Equal(1, PlayerPrefs.GetInt(CALVILIO_Constants.playerPref_DailyChallenge_HandAnim));
+    }
+
+    [Fact]
     public void PopupsHideTheHomeButtonsAndGiveThemBack()
     {
         BuildQuiet();

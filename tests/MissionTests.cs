@@ -97,6 +97,7 @@ public class MissionTests
         Assert.Equal(21, GV.nScreenMode);
         Assert.False(On("MissionInfoCanvas"));
         Scene.Run("key escape", "wait 1", "tap PauseAlertCanvas/ParentObj/PauseBg/QuitBtn PauseAlertScript.Quit", "wait 1");
+        Assert.False(On("TutorialHandTapCanvas"));   // quitting during the intro takes its hint down
         StartRun(3);
         Assert.Equal(1, GV.nScreenMode);
     }
@@ -178,8 +179,8 @@ public class MissionTests
         string result = Scene.Run(LevelUp, "wait 1", "show MissionEndCanvas");
         Assert.Equal(10, GV.nScreenMode);
         Assert.True(On("MissionEndCanvas/Star1") && On("MissionEndCanvas/Star2") && On("MissionEndCanvas/Star3"));
-        Assert.Contains("ScoreMissionCompleted \"3000\"", result);
-        Assert.Contains("TotalScoreCountTxt \"3000\"", result);
+        Assert.Contains("ScoreMissionCompleted \"3005\"", result);   // 3 stars, and 5 m run
+        Assert.Contains("TotalScoreCountTxt \"3005\"", result);
         Assert.DoesNotContain("MissionFailed", result);
         Assert.Equal(3, Pref._Get<int>(K.playerPref_LevelStar + 0));
         string map = Scene.Run("key escape", "wait 1", "show MapScreenCanvas/MapButtons");
@@ -202,7 +203,7 @@ public class MissionTests
         Assert.Equal(6, GV.pMapObj.getUnlockedLevel());
         StartRun(0);
         Scene.Run(LevelUp);
-        Assert.Equal(15000, H.nTotScore_Mission);
+        Assert.Equal(5 * 3005, H.nTotScore_Mission);
     }
 
     [Fact]
@@ -224,8 +225,7 @@ public class MissionTests
     {
         ToMap();
         StartRun(3);
-        K.nNoOfCollectedCoins = 40;
-        string result = Scene.Run(LevelUp, "show MissionEndCanvas");
+        string result = Scene.Run("wait 40", LevelUp, "show MissionEndCanvas");   // a coin every 10 m of the run
         Assert.Equal(40, K.nTotNoOfCoins);
         Assert.Contains("CoinTextWatchVideo \"40\"", result);
         Scene.Run("tap MissionEndCanvas/CoinCntWatchVideo/WatchVideoBtn MissionEndManager.HS_WatchVideo", "wait 0.5");
@@ -476,18 +476,24 @@ public class MissionTests
         Assert.False(On("AchievementAlertCanvas"));
     }
 
-    [Theory]
-    [InlineData(0, "Left")]
-    [InlineData(2, "Jump")]
-    [InlineData(4, "Tap")]
-    public void TutorialHand_ShowsOnTheNamedTargetOnly(int kind, string target)
+    [Fact]
+    public void TutorialIntro_HandHintsInTurn_PauseHoldsThem_NoneFromMission3()
     {
-        Scene.Build();
-        TutorialHandTapScript.enableHandTap(kind);
-        Scene.Run("wait 0.1");
-        Assert.True(On("TutorialHandTapCanvas"));
+        ToMap();
+        Scene.Run("tap MapScreenCanvas/MapButtons/0 CALVILIO_GameView.mission_ButtonEvents 0", "wait 1.5", Tap, "wait 1");
+        Assert.Contains("AnimText \"" + K.SwipeLeft + "\"", Scene.Run("show TutorialHandTapCanvas"));
+        Scene.Run("wait 2.5", "key escape", "wait 5", "tap PauseAlertCanvas/ParentObj/PauseBg/Resume PauseAlertScript.Resume", "wait 1");
+        Assert.Equal(21, GV.nScreenMode);
+        Assert.Contains("AnimText \"" + K.SwipeRight + "\"", Scene.Run("show TutorialHandTapCanvas"));
+        Scene.Run("wait 3");
         foreach (string t in new[] { "Left", "Right", "Jump", "Slide", "Tap" })
-            Assert.Equal(t == target, On("TutorialHandTapCanvas/" + t));
-        Assert.NotEqual("", GameHost.FindPath("TutorialHandTapCanvas/AnimText", false).GetComponent<UnityEngine.UI.Text>().text);
+            Assert.Equal(t == "Jump", On("TutorialHandTapCanvas/" + t));
+        Scene.Run("wait 9");
+        Assert.False(On("TutorialHandTapCanvas"));
+        Assert.False(CALVILIO_Hero.bMissionIntro);
+        Scene.Run(LevelUp, "tap MissionEndCanvas/Home MissionEndManager.MsnHomeBtn", "wait 1", "tap HomeScreenCanvas/Missions HomeScreenManager.HS_Missions", "wait 1");
+        StartRun(3);
+        Scene.Run("wait 5");
+        Assert.False(On("TutorialHandTapCanvas"));
     }
 }
