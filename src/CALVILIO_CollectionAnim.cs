@@ -3,8 +3,9 @@ using System.Collections.Generic;
 using UnityEngine.UI;
 
 /// <summary>
-/// Per-icon animation state. fAnimStartTime is the curve parameter that runs from 0 up to
-/// fAnimTotalTime; the scale and anchor fields are only filled by the world-space setup.
+/// Per-icon animation state. fAnimStartTime is the curve parameter that runs from 0 up to 1, at
+/// fAnimTime / fAnimTotalTime per second; the scale and anchor fields are only filled by the
+/// world-space setup.
 /// </summary>
 public class ChildCanvasData
 {
@@ -85,8 +86,10 @@ public class CALVILIO_CollectionAnim : MonoBehaviour
                                                 float _fTime, float _fTimeDelay, Sprite _strImage, 
                                                 float _fWidth, float _fHeight, int _nTotalCount,int sortOrder=0)
     {
-        // Starting a new run clears the shared data list, but GO_ParentObj and GO_ChildObj are
-        // replaced without destroying the previous objects.
+        // Starting a new run first destroys a previous canvas still playing, with its icons, then
+        // clears the shared data list.
+        HideCanvas();
+        bisWorldCanvas = false;
         bCollectAnim = true;
         childAnimData.Clear();
 
@@ -143,6 +146,8 @@ public class CALVILIO_CollectionAnim : MonoBehaviour
                                                 float _fTime, float _fTimeDelay, Sprite _strImage,
                                                 float _fWidth, float _fHeight, int _nTotalCount, string stringVal, Font fontVal, int sortOrder=0)
     {
+        HideCanvas();
+        bisWorldCanvas = false;
         bCollectAnim = true;
         childAnimData.Clear();
 
@@ -211,6 +216,8 @@ public class CALVILIO_CollectionAnim : MonoBehaviour
                                                 float _fTime, float _fTimeDelay, Sprite _strImage,
                                                 float _fWidth, float _fHeight, int _nTotalCount, int sortOrder=0)
     {
+        HideCanvas();
+        bisWorldCanvas = false;
         bCollectAnim = true;
         childAnimData.Clear();
 
@@ -263,6 +270,14 @@ public class CALVILIO_CollectionAnim : MonoBehaviour
     public void SetCanvas_CollectionAnimData_WorldSpace(GameObject GO_ParentObj,Vector2 anchor_start, Vector2 anchor_mid, Vector2 anchor_end, Vector2 _vSrc, Vector2 _vCenter, Vector2 _vDst, Vector3 _vSrc_scale, Vector3 _vCenter_scale, Vector3 _vDst_scale, float _fTime,
                                                 float _fTimeDelay, Sprite _strImage, float _fWidth, float _fHeight, int _nTotalCount)
     {
+        // Icons of a previous run still playing here are destroyed before the list is replaced.
+        if (bCollectAnim && GO_ChildObj != null)
+        {
+            foreach (GameObject child in GO_ChildObj)
+            {
+                Destroy(child);
+            }
+        }
         bisWorldCanvas = true;
         bCollectAnim = true;
         childAnimData.Clear();
@@ -307,12 +322,12 @@ public class CALVILIO_CollectionAnim : MonoBehaviour
     }
 
     /// <summary>
-    /// True once the screen-space parent has no children left; throws if GO_ParentObj has been
-    /// destroyed or was never set.
+    /// True once the screen-space parent has no children left, or has been destroyed or was never
+    /// set.
     /// </summary>
     public bool GetCanvasAnimStatus()
     {
-        if (GO_ParentObj.transform.childCount==0)
+        if (GO_ParentObj == null || GO_ParentObj.transform.childCount==0)
         {
             return true;
         } else
@@ -333,7 +348,7 @@ public class CALVILIO_CollectionAnim : MonoBehaviour
 
     /// <summary>
     /// Advances every active icon by deltaTime times its rate and places it on the curve at that
-    /// parameter. Once the parameter reaches fAnimTotalTime the icon is hidden and reset to 0.
+    /// parameter. Once the parameter reaches 1 the icon is hidden and reset to 0.
     /// </summary>
     public void DrawCanvas_CollectionAnim()
     {
@@ -341,8 +356,8 @@ public class CALVILIO_CollectionAnim : MonoBehaviour
         {
             if (childAnimData[i].bChildAnim)
             {
-                childAnimData[i].fAnimStartTime += Time.deltaTime * childAnimData[i].fAnimTime;
-                if (childAnimData[i].fAnimStartTime >= childAnimData[i].fAnimTotalTime)
+                childAnimData[i].fAnimStartTime += Time.deltaTime * childAnimData[i].fAnimTime / childAnimData[i].fAnimTotalTime;
+                if (childAnimData[i].fAnimStartTime >= 1f)
                 {
                     GO_ChildObj[i].SetActive(false);
                     childAnimData[i].bChildAnim = false;
@@ -352,9 +367,9 @@ public class CALVILIO_CollectionAnim : MonoBehaviour
                         Destroy(GO_ChildObj[i]);
                     }
 
-                    // childCount still counts the icon just passed to Destroy, because destruction
-                    // is deferred to the end of the frame, so 1 means this was the last icon.
-                    if (!bisWorldCanvas && GO_ParentObj.transform.childCount == 1)
+                    // The run ends when no icon is still flying; childCount cannot tell, because
+                    // Destroy is deferred to the end of the frame and icons may finish together.
+                    if (!bisWorldCanvas && !childAnimData.Exists(c => c.bChildAnim))
                     {
                         bCollectAnim = false;
                         Destroy(GO_ParentObj);

@@ -121,6 +121,12 @@ public class MenuSettingsTests
         Scene.Build(true);
         Assert.Equal(new[] { 1, 1, 0, 0, 0 }, GV.ready_character_idx);
         Assert.Equal(3000, K.nTotNoOfCoins);
+
+        K.nTotNoOfCoins = 10000;   // a second purchase while the first one's coins still fly
+        OpenMenu(); Right(); Right();
+        Menu("HS_BuyCharacter"); Right(); Menu("HS_BuyCharacter");
+        Scene.Run("wait 2");
+        Assert.DoesNotContain("[Coin]", Show("MenuScreenCanvas"));
     }
 
     [Fact]

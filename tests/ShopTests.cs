@@ -227,6 +227,10 @@ public class ShopTests
         Scene.Run("wait 0.6");
         Assert.Null(GameHost.FindPath("parentCanvas", false));
         Assert.False(GV.ShopScreenCanvas.GetComponent<CALVILIO_CollectionAnim>().GetAnimStatus());
+        Buy("Boost", 3);
+        for (int i = 0; i < 4; i++) EngineLoop.Step(0.25f);   // slow frames: icons 0 and 1 land in the same one
+        Assert.Null(GameHost.FindPath("parentCanvas", false));
+        Assert.False(GV.ShopScreenCanvas.GetComponent<CALVILIO_CollectionAnim>().GetAnimStatus());
     }
 
     // ---------------- Free tab ----------------
