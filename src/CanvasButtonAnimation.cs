@@ -56,9 +56,8 @@ public class CanvasButtonAnimation : MonoBehaviour {
 
 	void Awake () {
 
-		// anim is always null in Awake, so a new Animator is always added; the prefab should not
-		// already carry one.
-		if (anim == null)
+		// An Animator the button already carries is used; one is added only when there is none.
+		if (GetComponent <Animator > () == null)
 			anim = gameObject.AddComponent <Animator > ();
 		else
 			anim = gameObject.GetComponent <Animator > ();

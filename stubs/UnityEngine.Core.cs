@@ -91,6 +91,8 @@ namespace UnityEngine
         {
             if (typeof(Transform).IsAssignableFrom(type)) { if (type == typeof(RectTransform)) MakeRect(); return m_pTransform; }
             if (type.IsAbstract || type.IsInterface || !typeof(Component).IsAssignableFrom(type)) return null;
+            // As Unity: a second Animator on one object is refused (logged, null returned).
+            if (type == typeof(Animator) && Peek(type) != null) { Debug.LogError("Can't add component 'Animator' to " + name + " because such a component is already added to the game object!"); return null; }
             foreach (RequireComponent r in type.GetCustomAttributes(typeof(RequireComponent), true))
                 foreach (Type req in new[] { r.m_Type0, r.m_Type1, r.m_Type2 })
                     if (req != null && Peek(req) == null) AddComponent(req);

@@ -482,6 +482,9 @@ public class ShopTests
         Assert.Equal(1, Touch(anim, TouchPhase.Moved));
         Assert.Equal(2, Touch(anim, TouchPhase.Ended));
         Assert.Equal(0, Touch(anim, null));
+        Animator own = new GameObject("AnimatedButton").AddComponent<Animator>();   // a button that carries its own Animator
+        own.gameObject.AddComponent<CanvasButtonAnimation>();
+        Assert.IsType<AnimatorOverrideController>(own.runtimeAnimatorController);
         Assert.Empty(Debug.Errors);
     }
 }
