@@ -227,6 +227,10 @@ public class ShopTests
         Scene.Run("wait 0.6");
         Assert.Null(GameHost.FindPath("parentCanvas", false));
         Assert.False(GV.ShopScreenCanvas.GetComponent<CALVILIO_CollectionAnim>().GetAnimStatus());
+        Buy("Boost", 3);
+        for (int i = 0; i < 4; i++) EngineLoop.Step(0.25f);   // slow frames: icons 0 and 1 land in the same one
+        Assert.Null(GameHost.FindPath("parentCanvas", false));
+        Assert.False(GV.ShopScreenCanvas.GetComponent<CALVILIO_CollectionAnim>().GetAnimStatus());
     }
 
     // ---------------- Free tab ----------------
@@ -478,6 +482,9 @@ public class ShopTests
         Assert.Equal(1, Touch(anim, TouchPhase.Moved));
         Assert.Equal(2, Touch(anim, TouchPhase.Ended));
         Assert.Equal(0, Touch(anim, null));
+        Animator own = new GameObject("AnimatedButton").AddComponent<Animator>();   // a button that carries its own Animator
+        own.gameObject.AddComponent<CanvasButtonAnimation>();
+        Assert.IsType<AnimatorOverrideController>(own.runtimeAnimatorController);
         Assert.Empty(Debug.Errors);
     }
 }
