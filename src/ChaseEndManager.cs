@@ -329,12 +329,13 @@ public class ChaseEndManager : MonoBehaviour {
         draw_ChaseGameOverScreen();
         draw_KeyCoinLife_Datas();
 
-        // The counts are rewritten every frame after draw_KeyCoinLife_Datas. Because of that, the
-        // plain coin label shows the final total rather than the eased value written just above.
+        // The counts are rewritten every frame after draw_KeyCoinLife_Datas. The plain coin label
+        // is left to it while the video offer is off, so its eased count-up shows.
         Chs_KeyCount.text = CALVILIO_Constants.nTotKeysCount.ToString();
         Chs_LifeCount.text = CALVILIO_GameView.pHero.pCalviLio_LifeCalc.getCurrentLifeCount().ToString();
         Chs_WatchVideoCoinCnt.text = CALVILIO_Constants.nNoOfCollectedCoins.ToString();
-        Chs_CoinCount.text = CALVILIO_Constants.nNoOfCollectedCoins.ToString();
+        if (CALVILIO_GameView.bCoinWatchVideoEnable)
+            Chs_CoinCount.text = CALVILIO_Constants.nNoOfCollectedCoins.ToString();
 
         // Posts the feed story on every frame for as long as canpostFeedStory stays true.
         if (CALVILIO_GameView.canpostFeedStory)
@@ -508,7 +509,8 @@ public class ChaseEndManager : MonoBehaviour {
                                 // entries 0,1,3,4 of the data.
                                 if (i == 2)
                                     continue;
-                                Chs_LB_DotListImage[i].sprite = Sprite.Create(CALVILIO_GameView.pCALVILIO_ScrollData_GameOver_Fb.ElementAt(i).pTexture, new Rect(0f, 0f, CALVILIO_GameView.pCALVILIO_ScrollData_GameOver_Fb.ElementAt(i).pTexture.width, CALVILIO_GameView.pCALVILIO_ScrollData_GameOver_Fb.ElementAt(i).pTexture.height), Vector2.zero);
+                                if (Chs_LB_DotListImage[i].sprite == null || Chs_LB_DotListImage[i].sprite.texture != CALVILIO_GameView.pCALVILIO_ScrollData_GameOver_Fb.ElementAt(i).pTexture)
+                                    Chs_LB_DotListImage[i].sprite = Sprite.Create(CALVILIO_GameView.pCALVILIO_ScrollData_GameOver_Fb.ElementAt(i).pTexture, new Rect(0f, 0f, CALVILIO_GameView.pCALVILIO_ScrollData_GameOver_Fb.ElementAt(i).pTexture.width, CALVILIO_GameView.pCALVILIO_ScrollData_GameOver_Fb.ElementAt(i).pTexture.height), Vector2.zero);
                                 
                                 Chs_LB_DotListRank[i].text = CALVILIO_GameView.pCALVILIO_ScrollData_GameOver_Fb.ElementAt(i).Rank;
 
@@ -536,7 +538,8 @@ public class ChaseEndManager : MonoBehaviour {
                             }
                             else
                             {
-                                Chs_LB_ListImage[i].sprite = Sprite.Create(CALVILIO_GameView.pCALVILIO_ScrollData_GameOver_Fb.ElementAt(i).pTexture, new Rect(0f, 0f, CALVILIO_GameView.pCALVILIO_ScrollData_GameOver_Fb.ElementAt(i).pTexture.width, CALVILIO_GameView.pCALVILIO_ScrollData_GameOver_Fb.ElementAt(i).pTexture.height), Vector2.zero);
+                                if (Chs_LB_ListImage[i].sprite == null || Chs_LB_ListImage[i].sprite.texture != CALVILIO_GameView.pCALVILIO_ScrollData_GameOver_Fb.ElementAt(i).pTexture)
+                                    Chs_LB_ListImage[i].sprite = Sprite.Create(CALVILIO_GameView.pCALVILIO_ScrollData_GameOver_Fb.ElementAt(i).pTexture, new Rect(0f, 0f, CALVILIO_GameView.pCALVILIO_ScrollData_GameOver_Fb.ElementAt(i).pTexture.width, CALVILIO_GameView.pCALVILIO_ScrollData_GameOver_Fb.ElementAt(i).pTexture.height), Vector2.zero);
                                 
                                 Chs_LB_ListRank[i].text = CALVILIO_GameView.pCALVILIO_ScrollData_GameOver_Fb.ElementAt(i).Rank;
 
@@ -682,7 +685,8 @@ public class ChaseEndManager : MonoBehaviour {
                                     if (!Chs_LB_DotListImage[i].enabled)
                                         Chs_LB_DotListImage[i].enabled = true;
                                     if (CALVILIO_GameView.pCALVILIO_ScrollData_GameOver_Topchase.ElementAt(i).pTexture != null)
-                                        Chs_LB_DotListImage[i].sprite = Sprite.Create(CALVILIO_GameView.pCALVILIO_ScrollData_GameOver_Topchase.ElementAt(i).pTexture, new Rect(0f, 0f, CALVILIO_GameView.pCALVILIO_ScrollData_GameOver_Topchase.ElementAt(i).pTexture.width, CALVILIO_GameView.pCALVILIO_ScrollData_GameOver_Topchase.ElementAt(i).pTexture.height), Vector2.zero);
+                                        if (Chs_LB_DotListImage[i].sprite == null || Chs_LB_DotListImage[i].sprite.texture != CALVILIO_GameView.pCALVILIO_ScrollData_GameOver_Topchase.ElementAt(i).pTexture)
+                                            Chs_LB_DotListImage[i].sprite = Sprite.Create(CALVILIO_GameView.pCALVILIO_ScrollData_GameOver_Topchase.ElementAt(i).pTexture, new Rect(0f, 0f, CALVILIO_GameView.pCALVILIO_ScrollData_GameOver_Topchase.ElementAt(i).pTexture.width, CALVILIO_GameView.pCALVILIO_ScrollData_GameOver_Topchase.ElementAt(i).pTexture.height), Vector2.zero);
                                 }
                                 else
                                 {
@@ -718,7 +722,8 @@ public class ChaseEndManager : MonoBehaviour {
                                 if (CALVILIO_GameView.pFacebook.isFBLoginSucess())
                                 {
                                     if (CALVILIO_GameView.pCALVILIO_ScrollData_GameOver_Topchase.ElementAt(i).pTexture != null)
-                                        Chs_LB_ListImage[i].sprite = Sprite.Create(CALVILIO_GameView.pCALVILIO_ScrollData_GameOver_Topchase.ElementAt(i).pTexture, new Rect(0f, 0f, CALVILIO_GameView.pCALVILIO_ScrollData_GameOver_Topchase.ElementAt(i).pTexture.width, CALVILIO_GameView.pCALVILIO_ScrollData_GameOver_Topchase.ElementAt(i).pTexture.height), Vector2.zero);
+                                        if (Chs_LB_ListImage[i].sprite == null || Chs_LB_ListImage[i].sprite.texture != CALVILIO_GameView.pCALVILIO_ScrollData_GameOver_Topchase.ElementAt(i).pTexture)
+                                            Chs_LB_ListImage[i].sprite = Sprite.Create(CALVILIO_GameView.pCALVILIO_ScrollData_GameOver_Topchase.ElementAt(i).pTexture, new Rect(0f, 0f, CALVILIO_GameView.pCALVILIO_ScrollData_GameOver_Topchase.ElementAt(i).pTexture.width, CALVILIO_GameView.pCALVILIO_ScrollData_GameOver_Topchase.ElementAt(i).pTexture.height), Vector2.zero);
                                 }
                                 Chs_LB_ListRank[i].text = CALVILIO_GameView.pCALVILIO_ScrollData_GameOver_Topchase.ElementAt(i).Rank;
                                 

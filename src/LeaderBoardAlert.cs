@@ -298,8 +298,8 @@ public class LeaderBoardAlert : MonoBehaviour {
                 RetryBtn.SetActive(false);
 
                 LoadingTxt.enabled = false;
-                // Called every frame while the state stays 2, so rows, colours and sprites are
-                // rebuilt each frame from the current lists.
+                // Called every frame while the state stays 2, so rows and colours are rebuilt each
+                // frame from the current lists; a row's sprite is made anew only when its picture changes.
                 AssigningChaseDatas();
             }
 
@@ -659,7 +659,8 @@ public class LeaderBoardAlert : MonoBehaviour {
                             DPic[i].enabled = true;
                             // Sprite.Create throws if pTexture is null. The friend rows here have
                             // no null check, unlike the world rows further down.
-                            DPic[i].sprite = Sprite.Create(CALVILIO_GameView.pCALVILIO_ScrollData_GameOver_Fb.ElementAt(i).pTexture, new Rect(0, 0, CALVILIO_GameView.pCALVILIO_ScrollData_GameOver_Fb.ElementAt(i).pTexture.width, CALVILIO_GameView.pCALVILIO_ScrollData_GameOver_Fb.ElementAt(i).pTexture.height), Vector2.zero);
+                            if (DPic[i].sprite == null || DPic[i].sprite.texture != CALVILIO_GameView.pCALVILIO_ScrollData_GameOver_Fb.ElementAt(i).pTexture)
+                                DPic[i].sprite = Sprite.Create(CALVILIO_GameView.pCALVILIO_ScrollData_GameOver_Fb.ElementAt(i).pTexture, new Rect(0, 0, CALVILIO_GameView.pCALVILIO_ScrollData_GameOver_Fb.ElementAt(i).pTexture.width, CALVILIO_GameView.pCALVILIO_ScrollData_GameOver_Fb.ElementAt(i).pTexture.height), Vector2.zero);
                             DRank[i].text = (CALVILIO_GameView.pCALVILIO_ScrollData_GameOver_Fb.ElementAt(i).Rank + string.Empty).ToString();
 
                             if (CALVILIO_GameView.pCALVILIO_ScrollData_GameOver_Fb.ElementAt(i).Name != null)
@@ -685,7 +686,8 @@ public class LeaderBoardAlert : MonoBehaviour {
                             WDTab[i].SetActive(true);
 
                             WDPic[i].enabled = true;
-                            WDPic[i].sprite = Sprite.Create(CALVILIO_GameView.pCALVILIO_ScrollData_GameOver_Fb.ElementAt(i).pTexture, new Rect(0, 0, CALVILIO_GameView.pCALVILIO_ScrollData_GameOver_Fb.ElementAt(i).pTexture.width, CALVILIO_GameView.pCALVILIO_ScrollData_GameOver_Fb.ElementAt(i).pTexture.height), Vector2.zero);
+                            if (WDPic[i].sprite == null || WDPic[i].sprite.texture != CALVILIO_GameView.pCALVILIO_ScrollData_GameOver_Fb.ElementAt(i).pTexture)
+                                WDPic[i].sprite = Sprite.Create(CALVILIO_GameView.pCALVILIO_ScrollData_GameOver_Fb.ElementAt(i).pTexture, new Rect(0, 0, CALVILIO_GameView.pCALVILIO_ScrollData_GameOver_Fb.ElementAt(i).pTexture.width, CALVILIO_GameView.pCALVILIO_ScrollData_GameOver_Fb.ElementAt(i).pTexture.height), Vector2.zero);
                             WDRank[i].text = (CALVILIO_GameView.pCALVILIO_ScrollData_GameOver_Fb.ElementAt(i).Rank + string.Empty).ToString();
 
                             if (CALVILIO_GameView.pCALVILIO_ScrollData_GameOver_Fb.ElementAt(i).Name != null)
@@ -832,7 +834,8 @@ public class LeaderBoardAlert : MonoBehaviour {
 											if (CALVILIO_GameView.pFacebook.isFBLoginSucess()){
                             DPic[i].enabled = true;
 			                					if(CALVILIO_GameView.pCALVILIO_ScrollData_GameOver_Topchase.ElementAt(i).pTexture != null){
-													DPic[i].sprite = Sprite.Create(CALVILIO_GameView.pCALVILIO_ScrollData_GameOver_Topchase.ElementAt(i).pTexture, new Rect(0, 0, CALVILIO_GameView.pCALVILIO_ScrollData_GameOver_Topchase.ElementAt(i).pTexture.width, CALVILIO_GameView.pCALVILIO_ScrollData_GameOver_Topchase.ElementAt(i).pTexture.height), Vector2.zero);
+													if (DPic[i].sprite == null || DPic[i].sprite.texture != CALVILIO_GameView.pCALVILIO_ScrollData_GameOver_Topchase.ElementAt(i).pTexture)
+														DPic[i].sprite = Sprite.Create(CALVILIO_GameView.pCALVILIO_ScrollData_GameOver_Topchase.ElementAt(i).pTexture, new Rect(0, 0, CALVILIO_GameView.pCALVILIO_ScrollData_GameOver_Topchase.ElementAt(i).pTexture.width, CALVILIO_GameView.pCALVILIO_ScrollData_GameOver_Topchase.ElementAt(i).pTexture.height), Vector2.zero);
 												}
 											}else{
 												DPic[i].enabled = false;
@@ -864,7 +867,8 @@ public class LeaderBoardAlert : MonoBehaviour {
 											if (CALVILIO_GameView.pFacebook.isFBLoginSucess()){
                             WDPic[i].enabled = true;
                                                 if(CALVILIO_GameView.pCALVILIO_ScrollData_GameOver_Topchase.ElementAt(i).pTexture != null){
-													WDPic[i].sprite =Sprite.Create(CALVILIO_GameView.pCALVILIO_ScrollData_GameOver_Topchase.ElementAt(i).pTexture, new Rect(0, 0, CALVILIO_GameView.pCALVILIO_ScrollData_GameOver_Topchase.ElementAt(i).pTexture.width, CALVILIO_GameView.pCALVILIO_ScrollData_GameOver_Topchase.ElementAt(i).pTexture.height), Vector2.zero);
+													if (WDPic[i].sprite == null || WDPic[i].sprite.texture != CALVILIO_GameView.pCALVILIO_ScrollData_GameOver_Topchase.ElementAt(i).pTexture)
+														WDPic[i].sprite =Sprite.Create(CALVILIO_GameView.pCALVILIO_ScrollData_GameOver_Topchase.ElementAt(i).pTexture, new Rect(0, 0, CALVILIO_GameView.pCALVILIO_ScrollData_GameOver_Topchase.ElementAt(i).pTexture.width, CALVILIO_GameView.pCALVILIO_ScrollData_GameOver_Topchase.ElementAt(i).pTexture.height), Vector2.zero);
 												}
 											}else{
 												 WDPic[i].enabled = false;
@@ -962,7 +966,8 @@ public class LeaderBoardAlert : MonoBehaviour {
                                 DTab[i].SetActive(true);
 
                                 DPic[i].enabled = true;
-                                DPic[i].sprite = Sprite.Create(CALVILIO_GameView.pCALVILIO_ScrollData_MC_FbFriends.ElementAt(i).pTexture, new Rect(0, 0, CALVILIO_GameView.pCALVILIO_ScrollData_MC_FbFriends.ElementAt(i).pTexture.width, CALVILIO_GameView.pCALVILIO_ScrollData_MC_FbFriends.ElementAt(i).pTexture.height), Vector2.zero);
+                                if (DPic[i].sprite == null || DPic[i].sprite.texture != CALVILIO_GameView.pCALVILIO_ScrollData_MC_FbFriends.ElementAt(i).pTexture)
+                                    DPic[i].sprite = Sprite.Create(CALVILIO_GameView.pCALVILIO_ScrollData_MC_FbFriends.ElementAt(i).pTexture, new Rect(0, 0, CALVILIO_GameView.pCALVILIO_ScrollData_MC_FbFriends.ElementAt(i).pTexture.width, CALVILIO_GameView.pCALVILIO_ScrollData_MC_FbFriends.ElementAt(i).pTexture.height), Vector2.zero);
                                 // Rank is used without appending string.Empty here, so a null Rank
                                 // would throw on ToString.
                                 DRank[i].text = (CALVILIO_GameView.pCALVILIO_ScrollData_MC_FbFriends.ElementAt(i).Rank).ToString();
@@ -985,7 +990,8 @@ public class LeaderBoardAlert : MonoBehaviour {
                                 WDTab[i].SetActive(true);
 
                                 WDPic[i].enabled = true;
-                                WDPic[i].sprite = Sprite.Create(CALVILIO_GameView.pCALVILIO_ScrollData_MC_FbFriends.ElementAt(i).pTexture, new Rect(0, 0, CALVILIO_GameView.pCALVILIO_ScrollData_MC_FbFriends.ElementAt(i).pTexture.width, CALVILIO_GameView.pCALVILIO_ScrollData_MC_FbFriends.ElementAt(i).pTexture.height), Vector2.zero);
+                                if (WDPic[i].sprite == null || WDPic[i].sprite.texture != CALVILIO_GameView.pCALVILIO_ScrollData_MC_FbFriends.ElementAt(i).pTexture)
+                                    WDPic[i].sprite = Sprite.Create(CALVILIO_GameView.pCALVILIO_ScrollData_MC_FbFriends.ElementAt(i).pTexture, new Rect(0, 0, CALVILIO_GameView.pCALVILIO_ScrollData_MC_FbFriends.ElementAt(i).pTexture.width, CALVILIO_GameView.pCALVILIO_ScrollData_MC_FbFriends.ElementAt(i).pTexture.height), Vector2.zero);
                                 WDRank[i].text = (CALVILIO_GameView.pCALVILIO_ScrollData_MC_FbFriends.ElementAt(i).Rank).ToString();
 
                                 if (CALVILIO_GameView.pCALVILIO_ScrollData_MC_FbFriends.ElementAt(i).Name != null)
@@ -1113,11 +1119,14 @@ public class LeaderBoardAlert : MonoBehaviour {
                             TabWithOutDots.SetActive(false);
                             DTab[i].SetActive(true);
 
-                                // This sprite is created without a null check on pTexture;
-                                // Sprite.Create throws if the texture is missing.
+                                // As on the Chase world rows, a null texture keeps whatever
+                                // sprite the slot already had instead of throwing.
                                 if (CALVILIO_GameView.pFacebook.isFBLoginSucess()){
                             DPic[i].enabled = true;
-                                                    DPic[i].sprite = Sprite.Create(CALVILIO_GameView.pCALVILIO_ScrollData_MC_FbGlobal.ElementAt(i).pTexture, new Rect(0, 0, CALVILIO_GameView.pCALVILIO_ScrollData_MC_FbGlobal.ElementAt(i).pTexture.width, CALVILIO_GameView.pCALVILIO_ScrollData_MC_FbGlobal.ElementAt(i).pTexture.height), Vector2.zero);
+                                                    if(CALVILIO_GameView.pCALVILIO_ScrollData_MC_FbGlobal.ElementAt(i).pTexture != null){
+                                                        if (DPic[i].sprite == null || DPic[i].sprite.texture != CALVILIO_GameView.pCALVILIO_ScrollData_MC_FbGlobal.ElementAt(i).pTexture)
+                                                            DPic[i].sprite = Sprite.Create(CALVILIO_GameView.pCALVILIO_ScrollData_MC_FbGlobal.ElementAt(i).pTexture, new Rect(0, 0, CALVILIO_GameView.pCALVILIO_ScrollData_MC_FbGlobal.ElementAt(i).pTexture.width, CALVILIO_GameView.pCALVILIO_ScrollData_MC_FbGlobal.ElementAt(i).pTexture.height), Vector2.zero);
+                                                    }
 												}else{
                                                     DPic[i].enabled = false;
 												}
@@ -1143,7 +1152,10 @@ public class LeaderBoardAlert : MonoBehaviour {
 
                                 if (CALVILIO_GameView.pFacebook.isFBLoginSucess()){
                                     WDPic[i].enabled = true;
-                                WDPic[i].sprite = Sprite.Create(CALVILIO_GameView.pCALVILIO_ScrollData_MC_FbGlobal.ElementAt(i).pTexture, new Rect(0, 0, CALVILIO_GameView.pCALVILIO_ScrollData_MC_FbGlobal.ElementAt(i).pTexture.width, CALVILIO_GameView.pCALVILIO_ScrollData_MC_FbGlobal.ElementAt(i).pTexture.height), Vector2.zero);
+                                if(CALVILIO_GameView.pCALVILIO_ScrollData_MC_FbGlobal.ElementAt(i).pTexture != null){
+                                    if (WDPic[i].sprite == null || WDPic[i].sprite.texture != CALVILIO_GameView.pCALVILIO_ScrollData_MC_FbGlobal.ElementAt(i).pTexture)
+                                        WDPic[i].sprite = Sprite.Create(CALVILIO_GameView.pCALVILIO_ScrollData_MC_FbGlobal.ElementAt(i).pTexture, new Rect(0, 0, CALVILIO_GameView.pCALVILIO_ScrollData_MC_FbGlobal.ElementAt(i).pTexture.width, CALVILIO_GameView.pCALVILIO_ScrollData_MC_FbGlobal.ElementAt(i).pTexture.height), Vector2.zero);
+                                }
                             	}else{
 								    WDPic[i].enabled = false;
 								}

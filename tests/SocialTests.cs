@@ -52,6 +52,10 @@ public class SocialTests
         string strFriends = Scene.Run("wait 1", "show " + LB);
         Assert.Equal("1 Bob 900|2 Me 500|3 Cid 300", Rows(strFriends));
         Assert.Contains("Text \"Invite\"", strFriends);
+        var pPic = GameHost.FindPath(LB + "/TabsWithOutDot/Tab0/ProfPic0", false).GetComponent<UnityEngine.UI.Image>();
+        var pSprite = pPic.sprite;
+        Scene.Run("wait 0.1");
+        Assert.Same(pSprite, pPic.sprite);   // the row's sprite is made once, not every frame
 
         string strWorld = Scene.Run("tap " + LB + " LeaderBoardAlert.ChsWorld", "wait 0.2", "show " + LB + "/TabsWithDot");
         Assert.Equal("1 Wolf 5000|2 Fox 4000|3 Owl 3000|7 Emu 800|8 Me 500", Rows(strWorld));
