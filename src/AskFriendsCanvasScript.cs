@@ -83,7 +83,7 @@ public class AskFriendsCanvasScript : MonoBehaviour {
         Contents.transform.localPosition = new Vector2(0, 0);
 
         // The array is sized from the list even when offline, so OnDisable always has an array to
-        // walk; offline it holds only nulls.
+        // walk; offline it holds only nulls, and Update builds the rows once online.
         listObj = new GameObject[CALVILIO_GameView.listAskLife.Count];
 
         if (CALVILIO_GameView.pHero.isConnectedInternet())
@@ -192,6 +192,9 @@ public class AskFriendsCanvasScript : MonoBehaviour {
         // while open, and the status text and buttons are rewritten each frame.
         if (CALVILIO_GameView.pHero.isConnectedInternet()) 
 		{	
+			// Opened offline, no rows were built: build them now, as an online opening does.
+			if (listObj.Length > 0 && listObj [0] == null)
+				OnEnable ();
 			CreateFriendList ();
 		} 
 		else 
@@ -243,14 +246,16 @@ public class AskFriendsCanvasScript : MonoBehaviour {
 					{
 						GameObject contentObjects = Contents.transform.Find(i.ToString ()).gameObject;
 						ListOfProfPic = contentObjects.transform.Find ("DP_Pic").GetComponent<Image > ();
+						ListOfFriendNameTxt = contentObjects.transform.Find ("friendName").GetComponent<Text > ();
 
-
-						// This indexes fbList directly by user ID, so a listed friend missing from
-						// fbList throws here, unlike the guarded lookup in OnEnable.
-						ListOfFriendNameTxt.text = CALVILIO_GameView.fbList[CALVILIO_GameView.listAskLife[i].userID].userName;
+						// fbList is indexed by user ID; a listed friend gone from a refreshed fbList
+						// keeps the name shown, as the guarded lookup in OnEnable does.
+						if (CALVILIO_GameView.fbList.ContainsKey (CALVILIO_GameView.listAskLife[i].userID))
+							ListOfFriendNameTxt.text = CALVILIO_GameView.fbList[CALVILIO_GameView.listAskLife[i].userID].userName;
 						if (CALVILIO_GameView.userProfilePicDict != null && CALVILIO_GameView.listAskLife[i].userID != null && CALVILIO_GameView.userProfilePicDict.ContainsKey (CALVILIO_GameView.listAskLife[i].userID))
 						{
-							ListOfProfPic.sprite = Sprite.Create ((Texture2D)CALVILIO_GameView.userProfilePicDict [CALVILIO_GameView.listAskLife[i].userID], new Rect (0.0f, 0.0f, CALVILIO_GameView.userProfilePicDict [CALVILIO_GameView.listAskLife[i].userID].width, CALVILIO_GameView.userProfilePicDict [CALVILIO_GameView.listAskLife[i].userID].height), Vector2.zero);
+							if (ListOfProfPic.sprite == null || ListOfProfPic.sprite.texture != CALVILIO_GameView.userProfilePicDict [CALVILIO_GameView.listAskLife[i].userID])
+								ListOfProfPic.sprite = Sprite.Create ((Texture2D)CALVILIO_GameView.userProfilePicDict [CALVILIO_GameView.listAskLife[i].userID], new Rect (0.0f, 0.0f, CALVILIO_GameView.userProfilePicDict [CALVILIO_GameView.listAskLife[i].userID].width, CALVILIO_GameView.userProfilePicDict [CALVILIO_GameView.listAskLife[i].userID].height), Vector2.zero);
 						}
 					}
 				}

@@ -84,7 +84,7 @@ public class MailBoxCanvasScript : MonoBehaviour
 
         if (CALVILIO_GameView.pHero.isConnectedInternet())
         {
-            for (int i = 0; i < CALVILIO_GameView.listAskSend.Count; i++)
+            for (int i = 0; i < CALVILIO_GameView.listAskSend.Count && !CALVILIO_GameView.dMailBoxisLoading; i++)
             {
                 listObj[i] = Instantiate(ObjToBeCloned);
                 listObj[i].transform.SetParent(Contents.transform);
@@ -144,8 +144,10 @@ public class MailBoxCanvasScript : MonoBehaviour
                 }
             }
 
-            // With rows already built, Contents holds more than the template child, so this call
-            // skips rebuilding and only refreshes the layout state.
+            // While the requests are still loading no rows are built above; CreateFriendList builds
+            // them from the refreshed list once it arrives. With rows already built, Contents holds
+            // more than the template child, so this call skips rebuilding and only refreshes the
+            // layout state.
             CreateFriendList();
 
             CheckBtn.interactable = true;
@@ -336,15 +338,16 @@ public class MailBoxCanvasScript : MonoBehaviour
                         statusText.enabled = false;
                     }
 
-                    // This refresh loop reuses the name and description fields of the last row
-                    // built, so only that row's text is rewritten each frame; the picture is reset
-                    // per row.
+                    // This refresh loop rewrites each row's name, description and picture every
+                    // frame, so data that arrives after the rows were built still shows.
                     if (CALVILIO_GameView.listAskSend != null && CALVILIO_GameView.listAskSend.Count > 0)
                     {
                         for (int i = 0; i < CALVILIO_GameView.listAskSend.Count; i++)
                         {
                             GameObject Item = Contents.transform.Find(i.ToString()).gameObject;
                             ListOfProfPic = Item.transform.Find("DP_Pic").GetComponent<Image>();
+                            ListOfFriendNameTxt = Item.transform.Find("friendName").GetComponent<Text>();
+                            ListOfFriendDescTxt = Item.transform.Find("frienddesc").GetComponent<Text>();
 
                             if (CALVILIO_GameView.pFacebook.UserFrndsInfo != null && CALVILIO_GameView.pFacebook.UserFrndsInfo.ContainsKey(CALVILIO_GameView.listAskSend[i].userID))
                             {
@@ -364,7 +367,8 @@ public class MailBoxCanvasScript : MonoBehaviour
                                 {
                                     if (CALVILIO_GameView.userProfilePicDict.ContainsKey(CALVILIO_GameView.listAskSend[i].userID))
                                     {
-                                        ListOfProfPic.sprite = Sprite.Create(CALVILIO_GameView.userProfilePicDict[CALVILIO_GameView.listAskSend[i].userID], new Rect(0, 0, CALVILIO_GameView.userProfilePicDict[CALVILIO_GameView.listAskSend[i].userID].width, CALVILIO_GameView.userProfilePicDict[CALVILIO_GameView.listAskSend[i].userID].height), Vector2.zero);
+                                        if (ListOfProfPic.sprite == null || ListOfProfPic.sprite.texture != CALVILIO_GameView.userProfilePicDict[CALVILIO_GameView.listAskSend[i].userID])
+                                            ListOfProfPic.sprite = Sprite.Create(CALVILIO_GameView.userProfilePicDict[CALVILIO_GameView.listAskSend[i].userID], new Rect(0, 0, CALVILIO_GameView.userProfilePicDict[CALVILIO_GameView.listAskSend[i].userID].width, CALVILIO_GameView.userProfilePicDict[CALVILIO_GameView.listAskSend[i].userID].height), Vector2.zero);
                                     }
                                 }
                             }

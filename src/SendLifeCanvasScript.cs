@@ -242,10 +242,12 @@ public class SendLifeCanvasScript : MonoBehaviour
                         GameObject FriendNameSetter = Contents.transform.Find(fIndex.ToString()).gameObject;
 
                         ListOfProfPic = FriendNameSetter.transform.Find("DP_Pic").GetComponent<Image>();
+                        ListOfFriendNameTxt = FriendNameSetter.transform.Find("friendName").GetComponent<Text>();
 
                         // fbList is keyed by the userID stored in listSendLife, not by the row
-                        // index.
-                        ListOfFriendNameTxt.text = CALVILIO_GameView.fbList[CALVILIO_GameView.listSendLife[fIndex].userID].userName;
+                        // index. A friend gone from a refreshed fbList keeps the name shown.
+                        if (CALVILIO_GameView.fbList.ContainsKey(CALVILIO_GameView.listSendLife[fIndex].userID))
+                            ListOfFriendNameTxt.text = CALVILIO_GameView.fbList[CALVILIO_GameView.listSendLife[fIndex].userID].userName;
 
                         // The profile picture is set only once that user's texture is in
                         // userProfilePicDict. Until then the row keeps whatever DP_Pic the
@@ -256,7 +258,8 @@ public class SendLifeCanvasScript : MonoBehaviour
 
                             // The rect covers the whole texture, and Vector2.zero puts the pivot
                             // at the bottom-left corner.
-                            ListOfProfPic.sprite = Sprite.Create(CALVILIO_GameView.userProfilePicDict[CALVILIO_GameView.listSendLife[fIndex].userID], new Rect(0, 0, CALVILIO_GameView.userProfilePicDict[CALVILIO_GameView.listSendLife[fIndex].userID].width, CALVILIO_GameView.userProfilePicDict[CALVILIO_GameView.listSendLife[fIndex].userID].height), Vector2.zero);
+                            if (ListOfProfPic.sprite == null || ListOfProfPic.sprite.texture != CALVILIO_GameView.userProfilePicDict[CALVILIO_GameView.listSendLife[fIndex].userID])
+                                ListOfProfPic.sprite = Sprite.Create(CALVILIO_GameView.userProfilePicDict[CALVILIO_GameView.listSendLife[fIndex].userID], new Rect(0, 0, CALVILIO_GameView.userProfilePicDict[CALVILIO_GameView.listSendLife[fIndex].userID].width, CALVILIO_GameView.userProfilePicDict[CALVILIO_GameView.listSendLife[fIndex].userID].height), Vector2.zero);
                         }
                     }
 

@@ -124,6 +124,7 @@ public class SocialTests
         string strRows = Scene.Run("wait 0.5", "show MailBoxCanvas");
         Assert.Equal("Bob|Cid", Names(strRows));
         Assert.Contains("frienddesc \"asked a life\"", strRows);
+        SameSprite(MB + "/FriendsListScroll/Contents/0/DP_Pic");
 
         string strTicked = Scene.Run("tap " + MB + "/FriendsListScroll/Contents/0 MailBoxCanvasScript.ListBtnClick", "show " + MB + "/FriendsListScroll");
         Assert.Matches("friendName \"Bob\"[^0-9]*TickCheckBox \\[TickImg\\][\\s\\S]*friendName \"Cid\"\\s+frienddesc[^\\n]*\\s+TickCheckBox \\[WithoutTickImg\\]", strTicked);
@@ -132,6 +133,25 @@ public class SocialTests
         Assert.Contains("LifeCount \"8\"", Lives());
         Assert.Equal("r2", JsonNode.Parse(File.ReadAllText(Account))["requests"].AsArray().Single()["id"].GetValue<string>());
         Assert.Equal("Cid", Names(Scene.Run("tap HomeScreenCanvas/mailbox HomeScreenManager.HS_MailBoxBtn", "wait 0.5", "show MailBoxCanvas")));
+
+        // A request that arrives while the mailbox opens again gets a row of its own.
+        Scene.Run("tap " + MB + "/CloseBtn MailBoxCanvasScript.HS_CloseAlert", "wait 0.5");
+        JsonNode pRoot = JsonNode.Parse(File.ReadAllText(Account));
+        pRoot["requests"].AsArray().Add(JsonNode.Parse("{\"id\":\"r3\",\"fromId\":\"201\",\"message\":\"sent a life\",\"data\":\"life~Send~1\"}"));
+        File.WriteAllText(Account, pRoot.ToJsonString());
+        Assert.Matches("friendName \"Cid\"\\s+frienddesc \"asked a life\"\\s+TickCheckBox[\\s\\S]*friendName \"Bob\"\\s+frienddesc \"sent a life\"\\s+TickCheckBox",
+                       Scene.Run("tap HomeScreenCanvas/mailbox HomeScreenManager.HS_MailBoxBtn", "wait 0.5", "show MailBoxCanvas"));
+        Assert.Empty(UnityEngine.Debug.Errors);
+    }
+
+    /// <summary>A picture keeps its sprite object from frame to frame.</summary>
+    static void SameSprite(string strPath)
+    {
+        Func<UnityEngine.Sprite> Sprite = () => GameHost.FindPath(strPath, false).GetComponent<UnityEngine.UI.Image>().sprite;
+        UnityEngine.Sprite pSprite = Sprite();
+        Scene.Run("wait 0.1");
+        Assert.NotNull(pSprite);
+        Assert.Same(pSprite, Sprite());
     }
 
     [Fact]
@@ -180,6 +200,7 @@ public class SocialTests
         Assert.True(CALVILIO_GameView.pFacebook.isFBLoginSucess());
         string strRows = Scene.Run("tap HomeScreenCanvas/SendLifeBtn HomeScreenManager.HS_SendLifeBtn", "wait 0.5", "show SendLifeCanvas");
         Assert.Equal("Bob|Cid", Names(strRows));
+        SameSprite("SendLifeCanvas/MasterObj/FriendsListScroll/Contents/0/DP_Pic");
 
         Scene.Run("tap SendLifeCanvas/MasterObj/FriendsListScroll/Contents/1 SendLifeCanvasScript.ListBtnClick",
                   "tap SendLifeCanvas/MasterObj/SendBtn SendLifeCanvasScript.HS_SendBtnEvent", "wait 0.5");
@@ -197,13 +218,15 @@ public class SocialTests
         Login();
         const string OPEN = "tap HomeScreenCanvas/SendLifeBtn HomeScreenManager.HS_SendLifeBtn", CLOSE = "tap SendLifeCanvas/MasterObj/CloseBtn SendLifeCanvasScript.HS_CloseAlert";
         Scene.Run(OPEN, "wait 0.5", CLOSE, "wait 0.5");
-        JsonNode pRoot = JsonNode.Parse(File.ReadAllText(Account));
+        // Bob is renamed, Cid leaves and Abe and Dee join; the refreshed list arrives while the popup is open.
+        JsonNode pRoot = JsonNode.Parse(File.ReadAllText(Account).Replace("Bob", "Bea"));
+        pRoot["friends"][1] = JsonNode.Parse("{\"id\":\"203\",\"name\":\"Dee\"}");
         pRoot["friends"].AsArray().Insert(0, JsonNode.Parse("{\"id\":\"200\",\"name\":\"Abe\"}"));
         File.WriteAllText(Account, pRoot.ToJsonString());
 
-        Scene.Run("wait 301", OPEN, "wait 0.5", CLOSE, "wait 0.5");
+        Assert.Equal("Bea|Cid", Names(Scene.Run("wait 301", OPEN, "wait 0.5", "show SendLifeCanvas", CLOSE, "wait 0.5")));
         string strRows = Scene.Run(OPEN, "wait 0.5", "show SendLifeCanvas/MasterObj/FriendsListScroll");
-        Assert.Equal("Abe|Bob|Cid", Names(strRows));
+        Assert.Equal("Abe|Bea|Dee", Names(strRows));
         Assert.Equal(new[] { "0", "1", "2" }, Regex.Matches(strRows, "(?m)^    (\\S+)$").Select(m => m.Groups[1].Value));
         Assert.Empty(UnityEngine.Debug.Errors);
     }
@@ -216,18 +239,26 @@ public class SocialTests
         Scene.Run("tap HomeScreenCanvas/LifeIcon HomeScreenManager.HS_AddLife", "wait 1");
         const string OPEN = "tap NoMoreLivesCanvas/MasterObj/AskFriendsBtn NoMoreLives.HS_AskFriends";
         Scene.Run(OPEN, "wait 1", "tap AskFriendsCanvas/MasterObj/CloseBtn AskFriendsCanvasScript.HS_CloseAlert", "wait 1.5");
+        File.WriteAllText(Account, File.ReadAllText(Account).Replace("Bob", "Bea").Replace("202\",\"name\":\"Cid", "203\",\"name\":\"Dee"));   // renamed, and Cid leaves
 
-        string strOpening = Scene.Run("tap HomeScreenCanvas/LifeIcon HomeScreenManager.HS_AddLife", "wait 1", OPEN, "show AskFriendsCanvas");
+        string strOpening = Scene.Run("wait 301", "tap HomeScreenCanvas/LifeIcon HomeScreenManager.HS_AddLife", "wait 1", OPEN, "show AskFriendsCanvas");
         Assert.Contains("AskFriendsBG \"Ask for Lives\"", strOpening);
         Assert.Equal("", Names(strOpening));
         string strRows = Scene.Run("wait 1", "show AskFriendsCanvas");
-        Assert.Equal("Bob|Cid", Names(strRows));
+        Assert.Equal("Bea|Cid", Names(strRows));
+        SameSprite("AskFriendsCanvas/MasterObj/FriendsListScroll/Contents/0/DP_Pic");
 
         Scene.Run("tap AskFriendsCanvas/MasterObj/CheckAll AskFriendsCanvasScript.HS_CheckAll",
                   "tap AskFriendsCanvas/MasterObj/AskBtn AskFriendsCanvasScript.HS_SendBtnEvent", "wait 0.5");
         JsonNode pSent = Sent.Single();
         Assert.Equal("life~Ask~1", pSent["data"].GetValue<string>());
         Assert.Equal("[\"201\",\"202\"]", pSent["to"].ToJsonString());
+
+        // Opened offline (the startup alert's Ask Friends button checks no connection), the rows show once online.
+        Scene.Run("net off");
+        CALVILIO_GameView.AskFriendsCanvas.SetActive(true);
+        Assert.Matches("friendName \"Bea\"\\s+TickCheckBox", Scene.Run("wait 1", "net on", "wait 1", "show AskFriendsCanvas"));
+        Assert.Empty(UnityEngine.Debug.Errors);
     }
 
     [Fact]
