@@ -819,10 +819,12 @@ public class MissionEndManager : MonoBehaviour
 									// text, colour and sprite it already had.
 									if(i==2)
 									continue;
-									// Sprite.Create reads pTexture.width and height, so a null
-									// texture on a friends entry stops the method here. The world
-									// tab checks for null first.
-									Msn_LB_DotListImage [i].sprite = Sprite.Create (CALVILIO_GameView.pCALVILIO_ScrollData_MC_FbFriends.ElementAt (i).pTexture, new Rect (0, 0, CALVILIO_GameView.pCALVILIO_ScrollData_MC_FbFriends.ElementAt (i).pTexture.width, CALVILIO_GameView.pCALVILIO_ScrollData_MC_FbFriends.ElementAt (i).pTexture.height), Vector2.zero);
+									// An entry without a texture keeps the sprite it had, as on the
+									// world tab.
+									if (CALVILIO_GameView.pCALVILIO_ScrollData_MC_FbFriends.ElementAt (i).pTexture != null) {
+										if (Msn_LB_DotListImage [i].sprite == null || Msn_LB_DotListImage [i].sprite.texture != CALVILIO_GameView.pCALVILIO_ScrollData_MC_FbFriends.ElementAt (i).pTexture)
+											Msn_LB_DotListImage [i].sprite = Sprite.Create (CALVILIO_GameView.pCALVILIO_ScrollData_MC_FbFriends.ElementAt (i).pTexture, new Rect (0, 0, CALVILIO_GameView.pCALVILIO_ScrollData_MC_FbFriends.ElementAt (i).pTexture.width, CALVILIO_GameView.pCALVILIO_ScrollData_MC_FbFriends.ElementAt (i).pTexture.height), Vector2.zero);
+									}
 									if(CALVILIO_GameView.pCALVILIO_ScrollData_MC_FbFriends.ElementAt (i)!=null && CALVILIO_GameView.pCALVILIO_ScrollData_MC_FbFriends.ElementAt (i).Id.Equals(fbUserId))
 									{
 
@@ -857,7 +859,10 @@ public class MissionEndManager : MonoBehaviour
 								} 
 								else 
 								{
-									Msn_LB_ListImage [i].sprite = Sprite.Create (CALVILIO_GameView.pCALVILIO_ScrollData_MC_FbFriends.ElementAt (i).pTexture, new Rect (0, 0, CALVILIO_GameView.pCALVILIO_ScrollData_MC_FbFriends.ElementAt (i).pTexture.width, CALVILIO_GameView.pCALVILIO_ScrollData_MC_FbFriends.ElementAt (i).pTexture.height), Vector2.zero);
+									if (CALVILIO_GameView.pCALVILIO_ScrollData_MC_FbFriends.ElementAt (i).pTexture != null) {
+										if (Msn_LB_ListImage [i].sprite == null || Msn_LB_ListImage [i].sprite.texture != CALVILIO_GameView.pCALVILIO_ScrollData_MC_FbFriends.ElementAt (i).pTexture)
+											Msn_LB_ListImage [i].sprite = Sprite.Create (CALVILIO_GameView.pCALVILIO_ScrollData_MC_FbFriends.ElementAt (i).pTexture, new Rect (0, 0, CALVILIO_GameView.pCALVILIO_ScrollData_MC_FbFriends.ElementAt (i).pTexture.width, CALVILIO_GameView.pCALVILIO_ScrollData_MC_FbFriends.ElementAt (i).pTexture.height), Vector2.zero);
+									}
 									if(CALVILIO_GameView.pCALVILIO_ScrollData_MC_FbFriends.ElementAt (i)!=null && CALVILIO_GameView.pCALVILIO_ScrollData_MC_FbFriends.ElementAt (i).Id.Equals(fbUserId))
 									{
 										Msn_LB_ListRank [i].color=Color.yellow;
@@ -1014,7 +1019,8 @@ public class MissionEndManager : MonoBehaviour
 										if(!Msn_LB_DotListImage[i].enabled)
 											Msn_LB_DotListImage[i].enabled=true;
 										if (CALVILIO_GameView.pCALVILIO_ScrollData_MC_FbGlobal.ElementAt (i).pTexture != null) {
-											Msn_LB_DotListImage [i].sprite = Sprite.Create (CALVILIO_GameView.pCALVILIO_ScrollData_MC_FbGlobal.ElementAt (i).pTexture, new Rect (0, 0, CALVILIO_GameView.pCALVILIO_ScrollData_MC_FbGlobal.ElementAt (i).pTexture.width, CALVILIO_GameView.pCALVILIO_ScrollData_MC_FbGlobal.ElementAt (i).pTexture.height), Vector2.zero);
+											if (Msn_LB_DotListImage [i].sprite == null || Msn_LB_DotListImage [i].sprite.texture != CALVILIO_GameView.pCALVILIO_ScrollData_MC_FbGlobal.ElementAt (i).pTexture)
+												Msn_LB_DotListImage [i].sprite = Sprite.Create (CALVILIO_GameView.pCALVILIO_ScrollData_MC_FbGlobal.ElementAt (i).pTexture, new Rect (0, 0, CALVILIO_GameView.pCALVILIO_ScrollData_MC_FbGlobal.ElementAt (i).pTexture.width, CALVILIO_GameView.pCALVILIO_ScrollData_MC_FbGlobal.ElementAt (i).pTexture.height), Vector2.zero);
 										}
 									}
 									else
@@ -1054,7 +1060,8 @@ public class MissionEndManager : MonoBehaviour
 										if(!Msn_LB_ListImage[i].enabled)
 											Msn_LB_ListImage[i].enabled=true;
 										if (CALVILIO_GameView.pCALVILIO_ScrollData_MC_FbGlobal.ElementAt (i).pTexture != null) {
-											Msn_LB_ListImage [i].sprite = Sprite.Create (CALVILIO_GameView.pCALVILIO_ScrollData_MC_FbGlobal.ElementAt (i).pTexture, new Rect (0, 0, CALVILIO_GameView.pCALVILIO_ScrollData_MC_FbGlobal.ElementAt (i).pTexture.width, CALVILIO_GameView.pCALVILIO_ScrollData_MC_FbGlobal.ElementAt (i).pTexture.height), Vector2.zero);
+											if (Msn_LB_ListImage [i].sprite == null || Msn_LB_ListImage [i].sprite.texture != CALVILIO_GameView.pCALVILIO_ScrollData_MC_FbGlobal.ElementAt (i).pTexture)
+												Msn_LB_ListImage [i].sprite = Sprite.Create (CALVILIO_GameView.pCALVILIO_ScrollData_MC_FbGlobal.ElementAt (i).pTexture, new Rect (0, 0, CALVILIO_GameView.pCALVILIO_ScrollData_MC_FbGlobal.ElementAt (i).pTexture.width, CALVILIO_GameView.pCALVILIO_ScrollData_MC_FbGlobal.ElementAt (i).pTexture.height), Vector2.zero);
 										}
 									}
 									else
