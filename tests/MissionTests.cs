@@ -372,6 +372,21 @@ public class MissionTests
         Assert.Equal(coins + (idx == 0 ? dc.nRewardCount : 0), K.nTotNoOfCoins);
     }
 
+    [Fact]
+    public void Daily_SecondClaimDuringTheFirstFlyIn_LeavesNoRewardFlying()
+    {
+        Scene.Build();
+        UnlockDaily();
+        Pref._Set<int>("DailyChallengeDay", (int)(GV.currentTimeSecs() / 86400));
+        Pref._Set<string>("DailyChallengeState", "11");
+        Pref._SaveAll();
+        Scene.Build(true);
+        const string ROW = "DailyChallengeScreenCanvas/DailyChallengesScroll/Contents/";
+        Scene.Run("tap HomeScreenCanvas/DailyBtn HomeScreenManager.HS_dailyCHallenge", "wait 1", "tap " + ROW + "0 DailyChallengeScreenEvents.DailyChallengeTabBtnClick",
+            "wait 0.3", "tap " + ROW + "1 DailyChallengeScreenEvents.DailyChallengeTabBtnClick", "wait 2");
+        Assert.Null(GameHost.FindPath("parentCanvas", false));
+    }
+
     [Theory]
     [InlineData(0, true)]
     [InlineData(-1, false)]
