@@ -270,14 +270,8 @@ public class CALVILIO_CollectionAnim : MonoBehaviour
     public void SetCanvas_CollectionAnimData_WorldSpace(GameObject GO_ParentObj,Vector2 anchor_start, Vector2 anchor_mid, Vector2 anchor_end, Vector2 _vSrc, Vector2 _vCenter, Vector2 _vDst, Vector3 _vSrc_scale, Vector3 _vCenter_scale, Vector3 _vDst_scale, float _fTime,
                                                 float _fTimeDelay, Sprite _strImage, float _fWidth, float _fHeight, int _nTotalCount)
     {
-        // Icons of a previous run still playing here are destroyed before the list is replaced.
-        if (bCollectAnim && GO_ChildObj != null)
-        {
-            foreach (GameObject child in GO_ChildObj)
-            {
-                Destroy(child);
-            }
-        }
+        // Icons of a previous run still playing here are destroyed first, as on disable.
+        OnDisable();
         bisWorldCanvas = true;
         bCollectAnim = true;
         childAnimData.Clear();
