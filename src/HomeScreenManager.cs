@@ -364,7 +364,6 @@ public class HomeScreenManager : MonoBehaviour {
                 !CALVILIO_GameView.AskFriendsCanvas.activeInHierarchy &&
                 !CALVILIO_GameView.SendLifeCanvas.activeInHierarchy &&
                 !CALVILIO_GameView.MailBoxCanvas.activeInHierarchy &&
-                !CALVILIO_GameView.AllShareAlert.activeInHierarchy &&
                 !CALVILIO_GameView.AchievementAlertCanvas.activeInHierarchy &&
                 CALVILIO_GameView.nScreenMode != (int)CALVILIO_GameView.SCRN_MSG.DailyChallenges)
             {
@@ -1151,7 +1150,7 @@ public class HomeScreenManager : MonoBehaviour {
         if (CALVILIO_GameView.pHero.isConnectedInternet()) {
             // The app request fetch is skipped while a delete request is being processed. The
             // mailbox still opens, showing the data already held.
-            if (CALVILIO_GameView.pFacebook.isFBLoginSucess() && CALVILIO_GameView.pFacebook.isFBLoginSucess() && !CALVILIO_GameView.bProcessDeleteAppReqCall) {
+            if (CALVILIO_GameView.pFacebook.isFBLoginSucess() && !CALVILIO_GameView.bProcessDeleteAppReqCall) {
                 CALVILIO_GameView.dMailBoxisLoading = true;
                 CALVILIO_GameView.pFacebook.ProcessAppRequest(CALVILIO_GameView.ProcessAppRequestComplete);
             }
