@@ -208,7 +208,7 @@ public class HomeScreenManager : MonoBehaviour {
         }
         else
         {
-            if (CALVILIO_GameView.pFacebook.isFBLoginSucess() && (long)CALVILIO_Preference.getInstance()._Get<float>(CALVILIO_GameView.kFBInviteLastUpdateTime) + CALVILIO_Constants.dFBInviteTime <= (long)CALVILIO_GameView.currentTimeMins())
+            if (CALVILIO_GameView.pFacebook.isFBLoginSucess() && (long)CALVILIO_Preference.getInstance()._Get<float>(CALVILIO_GameView.kFBInviteLastUpdateTime) + CALVILIO_Constants.dFBInviteTime <= CALVILIO_GameView.currentTimeMins())
             {
                 FBLogged.SetActive(true);
                 FBNotLogged.SetActive(false);
@@ -425,7 +425,7 @@ public class HomeScreenManager : MonoBehaviour {
                 MailBoxBGImage.SetActive(false);
         }
 
-        if (CALVILIO_GameView.pFacebook.isFBLoginSucess() && (long)CALVILIO_Preference.getInstance()._Get<float>(CALVILIO_GameView.kFBInviteLastUpdateTime) + CALVILIO_Constants.dFBInviteTime <= (long)CALVILIO_GameView.currentTimeMins()) {
+        if (CALVILIO_GameView.pFacebook.isFBLoginSucess() && (long)CALVILIO_Preference.getInstance()._Get<float>(CALVILIO_GameView.kFBInviteLastUpdateTime) + CALVILIO_Constants.dFBInviteTime <= CALVILIO_GameView.currentTimeMins()) {
             FBLogged.SetActive(true);
             FBNotLogged.SetActive(false);
             FBInviteHeartImg.SetActive(false);
