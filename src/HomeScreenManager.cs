@@ -725,8 +725,7 @@ public class HomeScreenManager : MonoBehaviour {
         if (CALVILIO_GameView.pHero.isConnectedInternet())
         {
             CALVILIO_GameView.bHS_moregames = true;
-            string finalWWWString = "https://www.vendor.example/mobileads/moregames/an/an_moregames_v2.php?src=streetchaser&insts=";
-            finalWWWString = "https://www.vendor.example/mobileads/moregames/an/an_moregames_v2.php?src=streetchaser&insts=" + CALVILIO_GameView.pMoregame.androidInstalledApps();
+            string finalWWWString = "https://www.vendor.example/mobileads/moregames/an/an_moregames_v2.php?src=streetchaser&insts=" + CALVILIO_GameView.pMoregame.androidInstalledApps();
             Coroutiner.StartCoroutine(CALVILIO_GameView.pMoregame.LoadUrl(finalWWWString));
             CALVILIO_GameView.MoreGamesCanvas.SetActive(true);
             // The More Games badge is cleared, and its shown time is saved, only when opened from

@@ -328,8 +328,7 @@ public class StartUpAlerts : MonoBehaviour
 					}
 					else if(FirebaseRemoteConfig.GetValue("back_method", null).DoubleValue == 0)
 					{
-						AndroidJavaClass unity;
-						unity =  new AndroidJavaClass("com.unity3d.player.UnityPlayer");
+						AndroidJavaClass unity =  new AndroidJavaClass("com.unity3d.player.UnityPlayer");
 						AndroidJavaObject currentActivity= unity.GetStatic<AndroidJavaObject>("currentActivity");
 						// moveTaskToBack(true) sends the whole task to the background, whatever
 						// activity is at its root.
@@ -341,8 +340,7 @@ public class StartUpAlerts : MonoBehaviour
 					}
 					else if(FirebaseRemoteConfig.GetValue("back_method", null).DoubleValue == 2)
 					{
-						AndroidJavaClass unity;
-						unity =  new AndroidJavaClass("com.unity3d.player.UnityPlayer");
+						AndroidJavaClass unity =  new AndroidJavaClass("com.unity3d.player.UnityPlayer");
 						AndroidJavaObject currentActivity= unity.GetStatic<AndroidJavaObject>("currentActivity");
 						currentActivity.Call<bool>("moveTaskToBack",true);
 						
