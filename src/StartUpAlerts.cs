@@ -233,42 +233,42 @@ public class StartUpAlerts : MonoBehaviour
 	//Choose Alert...
 	public static void ChooseAlert(int r)
 	{
-		if(r == 5 || r == 7)
+		if(r == (int)StartupAlertType.FConnect || r == (int)StartupAlertType.FInvite)
 		{
 			if(!CALVILIO_GameView.pFacebook.isFBLoginSucess())
 			{
-				r = 5; // Go to FB Connect 
+				r = (int)StartupAlertType.FConnect; // Go to FB Connect 
 			}
 			else
 			{
-				r = 7; // Go to FB Invite AskFriends
+				r = (int)StartupAlertType.FInvite; // Go to FB Invite AskFriends
 			}
 		}
 		CurrentAlert = r;
 
 		switch(r)
 		{
-		case 1:
-			CurrentAlert = 1;
+		case (int)StartupAlertType.CoinPack:
+			CurrentAlert = (int)StartupAlertType.CoinPack;
 			CoinPack.SetActive(true);
 			GeneralItems.SetActive (true);
 			break;
 			
-		case 2:
-			CurrentAlert = 2;
+		case (int)StartupAlertType.KeyPack:
+			CurrentAlert = (int)StartupAlertType.KeyPack;
 			KeyPack.SetActive(true);
 			GeneralItems.SetActive (true);
 			break;
 
-		case 3:
-			CurrentAlert = 3;
+		case (int)StartupAlertType.LifePack:
+			CurrentAlert = (int)StartupAlertType.LifePack;
 			LifePack.SetActive(true);
 			GeneralItems.SetActive (true);
 			break;
 
 			
-		case 4:
-			CurrentAlert = 4;
+		case (int)StartupAlertType.ComboPack:
+			CurrentAlert = (int)StartupAlertType.ComboPack;
 			ComboPack.SetActive(true);
 			// The combo panel has its own title and store texts because it hides GeneralItems.
 			ComboPack.transform.Find("TitleTxt").GetComponent<Text>().text = CALVILIO_Constants.GrabOffer+"!!!";
@@ -278,19 +278,19 @@ public class StartUpAlerts : MonoBehaviour
 			GeneralItems.SetActive (false);
 			break;
 
-		case 5:
-			CurrentAlert = 5;
+		case (int)StartupAlertType.FConnect:
+			CurrentAlert = (int)StartupAlertType.FConnect;
 			FConnect.SetActive(true);
 			GeneralItems.SetActive (false);
 			break;
 			
-		case 7:
-			CurrentAlert = 7;
+		case (int)StartupAlertType.FInvite:
+			CurrentAlert = (int)StartupAlertType.FInvite;
 			FInvite.SetActive(true);
 			GeneralItems.SetActive (false);
 			break;
-		case 6:
-			CurrentAlert = 6;
+		case (int)StartupAlertType.GDPR:
+			CurrentAlert = (int)StartupAlertType.GDPR;
 			// GeneralItems is left as it is, so the consent panel shows over whatever state it was
 			// in.
 			GDPR.SetActive (true);
@@ -320,7 +320,7 @@ public class StartUpAlerts : MonoBehaviour
 				// it is open, and otherwise leaves the app the way the remote "back_method" value
 				// says. 0 sends the task to the background, 1 kills the process, and 2 does both.
 				// Any other value does nothing.
-				if(CurrentAlert == 6)
+				if(CurrentAlert == (int)StartupAlertType.GDPR)
 				{
 					if(PrivacyWebView.activeInHierarchy)
 					{
@@ -355,11 +355,11 @@ public class StartUpAlerts : MonoBehaviour
 			}
 		}
 
-		if(CurrentAlert == 5)
+		if(CurrentAlert == (int)StartupAlertType.FConnect)
 		{
 			FBConnectHeartImg.SetActive (false);
 		}
-		else if(CurrentAlert == 7)
+		else if(CurrentAlert == (int)StartupAlertType.FInvite)
 		{
 			FBInviteHeartImg.SetActive (false);
 		}
@@ -462,19 +462,19 @@ public class StartUpAlerts : MonoBehaviour
 	public void GeneralStore()
 	{
 		ShopScreenManager.SetCurrentTab(0);
-		if(CurrentAlert == 1)
+		if(CurrentAlert == (int)StartupAlertType.CoinPack)
 		{
 			ShopScreenManager.setScrollValInTab(570f, 0f, 0.6f, 0);
 		}
-		else if(CurrentAlert == 2)
+		else if(CurrentAlert == (int)StartupAlertType.KeyPack)
 		{
 			ShopScreenManager.setScrollValInTab(570f, 322.5917f, 0.6f, 0);
 		}
-		else if(CurrentAlert == 3)
+		else if(CurrentAlert == (int)StartupAlertType.LifePack)
 		{
 			ShopScreenManager.setScrollValInTab(570f, 502.1296f, 0.6f, 0);
 		}
-		else if(CurrentAlert == 4)
+		else if(CurrentAlert == (int)StartupAlertType.ComboPack)
 		{
 			ShopScreenManager.SetCurrentTab(1);
 			ShopScreenManager.setScrollValInTab(79f, 0f, 0.6f, 1);
@@ -635,7 +635,7 @@ public class StartUpAlerts : MonoBehaviour
 		}
 		
 		// The connect panel closes at once without the animation. The invite panel stays open.
-		if(CurrentAlert == 5)
+		if(CurrentAlert == (int)StartupAlertType.FConnect)
 		{
 			closeAlertAfterTime ();
 		}
