@@ -667,8 +667,8 @@ public class HomeScreenManager : MonoBehaviour {
     public void HS_KeyAdd()
     {
         CALVILIO_GameView.pHero.playSound(6, 1, false);
-        ShopScreenManager.setScrollValInTab(570f, 322.5917f, 0.6f, 0);
-        ShopScreenManager.SetCurrentTab(0);
+        ShopScreenManager.setScrollValInTab(570f, 322.5917f, 0.6f, (int)ShopScreenTab.STORETAB);
+        ShopScreenManager.SetCurrentTab((int)ShopScreenTab.STORETAB);
         CALVILIO_GameView.setScreenMode(6);
         gameObject.SetActive(false);
         CALVILIO_GameView.ShopScreenCanvas.SetActive(true);
@@ -678,8 +678,8 @@ public class HomeScreenManager : MonoBehaviour {
     public void HS_CoinAdd()
     {
         CALVILIO_GameView.pHero.playSound(6, 1, false);
-        ShopScreenManager.setScrollValInTab(570f, 0f, 0.6f, 0);
-        ShopScreenManager.SetCurrentTab(0);
+        ShopScreenManager.setScrollValInTab(570f, 0f, 0.6f, (int)ShopScreenTab.STORETAB);
+        ShopScreenManager.SetCurrentTab((int)ShopScreenTab.STORETAB);
         CALVILIO_GameView.setScreenMode(6);
         gameObject.SetActive(false);
         CALVILIO_GameView.ShopScreenCanvas.SetActive(true);
@@ -696,8 +696,8 @@ public class HomeScreenManager : MonoBehaviour {
     public void HS_FreeLives()
     {
         CALVILIO_GameView.pHero.playSound(6, 1, false);
-        ShopScreenManager.SetCurrentTab(3);
-        ShopScreenManager.setScrollValInTab(30f, 0f, 0.6f, 3);
+        ShopScreenManager.SetCurrentTab((int)ShopScreenTab.FREETAB);
+        ShopScreenManager.setScrollValInTab(30f, 0f, 0.6f, (int)ShopScreenTab.FREETAB);
         CALVILIO_GameView.setScreenMode(6);
         gameObject.SetActive(false);
         CALVILIO_GameView.ShopScreenCanvas.SetActive(true);
@@ -772,8 +772,8 @@ public class HomeScreenManager : MonoBehaviour {
 
     public void HS_ShopBtn()
     {
-        ShopScreenManager.setScrollValInTab(570f, 0f, 0.6f, 0);
-        ShopScreenManager.SetCurrentTab(0);
+        ShopScreenManager.setScrollValInTab(570f, 0f, 0.6f, (int)ShopScreenTab.STORETAB);
+        ShopScreenManager.SetCurrentTab((int)ShopScreenTab.STORETAB);
         CALVILIO_GameView.pHero.playSound(6, 1, false);
         gameObject.SetActive(false);
         CALVILIO_GameView.setScreenMode(6);

@@ -461,23 +461,23 @@ public class StartUpAlerts : MonoBehaviour
 	/// </summary>
 	public void GeneralStore()
 	{
-		ShopScreenManager.SetCurrentTab(0);
+		ShopScreenManager.SetCurrentTab((int)ShopScreenTab.STORETAB);
 		if(CurrentAlert == (int)StartupAlertType.CoinPack)
 		{
-			ShopScreenManager.setScrollValInTab(570f, 0f, 0.6f, 0);
+			ShopScreenManager.setScrollValInTab(570f, 0f, 0.6f, (int)ShopScreenTab.STORETAB);
 		}
 		else if(CurrentAlert == (int)StartupAlertType.KeyPack)
 		{
-			ShopScreenManager.setScrollValInTab(570f, 322.5917f, 0.6f, 0);
+			ShopScreenManager.setScrollValInTab(570f, 322.5917f, 0.6f, (int)ShopScreenTab.STORETAB);
 		}
 		else if(CurrentAlert == (int)StartupAlertType.LifePack)
 		{
-			ShopScreenManager.setScrollValInTab(570f, 502.1296f, 0.6f, 0);
+			ShopScreenManager.setScrollValInTab(570f, 502.1296f, 0.6f, (int)ShopScreenTab.STORETAB);
 		}
 		else if(CurrentAlert == (int)StartupAlertType.ComboPack)
 		{
-			ShopScreenManager.SetCurrentTab(1);
-			ShopScreenManager.setScrollValInTab(79f, 0f, 0.6f, 1);
+			ShopScreenManager.SetCurrentTab((int)ShopScreenTab.COMBOTAB);
+			ShopScreenManager.setScrollValInTab(79f, 0f, 0.6f, (int)ShopScreenTab.COMBOTAB);
 		}
 
 
