@@ -80,12 +80,12 @@ public class NickNameScreenManager : MonoBehaviour
 				if (!CALVILIO_GameView.SettingsCanvas.activeInHierarchy)
 				{
 					CALVILIO_GameView.HomeScreenCanvas.SetActive(false);
-					CALVILIO_GameView.pHero.nGameMode = 1;
+					CALVILIO_GameView.pHero.nGameMode = (int)GameType.GAME_MISSION;
 					CALVILIO_GameView.setScreenMode(9);
 					base.gameObject.SetActive(false);
 					// setScreenMode(9) may leave the mode at 0. In that case the home screen is
 					// turned back on so the screen is not blank.
-					if (CALVILIO_GameView.nScreenMode == 0)
+					if (CALVILIO_GameView.nScreenMode == (int)CALVILIO_GameView.SCRN_MSG.HomeScreen)
 					{
 						CALVILIO_GameView.HomeScreenCanvas.SetActive(true);
 					}
@@ -124,7 +124,7 @@ public class NickNameScreenManager : MonoBehaviour
 			if (!CALVILIO_GameView.SettingsCanvas.activeInHierarchy)
 			{
 				CALVILIO_GameView.HomeScreenCanvas.SetActive(false);
-				CALVILIO_GameView.pHero.nGameMode = 1;
+				CALVILIO_GameView.pHero.nGameMode = (int)GameType.GAME_MISSION;
 				CALVILIO_GameView.setScreenMode(9);
 				base.gameObject.SetActive(false);
 				return;
@@ -142,7 +142,7 @@ public class NickNameScreenManager : MonoBehaviour
 			if (!CALVILIO_GameView.SettingsCanvas.activeInHierarchy)
 			{
 				CALVILIO_GameView.HomeScreenCanvas.SetActive(false);
-				CALVILIO_GameView.pHero.nGameMode = 1;
+				CALVILIO_GameView.pHero.nGameMode = (int)GameType.GAME_MISSION;
 				CALVILIO_GameView.setScreenMode(9);
 			}
 			CALVILIO_GameView.strNickName = textField.text;
