@@ -231,22 +231,22 @@ public class StartUpAlerts : MonoBehaviour
 	}
 
 	//Choose Alert...
-	public static void ChooseAlert(int r)
+	public static void ChooseAlert(int alertType)
 	{
-		if(r == (int)StartupAlertType.FConnect || r == (int)StartupAlertType.FInvite)
+		if(alertType == (int)StartupAlertType.FConnect || alertType == (int)StartupAlertType.FInvite)
 		{
 			if(!CALVILIO_GameView.pFacebook.isFBLoginSucess())
 			{
-				r = (int)StartupAlertType.FConnect; // Go to FB Connect 
+				alertType = (int)StartupAlertType.FConnect; // Go to FB Connect 
 			}
 			else
 			{
-				r = (int)StartupAlertType.FInvite; // Go to FB Invite AskFriends
+				alertType = (int)StartupAlertType.FInvite; // Go to FB Invite AskFriends
 			}
 		}
-		CurrentAlert = r;
+		CurrentAlert = alertType;
 
-		switch(r)
+		switch(alertType)
 		{
 		case (int)StartupAlertType.CoinPack:
 			CurrentAlert = (int)StartupAlertType.CoinPack;
