@@ -337,13 +337,13 @@ public class SettingsScreenManager : MonoBehaviour
     public void OnLanguageSelected()
     {
         CALVILIO_GameView.pHero.playSound(6, 1.0f, false);
-        GameObject obj = EventSystem.current.currentSelectedGameObject;
+        GameObject selectedObj = EventSystem.current.currentSelectedGameObject;
         int idx = 0;
         // Each language button's object name is its numeric language index; a selection whose name
         // does not parse as an integer is ignored and leaves selectedLanguage unchanged.
-        bool b = int.TryParse(obj.name,out idx);
+        bool parsed = int.TryParse(selectedObj.name,out idx);
 
-        if(b == false)
+        if(parsed == false)
         {
             return;
         }
@@ -354,7 +354,7 @@ public class SettingsScreenManager : MonoBehaviour
 
         foreach(Text text in texts)
 		{
-            if(string.Equals(text.transform.parent.name, obj.name))
+            if(string.Equals(text.transform.parent.name, selectedObj.name))
             {
                 text.color = Color.white;
             }
@@ -389,7 +389,7 @@ public class SettingsScreenManager : MonoBehaviour
         StartCoroutine(LoadLangugaeDatas(loadingCompleted));
     }
 
-    IEnumerator LoadLangugaeDatas(Action IsLoaded)
+    IEnumerator LoadLangugaeDatas(Action onLoaded)
     {
         // Waiting one frame lets the loading overlay activated in OnLanguageOkay draw before the
         // loads below block the main thread.
@@ -430,7 +430,7 @@ public class SettingsScreenManager : MonoBehaviour
         // The overlay stays up at least 1.5 seconds even when loading finishes at once, then the
         // callback hides it and the language tab.
         yield return new WaitForSeconds(1.5f);
-        IsLoaded();
+        onLoaded();
     }
 
     public void OnLanguageLoadSuccess()
