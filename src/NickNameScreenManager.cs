@@ -25,14 +25,14 @@ public class NickNameScreenManager : MonoBehaviour
 
 	private void Awake()
 	{
-		GameObject gameObject = base.transform.Find("MasterObj").gameObject;
-		NickNameAnim = gameObject.GetComponent<Animation>();
-		textField = gameObject.transform.Find("InputField").GetComponent<InputField>();
-		placeHolderText = gameObject.transform.Find("InputField").transform.Find("Placeholder").GetComponent<Text>();
-		nickNameOkBtn = gameObject.transform.Find("Button").GetComponent<Button>();
-		headingTxt = gameObject.transform.Find("Heading").GetComponent<Text>();
-		btnOktext = gameObject.transform.Find("Button").GetComponentInChildren<Text>();
-		NicnNameHandTap = gameObject.transform.Find("HandTapAnimationNickName").gameObject;
+		GameObject masterObj = base.transform.Find("MasterObj").gameObject;
+		NickNameAnim = masterObj.GetComponent<Animation>();
+		textField = masterObj.transform.Find("InputField").GetComponent<InputField>();
+		placeHolderText = masterObj.transform.Find("InputField").transform.Find("Placeholder").GetComponent<Text>();
+		nickNameOkBtn = masterObj.transform.Find("Button").GetComponent<Button>();
+		headingTxt = masterObj.transform.Find("Heading").GetComponent<Text>();
+		btnOktext = masterObj.transform.Find("Button").GetComponentInChildren<Text>();
+		NicnNameHandTap = masterObj.transform.Find("HandTapAnimationNickName").gameObject;
 		buttonClickTimes = 0;
 		if (PlayerPrefs.HasKey(CALVILIO_GameView.kGetNickName))
 		{
