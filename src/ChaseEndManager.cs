@@ -291,9 +291,9 @@ public class ChaseEndManager : MonoBehaviour {
             // content lands exactly on destY. With a zero duration the division gives infinity and
             // the content jumps straight to destY.
             float percent = scrollTimer / scrollDuration;
-            // Despite the name, this is the vertical position; only Y is animated and X is kept.
-            float curX = Mathf.Lerp(srcY, destY, percent);
-            CaughtScrollRT.transform.localPosition = new Vector2(CaughtScrollRT.transform.localPosition.x, curX);
+            // Only Y is animated and X is kept.
+            float curY = Mathf.Lerp(srcY, destY, percent);
+            CaughtScrollRT.transform.localPosition = new Vector2(CaughtScrollRT.transform.localPosition.x, curY);
             // The loop stops only after the frame where percent passes 1, so the clamped final
             // position is always written at least once.
             if (percent > 1.0f)
