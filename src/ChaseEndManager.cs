@@ -612,7 +612,7 @@ public class ChaseEndManager : MonoBehaviour {
 
                 if (CALVILIO_GameView.pCALVILIO_ScrollData_GameOver_Topchase != null)
                 {
-                    bool bMeInSleep = false;
+                    bool bMeInSecPlace = false;
                     int nLstSize;
                     string strUniqId = null;
                     // The global list identifies the player by the social user ID when logged in,
@@ -634,11 +634,11 @@ public class ChaseEndManager : MonoBehaviour {
                             // Same rule as the friends list: Rank must parse as an integer, and a
                             // rank above 4 selects the five-row dotted layout.
                             if (CALVILIO_GameView.pCALVILIO_ScrollData_GameOver_Topchase.ElementAt(temp).Id.Equals(strUniqId) && (int.Parse(CALVILIO_GameView.pCALVILIO_ScrollData_GameOver_Topchase.ElementAt(temp).Rank) > 4))
-                                bMeInSleep = true;
+                                bMeInSecPlace = true;
                         }
                     }
 
-                    if (bMeInSleep)
+                    if (bMeInSecPlace)
                     {
                         Chs_LB_Dots.enabled = true;
                         for (int i = 0; i < 4; i++)
@@ -672,7 +672,7 @@ public class ChaseEndManager : MonoBehaviour {
                                 CALVILIO_GameView.pCALVILIO_ScrollData_GameOver_Topchase.ElementAt(i).Name = CALVILIO_Constants.Me;
                                 Chs_LB_DotListRank[i].color = Color.yellow;
                             }
-                            if (bMeInSleep)
+                            if (bMeInSecPlace)
                             {
                                 if (i == 2)
                                     continue;
