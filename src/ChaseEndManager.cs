@@ -455,12 +455,12 @@ public class ChaseEndManager : MonoBehaviour {
                     
                     if ((CALVILIO_GameView.pFacebook.Chase_Friends != null) && !string.IsNullOrEmpty(strMeUserID) && (CALVILIO_GameView.pFacebook.Chase_Friends.ContainsKey(strMeUserID)))
                     {
-                        for (int temp = 0; temp < CALVILIO_GameView.pCALVILIO_ScrollData_GameOver_Fb.Count; temp++)
+                        for (int i = 0; i < CALVILIO_GameView.pCALVILIO_ScrollData_GameOver_Fb.Count; i++)
                         {
                             // int.Parse throws if Rank is not integer text, so every row's Rank
                             // must be numeric. Rank above 4 means the player sits outside the top
                             // four, which switches to the five-row dotted layout.
-                            if (CALVILIO_GameView.pCALVILIO_ScrollData_GameOver_Fb.ElementAt(temp).Id.Equals(strMeUserID) && (int.Parse(CALVILIO_GameView.pCALVILIO_ScrollData_GameOver_Fb.ElementAt(temp).Rank) > 4))
+                            if (CALVILIO_GameView.pCALVILIO_ScrollData_GameOver_Fb.ElementAt(i).Id.Equals(strMeUserID) && (int.Parse(CALVILIO_GameView.pCALVILIO_ScrollData_GameOver_Fb.ElementAt(i).Rank) > 4))
                                 bFrnMeInSecPlace = true;
                         }
                     }
@@ -629,11 +629,11 @@ public class ChaseEndManager : MonoBehaviour {
                     
                     if ((CALVILIO_GameView.pFacebook.Chase_Global != null) && !string.IsNullOrEmpty(strUniqId) && (CALVILIO_GameView.pFacebook.Chase_Global.ContainsKey(strUniqId)))
                     {
-                        for (int temp = 0; temp < CALVILIO_GameView.pCALVILIO_ScrollData_GameOver_Topchase.Count; temp++)
+                        for (int i = 0; i < CALVILIO_GameView.pCALVILIO_ScrollData_GameOver_Topchase.Count; i++)
                         {
                             // Same rule as the friends list: Rank must parse as an integer, and a
                             // rank above 4 selects the five-row dotted layout.
-                            if (CALVILIO_GameView.pCALVILIO_ScrollData_GameOver_Topchase.ElementAt(temp).Id.Equals(strUniqId) && (int.Parse(CALVILIO_GameView.pCALVILIO_ScrollData_GameOver_Topchase.ElementAt(temp).Rank) > 4))
+                            if (CALVILIO_GameView.pCALVILIO_ScrollData_GameOver_Topchase.ElementAt(i).Id.Equals(strUniqId) && (int.Parse(CALVILIO_GameView.pCALVILIO_ScrollData_GameOver_Topchase.ElementAt(i).Rank) > 4))
                                 bMeInSecPlace = true;
                         }
                     }
