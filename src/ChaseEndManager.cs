@@ -1005,8 +1005,8 @@ public class ChaseEndManager : MonoBehaviour {
                     CALVILIO_GameView.pHero._AudioSource2.transform.position =
                         CALVILIO_GameView.pHero.player.transform.position;
                 }
-                else if ((CALVILIO_GameView.pAnim_NoSpin.isAnimFinished() &&
-                          CALVILIO_GameView.pHero._AudioSource2.isPlaying))
+                else if (CALVILIO_GameView.pAnim_NoSpin.isAnimFinished() &&
+                         CALVILIO_GameView.pHero._AudioSource2.isPlaying)
                 {
                     CALVILIO_GameView.pHero._AudioSource2.Stop();
                     CALVILIO_GameView.bCoinWatchVideo_Sound = false;
