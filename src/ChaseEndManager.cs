@@ -348,7 +348,7 @@ public class ChaseEndManager : MonoBehaviour {
     {
         // State 2, or the tally tab being shown, draws list content. The tally tab therefore
         // ignores loading and error states entirely.
-        if(CALVILIO_GameView.nLeaderBoard_Chase_DispState == 2 || CALVILIO_GameView.nGameoverScrollType == (int)GameoverScrollType.CATCH_List)
+        if(CALVILIO_GameView.nLeaderBoard_Chase_DispState == (int)LEADERBOARD_STATES.LB_DATA_READY || CALVILIO_GameView.nGameoverScrollType == (int)GameoverScrollType.CATCH_List)
         {
             if (Chs_NoInternetTxt.enabled)
                 Chs_NoInternetTxt.enabled = false;
@@ -357,7 +357,7 @@ public class ChaseEndManager : MonoBehaviour {
 
             Alt_gameOverScrollDataSel();
         }
-        else if(CALVILIO_GameView.nLeaderBoard_Chase_DispState == 1)
+        else if(CALVILIO_GameView.nLeaderBoard_Chase_DispState == (int)LEADERBOARD_STATES.LB_NO_INTERNET)
         {
             Chs_NoInternetTxt.text = CALVILIO_Constants.NoInternet;
             Chs_NoInternetTxt.enabled = true;
@@ -370,7 +370,7 @@ public class ChaseEndManager : MonoBehaviour {
                 Chs_FInviteBtn.SetActive(false);
            draw_GameOverHighScore();
         }
-        else if(CALVILIO_GameView.nLeaderBoard_Chase_DispState == 3) 
+        else if(CALVILIO_GameView.nLeaderBoard_Chase_DispState == (int)LEADERBOARD_STATES.LB_CONNECTION_FAILED) 
         {
             if(Chs_LoadingTxt.enabled)
                 Chs_LoadingTxt.enabled = false;
@@ -386,7 +386,7 @@ public class ChaseEndManager : MonoBehaviour {
             
             draw_GameOverHighScore();
         }
-        else if(CALVILIO_GameView.nLeaderBoard_Chase_DispState == 0) 
+        else if(CALVILIO_GameView.nLeaderBoard_Chase_DispState == (int)LEADERBOARD_STATES.LB_NOT_DISPLAYED) 
         {
             if (Chs_FConnectBtn.activeInHierarchy)
                 Chs_FConnectBtn.SetActive(false);
@@ -405,12 +405,12 @@ public class ChaseEndManager : MonoBehaviour {
             // Loading turns into the "connection failed" state (3) once fLoadingTotTime seconds
             // have passed since fLoadingStrtTime.
             if ((Time.time - CALVILIO_GameView.fLoadingStrtTime) > CALVILIO_GameView.fLoadingTotTime)
-                CALVILIO_GameView.nLeaderBoard_Chase_DispState = 3;
+                CALVILIO_GameView.nLeaderBoard_Chase_DispState = (int)LEADERBOARD_STATES.LB_CONNECTION_FAILED;
         }
 
         // Retry appears only on the two leaderboard tabs when there is no internet (1) or the
         // connection failed (3). In every other case it is hidden each frame.
-        if (CALVILIO_GameView.nGameoverScrollType != (int)GameoverScrollType.CATCH_List && (CALVILIO_GameView.nLeaderBoard_Chase_DispState == 1 || CALVILIO_GameView.nLeaderBoard_Chase_DispState == 3))
+        if (CALVILIO_GameView.nGameoverScrollType != (int)GameoverScrollType.CATCH_List && (CALVILIO_GameView.nLeaderBoard_Chase_DispState == (int)LEADERBOARD_STATES.LB_NO_INTERNET || CALVILIO_GameView.nLeaderBoard_Chase_DispState == (int)LEADERBOARD_STATES.LB_CONNECTION_FAILED))
         {
             if (Chs_FConnectBtn.activeInHierarchy)
                 Chs_FConnectBtn.SetActive(false);
@@ -937,7 +937,7 @@ public class ChaseEndManager : MonoBehaviour {
             {
                 // Resetting both leaderboards to loading and restarting the timer gives the login
                 // a fresh fLoadingTotTime window before it counts as failed.
-                CALVILIO_GameView.nLeaderBoard_Chase_DispState = CALVILIO_GameView.nLeaderBoard_Mission_DispState = 0;
+                CALVILIO_GameView.nLeaderBoard_Chase_DispState = CALVILIO_GameView.nLeaderBoard_Mission_DispState = (int)LEADERBOARD_STATES.LB_NOT_DISPLAYED;
                 CALVILIO_GameView.fLoadingStrtTime = Time.time;
             }
         }
