@@ -171,11 +171,11 @@ public class MissionEndManager : MonoBehaviour
         // and requests scores again.
         if (!CALVILIO_GameView.pHero.isConnectedInternet())
         {
-            CALVILIO_GameView.nLeaderBoard_Mission_DispState = 1;
+            CALVILIO_GameView.nLeaderBoard_Mission_DispState = (int)LEADERBOARD_STATES.LB_NO_INTERNET;
         }
-        else if (CALVILIO_GameView.nLeaderBoard_Mission_DispState == 1)
+        else if (CALVILIO_GameView.nLeaderBoard_Mission_DispState == (int)LEADERBOARD_STATES.LB_NO_INTERNET)
         {
-            CALVILIO_GameView.nLeaderBoard_Mission_DispState = 0;
+            CALVILIO_GameView.nLeaderBoard_Mission_DispState = (int)LEADERBOARD_STATES.LB_NOT_DISPLAYED;
             gameViewOBJ.getScoreFromInternet(1);
         }
 		CALVILIO_GameView.pHero.playEnvironmentSound(14, 1, Vector3.zero, 0.6f, false, true, 0, 0);
@@ -193,7 +193,7 @@ public class MissionEndManager : MonoBehaviour
 			// from now.
 			if(CALVILIO_GameView.pFacebook.Mission_Global!=null && CALVILIO_GameView.pFacebook.Mission_Global.ContainsKey(CALVILIO_GameView.strDeviceID) && CALVILIO_GameView.pHero.nTotScore_Mission > 0 && CALVILIO_GameView.pFacebook.Mission_Global[CALVILIO_GameView.strDeviceID].userScore <= CALVILIO_GameView.pHero.nTotScore_Mission && CALVILIO_GameView.pHero.isConnectedInternet())
 			{
-				CALVILIO_GameView.nLeaderBoard_Mission_DispState=0;
+				CALVILIO_GameView.nLeaderBoard_Mission_DispState=(int)LEADERBOARD_STATES.LB_NOT_DISPLAYED;
 				CALVILIO_GameView.fLoadingStrtTime = Time.time;
 			}
 			// Star animations chain through Invoke: star 1 now, star 2 after 0.4 s, star 3 after
@@ -307,7 +307,7 @@ public class MissionEndManager : MonoBehaviour
             Alt_missionCompletedScrollDataSel();
             return;
 		}
-		else if (CALVILIO_GameView.nLeaderBoard_Mission_DispState == 1)
+		else if (CALVILIO_GameView.nLeaderBoard_Mission_DispState == (int)LEADERBOARD_STATES.LB_NO_INTERNET)
         {
             Msn_NoInternetTxt.text = CALVILIO_Constants.NoInternet;
             if (!Msn_NoInternetTxt.enabled)
@@ -347,7 +347,7 @@ public class MissionEndManager : MonoBehaviour
 				
 			}
         }
-        else if (CALVILIO_GameView.nLeaderBoard_Mission_DispState == 3)
+        else if (CALVILIO_GameView.nLeaderBoard_Mission_DispState == (int)LEADERBOARD_STATES.LB_CONNECTION_FAILED)
         {
             Msn_NoInternetTxt.text =CALVILIO_Constants.ConnectionFailed;
             if (!Msn_NoInternetTxt.enabled)
@@ -388,7 +388,7 @@ public class MissionEndManager : MonoBehaviour
 				Msn_LB_DotList[4].SetActive(false);
 			}
         }
-        else if (CALVILIO_GameView.nLeaderBoard_Mission_DispState == 0)
+        else if (CALVILIO_GameView.nLeaderBoard_Mission_DispState == (int)LEADERBOARD_STATES.LB_NOT_DISPLAYED)
         {
 			if(Msn_LB_List[1].activeInHierarchy || Msn_LB_DotList[1].activeInHierarchy)
 			{
@@ -434,14 +434,14 @@ public class MissionEndManager : MonoBehaviour
             // failed state 3.
             if ((Time.time - CALVILIO_GameView.fLoadingStrtTime) > CALVILIO_GameView.fLoadingTotTime)
             {
-                CALVILIO_GameView.nLeaderBoard_Mission_DispState = 3;
+                CALVILIO_GameView.nLeaderBoard_Mission_DispState = (int)LEADERBOARD_STATES.LB_CONNECTION_FAILED;
             }
             if (Msn_LB_Dots.enabled)
             {
                 Msn_LB_Dots.enabled = false;
             }
         }
-        else if (CALVILIO_GameView.nLeaderBoard_Mission_DispState == 2)
+        else if (CALVILIO_GameView.nLeaderBoard_Mission_DispState == (int)LEADERBOARD_STATES.LB_DATA_READY)
         {
             Msn_NoInternetTxt.enabled = false;
             if (Msn_LoadingTxt.enabled)
@@ -468,7 +468,7 @@ public class MissionEndManager : MonoBehaviour
         Msn_TotalScoreTxt.text = CALVILIO_GameView.pHero.nTotScore_Mission.ToString();
         // Both failure states end with the retry button and the message visible, overriding the
         // hiding done above.
-        if (CALVILIO_GameView.nLeaderBoard_Mission_DispState == 3 || CALVILIO_GameView.nLeaderBoard_Mission_DispState == 1)
+        if (CALVILIO_GameView.nLeaderBoard_Mission_DispState == (int)LEADERBOARD_STATES.LB_CONNECTION_FAILED || CALVILIO_GameView.nLeaderBoard_Mission_DispState == (int)LEADERBOARD_STATES.LB_NO_INTERNET)
         {
             MsnLB_RetryBtn.SetActive(true);
 			MsnLB_RetryTxt.text=CALVILIO_Constants.Retry;
@@ -592,7 +592,7 @@ public class MissionEndManager : MonoBehaviour
 	/// </summary>
 	private void draw_MissionGameOverScreen()
 	{
-        if (CALVILIO_GameView.nLeaderBoard_Mission_DispState == 1)
+        if (CALVILIO_GameView.nLeaderBoard_Mission_DispState == (int)LEADERBOARD_STATES.LB_NO_INTERNET)
 		{
 			Msn_FInviteBtn.SetActive(false);
 			Msn_NoInternetTxt.text=CALVILIO_Constants.NoInternet;
@@ -627,7 +627,7 @@ public class MissionEndManager : MonoBehaviour
 				
 			}
 		}
-		else if (CALVILIO_GameView.nLeaderBoard_Mission_DispState == 3)
+		else if (CALVILIO_GameView.nLeaderBoard_Mission_DispState == (int)LEADERBOARD_STATES.LB_CONNECTION_FAILED)
 		{
 			Msn_FInviteBtn.SetActive(false);
 			Msn_NoInternetTxt.text=CALVILIO_Constants.ConnectionFailed;
@@ -666,7 +666,7 @@ public class MissionEndManager : MonoBehaviour
 				
 			}
 		}
-		else if (CALVILIO_GameView.nLeaderBoard_Mission_DispState == 0)
+		else if (CALVILIO_GameView.nLeaderBoard_Mission_DispState == (int)LEADERBOARD_STATES.LB_NOT_DISPLAYED)
 		{
 			Msn_FInviteBtn.SetActive(false);
 		
@@ -698,7 +698,7 @@ public class MissionEndManager : MonoBehaviour
 			
 			if ((Time.time - CALVILIO_GameView.fLoadingStrtTime) > CALVILIO_GameView.fLoadingTotTime)
 			{
-				CALVILIO_GameView.nLeaderBoard_Mission_DispState=3;
+				CALVILIO_GameView.nLeaderBoard_Mission_DispState=(int)LEADERBOARD_STATES.LB_CONNECTION_FAILED;
 			}
 			if(Msn_LB_Dots.enabled)
 			{
@@ -716,7 +716,7 @@ public class MissionEndManager : MonoBehaviour
 				
 			}
 		}
-		else if (CALVILIO_GameView.nLeaderBoard_Mission_DispState == 2) 
+		else if (CALVILIO_GameView.nLeaderBoard_Mission_DispState == (int)LEADERBOARD_STATES.LB_DATA_READY) 
 		{
 			Msn_NoInternetTxt.enabled=false;
 			if(Msn_LoadingTxt.enabled)
@@ -734,7 +734,7 @@ public class MissionEndManager : MonoBehaviour
 
             Alt_missionCompletedScrollDataSel();
 		}
-		if (CALVILIO_GameView.nLeaderBoard_Mission_DispState == 3 || CALVILIO_GameView.nLeaderBoard_Mission_DispState == 1)
+		if (CALVILIO_GameView.nLeaderBoard_Mission_DispState == (int)LEADERBOARD_STATES.LB_CONNECTION_FAILED || CALVILIO_GameView.nLeaderBoard_Mission_DispState == (int)LEADERBOARD_STATES.LB_NO_INTERNET)
 		{
 
 			MsnLB_RetryBtn.SetActive(true);
@@ -1294,7 +1294,7 @@ public class MissionEndManager : MonoBehaviour
             // timer, but only for screen modes 0, 12, 5 and 10.
             if (CALVILIO_GameView.nScreenMode == 0 || CALVILIO_GameView.nScreenMode == 12 || CALVILIO_GameView.nScreenMode == 5 || CALVILIO_GameView.nScreenMode == 10)
             {
-				CALVILIO_GameView.nLeaderBoard_Chase_DispState=CALVILIO_GameView.nLeaderBoard_Mission_DispState=0;
+				CALVILIO_GameView.nLeaderBoard_Chase_DispState=CALVILIO_GameView.nLeaderBoard_Mission_DispState=(int)LEADERBOARD_STATES.LB_NOT_DISPLAYED;
 				CALVILIO_GameView.fLoadingStrtTime = Time.time;
 			}
 		}
