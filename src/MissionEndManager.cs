@@ -155,7 +155,7 @@ public class MissionEndManager : MonoBehaviour
         }
         // In game mode 1 on screen mode 5, when the mission already has a star count (not -1),
         // both coin counters are hidden and the reward-video counter is switched off.
-        if (CALVILIO_GameView.pHero.nGameMode == 1 && CALVILIO_GameView.nScreenMode == 5 && CALVILIO_GameView.pHero.pMissionData.nLevelStarCount != -1)
+        if (CALVILIO_GameView.pHero.nGameMode == (int)GameType.GAME_MISSION && CALVILIO_GameView.nScreenMode == 5 && CALVILIO_GameView.pHero.pMissionData.nLevelStarCount != -1)
         {
             Msn_CoinCntImg.SetActive(false);
             Msn_WatchVideoCoinCntImg.SetActive(false);
@@ -267,7 +267,7 @@ public class MissionEndManager : MonoBehaviour
 		W_MsnWorldTxt.text=CALVILIO_Constants.World;
 		// Skip is offered only after a failed mission in mode 1, at or past the furthest unlocked
 		// level, after at least 4 retries.
-		if (CALVILIO_GameView.nScreenMode != 10 && CALVILIO_GameView.pHero.nGameMode == 1 && CALVILIO_GameView.pHero.pMissionData!=null && CALVILIO_GameView.pHero.nMissionID+1 >= CALVILIO_GameView.pMapObj.getUnlockedLevel() && CALVILIO_GameView.pHero.pMissionData.nRetryCount >= 4)
+		if (CALVILIO_GameView.nScreenMode != 10 && CALVILIO_GameView.pHero.nGameMode == (int)GameType.GAME_MISSION && CALVILIO_GameView.pHero.pMissionData!=null && CALVILIO_GameView.pHero.nMissionID+1 >= CALVILIO_GameView.pMapObj.getUnlockedLevel() && CALVILIO_GameView.pHero.pMissionData.nRetryCount >= 4)
         {
             Msn_SkipBtn.SetActive(true);
         }
@@ -1139,7 +1139,7 @@ public class MissionEndManager : MonoBehaviour
 			Msn_WatchVideoCoinCntImg.SetActive(false);
             // Same hiding rule as in OnEnable, so the counter stays hidden for an already-starred
             // mode 1 mission on screen mode 5.
-            if (CALVILIO_GameView.pHero.nGameMode == 1 && CALVILIO_GameView.nScreenMode == 5 && CALVILIO_GameView.pHero.pMissionData.nLevelStarCount != -1)
+            if (CALVILIO_GameView.pHero.nGameMode == (int)GameType.GAME_MISSION && CALVILIO_GameView.nScreenMode == 5 && CALVILIO_GameView.pHero.pMissionData.nLevelStarCount != -1)
             {
                 Msn_CoinCntImg.SetActive(false);
             }
