@@ -569,7 +569,7 @@ public class MissionEndManager : MonoBehaviour
         // number.
         if (CALVILIO_GameView.canpostFeedStory == true)
         {
-            CALVILIO_GameView.postFeedStory(0, (CALVILIO_GameView.pHero.nMissionID + 1).ToString(), "0");
+            CALVILIO_GameView.postFeedStory((int)CALVILIO_GameView.deLinkURLtype.MissionScreen, (CALVILIO_GameView.pHero.nMissionID + 1).ToString(), "0");
         }
 	}
     /// <summary>
@@ -1117,7 +1117,7 @@ public class MissionEndManager : MonoBehaviour
 		}
 		else
 		{
-			Msn_CoinCount.text=((int)CALVILIO_GameView.pAnim_NoSpin.easeFunctions(CALVILIO_GameView.fCoinWatchVideoPrevVal,CALVILIO_Constants.nNoOfCollectedCoins,1,0)).ToString();
+			Msn_CoinCount.text=((int)CALVILIO_GameView.pAnim_NoSpin.easeFunctions(CALVILIO_GameView.fCoinWatchVideoPrevVal,CALVILIO_Constants.nNoOfCollectedCoins,1,(int)Anim_NoSpin.Ease_Types.linear)).ToString();
 			// While the coin count animates and sound is on (nSound 0), clip 16 loops at the
 			// player's position. It stops, and the flag clears, once the animation reports
 			// finished.
@@ -1292,7 +1292,7 @@ public class MissionEndManager : MonoBehaviour
 			CALVILIO_GameView.pHero.bCanShowAdOnForeGround =false;
             // After a login request, both the chase and mission boards go to loading with a fresh
             // timer, but only for screen modes 0, 12, 5 and 10.
-            if (CALVILIO_GameView.nScreenMode == 0 || CALVILIO_GameView.nScreenMode == 12 || CALVILIO_GameView.nScreenMode == 5 || CALVILIO_GameView.nScreenMode == 10)
+            if (CALVILIO_GameView.nScreenMode == (int)CALVILIO_GameView.SCRN_MSG.HomeScreen || CALVILIO_GameView.nScreenMode == (int)CALVILIO_GameView.SCRN_MSG.ChaseEndScreen || CALVILIO_GameView.nScreenMode == (int)CALVILIO_GameView.SCRN_MSG.MissionResultScreen || CALVILIO_GameView.nScreenMode == (int)CALVILIO_GameView.SCRN_MSG.DailyChallengeScreen)
             {
 				CALVILIO_GameView.nLeaderBoard_Chase_DispState=CALVILIO_GameView.nLeaderBoard_Mission_DispState=(int)LEADERBOARD_STATES.LB_NOT_DISPLAYED;
 				CALVILIO_GameView.fLoadingStrtTime = Time.time;
