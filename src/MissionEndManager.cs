@@ -1278,8 +1278,7 @@ public class MissionEndManager : MonoBehaviour
 		if(CALVILIO_GameView.pHero.isConnectedInternet())
 		{
 			gameViewOBJ.refreshFBListIfneeded();
-            int s_i_type=1;
-			gameViewOBJ.getScoreFromInternet(s_i_type);
+			gameViewOBJ.getScoreFromInternet(1);
 		}
 		
 	}
