@@ -764,7 +764,7 @@ public class MissionEndManager : MonoBehaviour
 					if (CALVILIO_GameView.pCALVILIO_ScrollData_MC_FbFriends != null) 
 					{
 
-						bool bFBid=false;
+						bool bMeInSecPlace=false;
 						if(CALVILIO_GameView.pFacebook.Mission_Friends!=null && !string.IsNullOrEmpty(fbUserId) && CALVILIO_GameView.pFacebook.Mission_Friends.ContainsKey(fbUserId))
 						{
 							for(int i = 0; i < CALVILIO_GameView.pCALVILIO_ScrollData_MC_FbFriends.Count; i++)
@@ -773,14 +773,14 @@ public class MissionEndManager : MonoBehaviour
 								// once, any of its ranks above 4 selects the dotted layout.
 								if (CALVILIO_GameView.pCALVILIO_ScrollData_MC_FbFriends.ElementAt(i).Id.Equals(fbUserId) && int.Parse(CALVILIO_GameView.pCALVILIO_ScrollData_MC_FbFriends.ElementAt(i).Rank)>4)
 								{
-									bFBid=true;
+									bMeInSecPlace=true;
 								}
 							}
 						}
 
 						// The dotted layout needs the player's own entry present with Rank greater
 						// than 4. int.Parse throws if any checked Rank is not a plain integer.
-						if(bFBid)
+						if(bMeInSecPlace)
 						{
 							icount=5;
 							Msn_LB_Dots.enabled=true;
@@ -813,7 +813,7 @@ public class MissionEndManager : MonoBehaviour
 
 							if (i < CALVILIO_GameView.pCALVILIO_ScrollData_MC_FbFriends.Count) 
 							{
-								if (bFBid) 
+								if (bMeInSecPlace) 
 								{
 									// Dotted row index 2 is never filled here. It keeps whatever
 									// text, colour and sprite it already had.
@@ -954,7 +954,7 @@ public class MissionEndManager : MonoBehaviour
 				}
 				if (CALVILIO_GameView.pCALVILIO_ScrollData_MC_FbGlobal != null) 
 				{
-					bool bFBid=false;
+					bool bMeInSecPlace=false;
 					icount=4;
 
 					// When logged in, the player is found in the world list by Facebook user id;
@@ -976,12 +976,12 @@ public class MissionEndManager : MonoBehaviour
 						{
 							if (CALVILIO_GameView.pCALVILIO_ScrollData_MC_FbGlobal.ElementAt(i).Id.Equals(lbLook) && int.Parse(CALVILIO_GameView.pCALVILIO_ScrollData_MC_FbGlobal.ElementAt(i).Rank)>4)
 							{
-								bFBid=true;
+								bMeInSecPlace=true;
 							}
 						}
 					}
 
-					if(bFBid)
+					if(bMeInSecPlace)
 					{
 						icount=5;
 						Msn_LB_Dots.enabled=true;
@@ -1007,7 +1007,7 @@ public class MissionEndManager : MonoBehaviour
 					{
 							if (i < CALVILIO_GameView.pCALVILIO_ScrollData_MC_FbGlobal.Count) 
 							{
-								if (bFBid) 
+								if (bMeInSecPlace) 
 								{
 									if(i==2)
 									continue;
