@@ -295,10 +295,6 @@ public class MissionEndManager : MonoBehaviour
 			{
 				MsnLB_RetryBtn.SetActive(false);
 			}
-            if (MsnLB_RetryBtn.activeInHierarchy)
-            {
-                MsnLB_RetryBtn.SetActive(false);
-            }
 
             if (Msn_FInviteBtn.activeInHierarchy)
 			{
@@ -447,10 +443,6 @@ public class MissionEndManager : MonoBehaviour
             if (Msn_LoadingTxt.enabled)
             {
                 Msn_LoadingTxt.enabled = false;
-            }
-            if (MsnLB_RetryBtn.activeInHierarchy)
-            {
-                MsnLB_RetryBtn.SetActive(false);
             }
             if (MsnLB_RetryBtn.activeInHierarchy)
             {
@@ -727,10 +719,6 @@ public class MissionEndManager : MonoBehaviour
 			{
 				MsnLB_RetryBtn.SetActive(false);
 			}
-            if (MsnLB_RetryBtn.activeInHierarchy)
-            {
-                MsnLB_RetryBtn.SetActive(false);
-            }
 
             Alt_missionCompletedScrollDataSel();
 		}
