@@ -11,7 +11,7 @@ public class AiFacesAnim : MonoBehaviour {
     Animation[] AI_FaceAnim;
     Animation[] AI_FaceCaughtAnim;
     bool isPlayed = false;
-    int iVal = 0;
+    int curFaceIdx = 0;
     bool allPlayed = false;
     Image[] Chs_AI_Faces;
     Image[] Chs_AI_FacesCaught;
@@ -27,7 +27,7 @@ public class AiFacesAnim : MonoBehaviour {
             Chs_AI_Faces[i] = transform.Find("AI_" + i).GetComponent<Image>();
             AI_FaceAnim[i] = transform.Find("AI_" + i).GetComponent<Animation>();
             Chs_AI_Faces[i].enabled = false;
-            iVal = 0;
+            curFaceIdx = 0;
             isPlayed = false;
             allPlayed = false;
             Chs_AI_FacesCaught[i] = transform.Find("CaughtCross_" + i).GetComponent<Image>();
@@ -42,7 +42,7 @@ public class AiFacesAnim : MonoBehaviour {
     /// </summary>
     void OnDisable()
     {
-        iVal = 0;
+        curFaceIdx = 0;
         for (int i = 0; i < 10; i++)
         {
             Chs_AI_Faces[i].enabled = false;
@@ -77,53 +77,53 @@ public class AiFacesAnim : MonoBehaviour {
 
         if (!isPlayed)
         {
-            if (iVal == 0)
+            if (curFaceIdx == 0)
             {
-                Chs_AI_Faces[iVal].enabled = true;
+                Chs_AI_Faces[curFaceIdx].enabled = true;
             }
             // nCurBustedBadgeIdx counts cross marks shown; one more cross is revealed per portrait
             // until it reaches nAIPlayerIndex.
             if (CALVILIO_GameView.nCurBustedBadgeIdx < CALVILIO_GameView.pHero.nAIPlayerIndex)
             {
-                Chs_AI_FacesCaught[iVal].enabled = true;
+                Chs_AI_FacesCaught[curFaceIdx].enabled = true;
                 CALVILIO_GameView.nCurBustedBadgeIdx++;
-                AI_FaceCaughtAnim[iVal].Play();
+                AI_FaceCaughtAnim[curFaceIdx].Play();
             }
-            AI_FaceAnim[iVal].Play();
+            AI_FaceAnim[curFaceIdx].Play();
         }
-        // Moves to the next portrait as soon as the current animation has started; iVal stops at
-        // 9.
-        if (AI_FaceAnim[iVal].isPlaying && iVal < 9)
+        // Moves to the next portrait as soon as the current animation has started; curFaceIdx
+        // stops at 9.
+        if (AI_FaceAnim[curFaceIdx].isPlaying && curFaceIdx < 9)
         {
             isPlayed = true;
-            iVal++;
+            curFaceIdx++;
         }
 
         // Each later portrait is revealed only after the previous portrait's animation has
         // stopped.
-        if (isPlayed && iVal > 0 && !AI_FaceAnim[iVal - 1].isPlaying)
+        if (isPlayed && curFaceIdx > 0 && !AI_FaceAnim[curFaceIdx - 1].isPlaying)
         {
-            Chs_AI_Faces[iVal].enabled = true;
+            Chs_AI_Faces[curFaceIdx].enabled = true;
             if (CALVILIO_GameView.nCurBustedBadgeIdx < 10)
             {
                 if (CALVILIO_GameView.nCurBustedBadgeIdx < CALVILIO_GameView.pHero.nAIPlayerIndex)
                 {
-                    Chs_AI_FacesCaught[iVal].enabled = true;
+                    Chs_AI_FacesCaught[curFaceIdx].enabled = true;
                     CALVILIO_GameView.nCurBustedBadgeIdx++;
-                    AI_FaceCaughtAnim[iVal].Play();
+                    AI_FaceCaughtAnim[curFaceIdx].Play();
                 }
             }
             // The last slot gets a cross when nine have already been shown or the tenth enemy was
             // caught.
             if (CALVILIO_GameView.nCurBustedBadgeIdx == 9 || CALVILIO_GameView.pHero.b10thEnemyCaught)
             {
-                Chs_AI_FacesCaught[iVal].enabled = true;
-                AI_FaceCaughtAnim[iVal].Play();
+                Chs_AI_FacesCaught[curFaceIdx].enabled = true;
+                AI_FaceCaughtAnim[curFaceIdx].Play();
                 CALVILIO_GameView.nCurBustedBadgeIdx++;
             }
             
-            AI_FaceAnim[iVal].Play();
-            if (iVal == 9)
+            AI_FaceAnim[curFaceIdx].Play();
+            if (curFaceIdx == 9)
             {
                 allPlayed = true;
             }
