@@ -291,9 +291,9 @@ public class ChaseEndManager : MonoBehaviour {
             // content lands exactly on destY. With a zero duration the division gives infinity and
             // the content jumps straight to destY.
             float percent = scrollTimer / scrollDuration;
-            // Despite the name, this is the vertical position; only Y is animated and X is kept.
-            float curX = Mathf.Lerp(srcY, destY, percent);
-            CaughtScrollRT.transform.localPosition = new Vector2(CaughtScrollRT.transform.localPosition.x, curX);
+            // Only Y is animated and X is kept.
+            float curY = Mathf.Lerp(srcY, destY, percent);
+            CaughtScrollRT.transform.localPosition = new Vector2(CaughtScrollRT.transform.localPosition.x, curY);
             // The loop stops only after the frame where percent passes 1, so the clamped final
             // position is always written at least once.
             if (percent > 1.0f)
@@ -348,7 +348,7 @@ public class ChaseEndManager : MonoBehaviour {
     {
         // State 2, or the tally tab being shown, draws list content. The tally tab therefore
         // ignores loading and error states entirely.
-        if(CALVILIO_GameView.nLeaderBoard_Chase_DispState == 2 || CALVILIO_GameView.nGameoverScrollType == (int)GameoverScrollType.CATCH_List)
+        if(CALVILIO_GameView.nLeaderBoard_Chase_DispState == (int)LEADERBOARD_STATES.LB_DATA_READY || CALVILIO_GameView.nGameoverScrollType == (int)GameoverScrollType.CATCH_List)
         {
             if (Chs_NoInternetTxt.enabled)
                 Chs_NoInternetTxt.enabled = false;
@@ -357,7 +357,7 @@ public class ChaseEndManager : MonoBehaviour {
 
             Alt_gameOverScrollDataSel();
         }
-        else if(CALVILIO_GameView.nLeaderBoard_Chase_DispState == 1)
+        else if(CALVILIO_GameView.nLeaderBoard_Chase_DispState == (int)LEADERBOARD_STATES.LB_NO_INTERNET)
         {
             Chs_NoInternetTxt.text = CALVILIO_Constants.NoInternet;
             Chs_NoInternetTxt.enabled = true;
@@ -370,7 +370,7 @@ public class ChaseEndManager : MonoBehaviour {
                 Chs_FInviteBtn.SetActive(false);
            draw_GameOverHighScore();
         }
-        else if(CALVILIO_GameView.nLeaderBoard_Chase_DispState == 3) 
+        else if(CALVILIO_GameView.nLeaderBoard_Chase_DispState == (int)LEADERBOARD_STATES.LB_CONNECTION_FAILED) 
         {
             if(Chs_LoadingTxt.enabled)
                 Chs_LoadingTxt.enabled = false;
@@ -386,7 +386,7 @@ public class ChaseEndManager : MonoBehaviour {
             
             draw_GameOverHighScore();
         }
-        else if(CALVILIO_GameView.nLeaderBoard_Chase_DispState == 0) 
+        else if(CALVILIO_GameView.nLeaderBoard_Chase_DispState == (int)LEADERBOARD_STATES.LB_NOT_DISPLAYED) 
         {
             if (Chs_FConnectBtn.activeInHierarchy)
                 Chs_FConnectBtn.SetActive(false);
@@ -405,12 +405,12 @@ public class ChaseEndManager : MonoBehaviour {
             // Loading turns into the "connection failed" state (3) once fLoadingTotTime seconds
             // have passed since fLoadingStrtTime.
             if ((Time.time - CALVILIO_GameView.fLoadingStrtTime) > CALVILIO_GameView.fLoadingTotTime)
-                CALVILIO_GameView.nLeaderBoard_Chase_DispState = 3;
+                CALVILIO_GameView.nLeaderBoard_Chase_DispState = (int)LEADERBOARD_STATES.LB_CONNECTION_FAILED;
         }
 
         // Retry appears only on the two leaderboard tabs when there is no internet (1) or the
         // connection failed (3). In every other case it is hidden each frame.
-        if (CALVILIO_GameView.nGameoverScrollType != (int)GameoverScrollType.CATCH_List && (CALVILIO_GameView.nLeaderBoard_Chase_DispState == 1 || CALVILIO_GameView.nLeaderBoard_Chase_DispState == 3))
+        if (CALVILIO_GameView.nGameoverScrollType != (int)GameoverScrollType.CATCH_List && (CALVILIO_GameView.nLeaderBoard_Chase_DispState == (int)LEADERBOARD_STATES.LB_NO_INTERNET || CALVILIO_GameView.nLeaderBoard_Chase_DispState == (int)LEADERBOARD_STATES.LB_CONNECTION_FAILED))
         {
             if (Chs_FConnectBtn.activeInHierarchy)
                 Chs_FConnectBtn.SetActive(false);
@@ -455,12 +455,12 @@ public class ChaseEndManager : MonoBehaviour {
                     
                     if ((CALVILIO_GameView.pFacebook.Chase_Friends != null) && !string.IsNullOrEmpty(strMeUserID) && (CALVILIO_GameView.pFacebook.Chase_Friends.ContainsKey(strMeUserID)))
                     {
-                        for (int temp = 0; temp < CALVILIO_GameView.pCALVILIO_ScrollData_GameOver_Fb.Count; temp++)
+                        for (int i = 0; i < CALVILIO_GameView.pCALVILIO_ScrollData_GameOver_Fb.Count; i++)
                         {
                             // int.Parse throws if Rank is not integer text, so every row's Rank
                             // must be numeric. Rank above 4 means the player sits outside the top
                             // four, which switches to the five-row dotted layout.
-                            if (CALVILIO_GameView.pCALVILIO_ScrollData_GameOver_Fb.ElementAt(temp).Id.Equals(strMeUserID) && (int.Parse(CALVILIO_GameView.pCALVILIO_ScrollData_GameOver_Fb.ElementAt(temp).Rank) > 4))
+                            if (CALVILIO_GameView.pCALVILIO_ScrollData_GameOver_Fb.ElementAt(i).Id.Equals(strMeUserID) && (int.Parse(CALVILIO_GameView.pCALVILIO_ScrollData_GameOver_Fb.ElementAt(i).Rank) > 4))
                                 bFrnMeInSecPlace = true;
                         }
                     }
@@ -612,7 +612,7 @@ public class ChaseEndManager : MonoBehaviour {
 
                 if (CALVILIO_GameView.pCALVILIO_ScrollData_GameOver_Topchase != null)
                 {
-                    bool bMeInSleep = false;
+                    bool bMeInSecPlace = false;
                     int nLstSize;
                     string strUniqId = null;
                     // The global list identifies the player by the social user ID when logged in,
@@ -629,16 +629,16 @@ public class ChaseEndManager : MonoBehaviour {
                     
                     if ((CALVILIO_GameView.pFacebook.Chase_Global != null) && !string.IsNullOrEmpty(strUniqId) && (CALVILIO_GameView.pFacebook.Chase_Global.ContainsKey(strUniqId)))
                     {
-                        for (int temp = 0; temp < CALVILIO_GameView.pCALVILIO_ScrollData_GameOver_Topchase.Count; temp++)
+                        for (int i = 0; i < CALVILIO_GameView.pCALVILIO_ScrollData_GameOver_Topchase.Count; i++)
                         {
                             // Same rule as the friends list: Rank must parse as an integer, and a
                             // rank above 4 selects the five-row dotted layout.
-                            if (CALVILIO_GameView.pCALVILIO_ScrollData_GameOver_Topchase.ElementAt(temp).Id.Equals(strUniqId) && (int.Parse(CALVILIO_GameView.pCALVILIO_ScrollData_GameOver_Topchase.ElementAt(temp).Rank) > 4))
-                                bMeInSleep = true;
+                            if (CALVILIO_GameView.pCALVILIO_ScrollData_GameOver_Topchase.ElementAt(i).Id.Equals(strUniqId) && (int.Parse(CALVILIO_GameView.pCALVILIO_ScrollData_GameOver_Topchase.ElementAt(i).Rank) > 4))
+                                bMeInSecPlace = true;
                         }
                     }
 
-                    if (bMeInSleep)
+                    if (bMeInSecPlace)
                     {
                         Chs_LB_Dots.enabled = true;
                         for (int i = 0; i < 4; i++)
@@ -672,7 +672,7 @@ public class ChaseEndManager : MonoBehaviour {
                                 CALVILIO_GameView.pCALVILIO_ScrollData_GameOver_Topchase.ElementAt(i).Name = CALVILIO_Constants.Me;
                                 Chs_LB_DotListRank[i].color = Color.yellow;
                             }
-                            if (bMeInSleep)
+                            if (bMeInSecPlace)
                             {
                                 if (i == 2)
                                     continue;
@@ -937,7 +937,7 @@ public class ChaseEndManager : MonoBehaviour {
             {
                 // Resetting both leaderboards to loading and restarting the timer gives the login
                 // a fresh fLoadingTotTime window before it counts as failed.
-                CALVILIO_GameView.nLeaderBoard_Chase_DispState = CALVILIO_GameView.nLeaderBoard_Mission_DispState = 0;
+                CALVILIO_GameView.nLeaderBoard_Chase_DispState = CALVILIO_GameView.nLeaderBoard_Mission_DispState = (int)LEADERBOARD_STATES.LB_NOT_DISPLAYED;
                 CALVILIO_GameView.fLoadingStrtTime = Time.time;
             }
         }
@@ -1005,8 +1005,8 @@ public class ChaseEndManager : MonoBehaviour {
                     CALVILIO_GameView.pHero._AudioSource2.transform.position =
                         CALVILIO_GameView.pHero.player.transform.position;
                 }
-                else if ((CALVILIO_GameView.pAnim_NoSpin.isAnimFinished() &&
-                          CALVILIO_GameView.pHero._AudioSource2.isPlaying))
+                else if (CALVILIO_GameView.pAnim_NoSpin.isAnimFinished() &&
+                         CALVILIO_GameView.pHero._AudioSource2.isPlaying)
                 {
                     CALVILIO_GameView.pHero._AudioSource2.Stop();
                     CALVILIO_GameView.bCoinWatchVideo_Sound = false;

@@ -155,7 +155,7 @@ public class MissionEndManager : MonoBehaviour
         }
         // In game mode 1 on screen mode 5, when the mission already has a star count (not -1),
         // both coin counters are hidden and the reward-video counter is switched off.
-        if (CALVILIO_GameView.pHero.nGameMode == 1 && CALVILIO_GameView.nScreenMode == 5 && CALVILIO_GameView.pHero.pMissionData.nLevelStarCount != -1)
+        if (CALVILIO_GameView.pHero.nGameMode == (int)GameType.GAME_MISSION && CALVILIO_GameView.nScreenMode == 5 && CALVILIO_GameView.pHero.pMissionData.nLevelStarCount != -1)
         {
             Msn_CoinCntImg.SetActive(false);
             Msn_WatchVideoCoinCntImg.SetActive(false);
@@ -171,11 +171,11 @@ public class MissionEndManager : MonoBehaviour
         // and requests scores again.
         if (!CALVILIO_GameView.pHero.isConnectedInternet())
         {
-            CALVILIO_GameView.nLeaderBoard_Mission_DispState = 1;
+            CALVILIO_GameView.nLeaderBoard_Mission_DispState = (int)LEADERBOARD_STATES.LB_NO_INTERNET;
         }
-        else if (CALVILIO_GameView.nLeaderBoard_Mission_DispState == 1)
+        else if (CALVILIO_GameView.nLeaderBoard_Mission_DispState == (int)LEADERBOARD_STATES.LB_NO_INTERNET)
         {
-            CALVILIO_GameView.nLeaderBoard_Mission_DispState = 0;
+            CALVILIO_GameView.nLeaderBoard_Mission_DispState = (int)LEADERBOARD_STATES.LB_NOT_DISPLAYED;
             gameViewOBJ.getScoreFromInternet(1);
         }
 		CALVILIO_GameView.pHero.playEnvironmentSound(14, 1, Vector3.zero, 0.6f, false, true, 0, 0);
@@ -193,7 +193,7 @@ public class MissionEndManager : MonoBehaviour
 			// from now.
 			if(CALVILIO_GameView.pFacebook.Mission_Global!=null && CALVILIO_GameView.pFacebook.Mission_Global.ContainsKey(CALVILIO_GameView.strDeviceID) && CALVILIO_GameView.pHero.nTotScore_Mission > 0 && CALVILIO_GameView.pFacebook.Mission_Global[CALVILIO_GameView.strDeviceID].userScore <= CALVILIO_GameView.pHero.nTotScore_Mission && CALVILIO_GameView.pHero.isConnectedInternet())
 			{
-				CALVILIO_GameView.nLeaderBoard_Mission_DispState=0;
+				CALVILIO_GameView.nLeaderBoard_Mission_DispState=(int)LEADERBOARD_STATES.LB_NOT_DISPLAYED;
 				CALVILIO_GameView.fLoadingStrtTime = Time.time;
 			}
 			// Star animations chain through Invoke: star 1 now, star 2 after 0.4 s, star 3 after
@@ -267,7 +267,7 @@ public class MissionEndManager : MonoBehaviour
 		W_MsnWorldTxt.text=CALVILIO_Constants.World;
 		// Skip is offered only after a failed mission in mode 1, at or past the furthest unlocked
 		// level, after at least 4 retries.
-		if (CALVILIO_GameView.nScreenMode != 10 && CALVILIO_GameView.pHero.nGameMode == 1 && CALVILIO_GameView.pHero.pMissionData!=null && CALVILIO_GameView.pHero.nMissionID+1 >= CALVILIO_GameView.pMapObj.getUnlockedLevel() && CALVILIO_GameView.pHero.pMissionData.nRetryCount >= 4)
+		if (CALVILIO_GameView.nScreenMode != 10 && CALVILIO_GameView.pHero.nGameMode == (int)GameType.GAME_MISSION && CALVILIO_GameView.pHero.pMissionData!=null && CALVILIO_GameView.pHero.nMissionID+1 >= CALVILIO_GameView.pMapObj.getUnlockedLevel() && CALVILIO_GameView.pHero.pMissionData.nRetryCount >= 4)
         {
             Msn_SkipBtn.SetActive(true);
         }
@@ -295,10 +295,6 @@ public class MissionEndManager : MonoBehaviour
 			{
 				MsnLB_RetryBtn.SetActive(false);
 			}
-            if (MsnLB_RetryBtn.activeInHierarchy)
-            {
-                MsnLB_RetryBtn.SetActive(false);
-            }
 
             if (Msn_FInviteBtn.activeInHierarchy)
 			{
@@ -307,7 +303,7 @@ public class MissionEndManager : MonoBehaviour
             Alt_missionCompletedScrollDataSel();
             return;
 		}
-		else if (CALVILIO_GameView.nLeaderBoard_Mission_DispState == 1)
+		else if (CALVILIO_GameView.nLeaderBoard_Mission_DispState == (int)LEADERBOARD_STATES.LB_NO_INTERNET)
         {
             Msn_NoInternetTxt.text = CALVILIO_Constants.NoInternet;
             if (!Msn_NoInternetTxt.enabled)
@@ -347,7 +343,7 @@ public class MissionEndManager : MonoBehaviour
 				
 			}
         }
-        else if (CALVILIO_GameView.nLeaderBoard_Mission_DispState == 3)
+        else if (CALVILIO_GameView.nLeaderBoard_Mission_DispState == (int)LEADERBOARD_STATES.LB_CONNECTION_FAILED)
         {
             Msn_NoInternetTxt.text =CALVILIO_Constants.ConnectionFailed;
             if (!Msn_NoInternetTxt.enabled)
@@ -388,7 +384,7 @@ public class MissionEndManager : MonoBehaviour
 				Msn_LB_DotList[4].SetActive(false);
 			}
         }
-        else if (CALVILIO_GameView.nLeaderBoard_Mission_DispState == 0)
+        else if (CALVILIO_GameView.nLeaderBoard_Mission_DispState == (int)LEADERBOARD_STATES.LB_NOT_DISPLAYED)
         {
 			if(Msn_LB_List[1].activeInHierarchy || Msn_LB_DotList[1].activeInHierarchy)
 			{
@@ -434,23 +430,19 @@ public class MissionEndManager : MonoBehaviour
             // failed state 3.
             if ((Time.time - CALVILIO_GameView.fLoadingStrtTime) > CALVILIO_GameView.fLoadingTotTime)
             {
-                CALVILIO_GameView.nLeaderBoard_Mission_DispState = 3;
+                CALVILIO_GameView.nLeaderBoard_Mission_DispState = (int)LEADERBOARD_STATES.LB_CONNECTION_FAILED;
             }
             if (Msn_LB_Dots.enabled)
             {
                 Msn_LB_Dots.enabled = false;
             }
         }
-        else if (CALVILIO_GameView.nLeaderBoard_Mission_DispState == 2)
+        else if (CALVILIO_GameView.nLeaderBoard_Mission_DispState == (int)LEADERBOARD_STATES.LB_DATA_READY)
         {
             Msn_NoInternetTxt.enabled = false;
             if (Msn_LoadingTxt.enabled)
             {
                 Msn_LoadingTxt.enabled = false;
-            }
-            if (MsnLB_RetryBtn.activeInHierarchy)
-            {
-                MsnLB_RetryBtn.SetActive(false);
             }
             if (MsnLB_RetryBtn.activeInHierarchy)
             {
@@ -468,7 +460,7 @@ public class MissionEndManager : MonoBehaviour
         Msn_TotalScoreTxt.text = CALVILIO_GameView.pHero.nTotScore_Mission.ToString();
         // Both failure states end with the retry button and the message visible, overriding the
         // hiding done above.
-        if (CALVILIO_GameView.nLeaderBoard_Mission_DispState == 3 || CALVILIO_GameView.nLeaderBoard_Mission_DispState == 1)
+        if (CALVILIO_GameView.nLeaderBoard_Mission_DispState == (int)LEADERBOARD_STATES.LB_CONNECTION_FAILED || CALVILIO_GameView.nLeaderBoard_Mission_DispState == (int)LEADERBOARD_STATES.LB_NO_INTERNET)
         {
             MsnLB_RetryBtn.SetActive(true);
 			MsnLB_RetryTxt.text=CALVILIO_Constants.Retry;
@@ -569,7 +561,7 @@ public class MissionEndManager : MonoBehaviour
         // number.
         if (CALVILIO_GameView.canpostFeedStory == true)
         {
-            CALVILIO_GameView.postFeedStory(0, (CALVILIO_GameView.pHero.nMissionID + 1).ToString(), "0");
+            CALVILIO_GameView.postFeedStory((int)CALVILIO_GameView.deLinkURLtype.MissionScreen, (CALVILIO_GameView.pHero.nMissionID + 1).ToString(), "0");
         }
 	}
     /// <summary>
@@ -592,7 +584,7 @@ public class MissionEndManager : MonoBehaviour
 	/// </summary>
 	private void draw_MissionGameOverScreen()
 	{
-        if (CALVILIO_GameView.nLeaderBoard_Mission_DispState == 1)
+        if (CALVILIO_GameView.nLeaderBoard_Mission_DispState == (int)LEADERBOARD_STATES.LB_NO_INTERNET)
 		{
 			Msn_FInviteBtn.SetActive(false);
 			Msn_NoInternetTxt.text=CALVILIO_Constants.NoInternet;
@@ -627,7 +619,7 @@ public class MissionEndManager : MonoBehaviour
 				
 			}
 		}
-		else if (CALVILIO_GameView.nLeaderBoard_Mission_DispState == 3)
+		else if (CALVILIO_GameView.nLeaderBoard_Mission_DispState == (int)LEADERBOARD_STATES.LB_CONNECTION_FAILED)
 		{
 			Msn_FInviteBtn.SetActive(false);
 			Msn_NoInternetTxt.text=CALVILIO_Constants.ConnectionFailed;
@@ -666,7 +658,7 @@ public class MissionEndManager : MonoBehaviour
 				
 			}
 		}
-		else if (CALVILIO_GameView.nLeaderBoard_Mission_DispState == 0)
+		else if (CALVILIO_GameView.nLeaderBoard_Mission_DispState == (int)LEADERBOARD_STATES.LB_NOT_DISPLAYED)
 		{
 			Msn_FInviteBtn.SetActive(false);
 		
@@ -698,7 +690,7 @@ public class MissionEndManager : MonoBehaviour
 			
 			if ((Time.time - CALVILIO_GameView.fLoadingStrtTime) > CALVILIO_GameView.fLoadingTotTime)
 			{
-				CALVILIO_GameView.nLeaderBoard_Mission_DispState=3;
+				CALVILIO_GameView.nLeaderBoard_Mission_DispState=(int)LEADERBOARD_STATES.LB_CONNECTION_FAILED;
 			}
 			if(Msn_LB_Dots.enabled)
 			{
@@ -716,7 +708,7 @@ public class MissionEndManager : MonoBehaviour
 				
 			}
 		}
-		else if (CALVILIO_GameView.nLeaderBoard_Mission_DispState == 2) 
+		else if (CALVILIO_GameView.nLeaderBoard_Mission_DispState == (int)LEADERBOARD_STATES.LB_DATA_READY) 
 		{
 			Msn_NoInternetTxt.enabled=false;
 			if(Msn_LoadingTxt.enabled)
@@ -727,14 +719,10 @@ public class MissionEndManager : MonoBehaviour
 			{
 				MsnLB_RetryBtn.SetActive(false);
 			}
-            if (MsnLB_RetryBtn.activeInHierarchy)
-            {
-                MsnLB_RetryBtn.SetActive(false);
-            }
 
             Alt_missionCompletedScrollDataSel();
 		}
-		if (CALVILIO_GameView.nLeaderBoard_Mission_DispState == 3 || CALVILIO_GameView.nLeaderBoard_Mission_DispState == 1)
+		if (CALVILIO_GameView.nLeaderBoard_Mission_DispState == (int)LEADERBOARD_STATES.LB_CONNECTION_FAILED || CALVILIO_GameView.nLeaderBoard_Mission_DispState == (int)LEADERBOARD_STATES.LB_NO_INTERNET)
 		{
 
 			MsnLB_RetryBtn.SetActive(true);
@@ -764,7 +752,7 @@ public class MissionEndManager : MonoBehaviour
 					if (CALVILIO_GameView.pCALVILIO_ScrollData_MC_FbFriends != null) 
 					{
 
-						bool bFBid=false;
+						bool bMeInSecPlace=false;
 						if(CALVILIO_GameView.pFacebook.Mission_Friends!=null && !string.IsNullOrEmpty(fbUserId) && CALVILIO_GameView.pFacebook.Mission_Friends.ContainsKey(fbUserId))
 						{
 							for(int i = 0; i < CALVILIO_GameView.pCALVILIO_ScrollData_MC_FbFriends.Count; i++)
@@ -773,14 +761,14 @@ public class MissionEndManager : MonoBehaviour
 								// once, any of its ranks above 4 selects the dotted layout.
 								if (CALVILIO_GameView.pCALVILIO_ScrollData_MC_FbFriends.ElementAt(i).Id.Equals(fbUserId) && int.Parse(CALVILIO_GameView.pCALVILIO_ScrollData_MC_FbFriends.ElementAt(i).Rank)>4)
 								{
-									bFBid=true;
+									bMeInSecPlace=true;
 								}
 							}
 						}
 
 						// The dotted layout needs the player's own entry present with Rank greater
 						// than 4. int.Parse throws if any checked Rank is not a plain integer.
-						if(bFBid)
+						if(bMeInSecPlace)
 						{
 							icount=5;
 							Msn_LB_Dots.enabled=true;
@@ -813,7 +801,7 @@ public class MissionEndManager : MonoBehaviour
 
 							if (i < CALVILIO_GameView.pCALVILIO_ScrollData_MC_FbFriends.Count) 
 							{
-								if (bFBid) 
+								if (bMeInSecPlace) 
 								{
 									// Dotted row index 2 is never filled here. It keeps whatever
 									// text, colour and sprite it already had.
@@ -954,7 +942,7 @@ public class MissionEndManager : MonoBehaviour
 				}
 				if (CALVILIO_GameView.pCALVILIO_ScrollData_MC_FbGlobal != null) 
 				{
-					bool bFBid=false;
+					bool bMeInSecPlace=false;
 					icount=4;
 
 					// When logged in, the player is found in the world list by Facebook user id;
@@ -976,12 +964,12 @@ public class MissionEndManager : MonoBehaviour
 						{
 							if (CALVILIO_GameView.pCALVILIO_ScrollData_MC_FbGlobal.ElementAt(i).Id.Equals(lbLook) && int.Parse(CALVILIO_GameView.pCALVILIO_ScrollData_MC_FbGlobal.ElementAt(i).Rank)>4)
 							{
-								bFBid=true;
+								bMeInSecPlace=true;
 							}
 						}
 					}
 
-					if(bFBid)
+					if(bMeInSecPlace)
 					{
 						icount=5;
 						Msn_LB_Dots.enabled=true;
@@ -1007,7 +995,7 @@ public class MissionEndManager : MonoBehaviour
 					{
 							if (i < CALVILIO_GameView.pCALVILIO_ScrollData_MC_FbGlobal.Count) 
 							{
-								if (bFBid) 
+								if (bMeInSecPlace) 
 								{
 									if(i==2)
 									continue;
@@ -1117,7 +1105,7 @@ public class MissionEndManager : MonoBehaviour
 		}
 		else
 		{
-			Msn_CoinCount.text=((int)CALVILIO_GameView.pAnim_NoSpin.easeFunctions(CALVILIO_GameView.fCoinWatchVideoPrevVal,CALVILIO_Constants.nNoOfCollectedCoins,1,0)).ToString();
+			Msn_CoinCount.text=((int)CALVILIO_GameView.pAnim_NoSpin.easeFunctions(CALVILIO_GameView.fCoinWatchVideoPrevVal,CALVILIO_Constants.nNoOfCollectedCoins,1,(int)Anim_NoSpin.Ease_Types.linear)).ToString();
 			// While the coin count animates and sound is on (nSound 0), clip 16 loops at the
 			// player's position. It stops, and the flag clears, once the animation reports
 			// finished.
@@ -1139,7 +1127,7 @@ public class MissionEndManager : MonoBehaviour
 			Msn_WatchVideoCoinCntImg.SetActive(false);
             // Same hiding rule as in OnEnable, so the counter stays hidden for an already-starred
             // mode 1 mission on screen mode 5.
-            if (CALVILIO_GameView.pHero.nGameMode == 1 && CALVILIO_GameView.nScreenMode == 5 && CALVILIO_GameView.pHero.pMissionData.nLevelStarCount != -1)
+            if (CALVILIO_GameView.pHero.nGameMode == (int)GameType.GAME_MISSION && CALVILIO_GameView.nScreenMode == 5 && CALVILIO_GameView.pHero.pMissionData.nLevelStarCount != -1)
             {
                 Msn_CoinCntImg.SetActive(false);
             }
@@ -1278,8 +1266,7 @@ public class MissionEndManager : MonoBehaviour
 		if(CALVILIO_GameView.pHero.isConnectedInternet())
 		{
 			gameViewOBJ.refreshFBListIfneeded();
-            int s_i_type=1;
-			gameViewOBJ.getScoreFromInternet(s_i_type);
+			gameViewOBJ.getScoreFromInternet(1);
 		}
 		
 	}
@@ -1292,9 +1279,9 @@ public class MissionEndManager : MonoBehaviour
 			CALVILIO_GameView.pHero.bCanShowAdOnForeGround =false;
             // After a login request, both the chase and mission boards go to loading with a fresh
             // timer, but only for screen modes 0, 12, 5 and 10.
-            if (CALVILIO_GameView.nScreenMode == 0 || CALVILIO_GameView.nScreenMode == 12 || CALVILIO_GameView.nScreenMode == 5 || CALVILIO_GameView.nScreenMode == 10)
+            if (CALVILIO_GameView.nScreenMode == (int)CALVILIO_GameView.SCRN_MSG.HomeScreen || CALVILIO_GameView.nScreenMode == (int)CALVILIO_GameView.SCRN_MSG.ChaseEndScreen || CALVILIO_GameView.nScreenMode == (int)CALVILIO_GameView.SCRN_MSG.MissionResultScreen || CALVILIO_GameView.nScreenMode == (int)CALVILIO_GameView.SCRN_MSG.DailyChallengeScreen)
             {
-				CALVILIO_GameView.nLeaderBoard_Chase_DispState=CALVILIO_GameView.nLeaderBoard_Mission_DispState=0;
+				CALVILIO_GameView.nLeaderBoard_Chase_DispState=CALVILIO_GameView.nLeaderBoard_Mission_DispState=(int)LEADERBOARD_STATES.LB_NOT_DISPLAYED;
 				CALVILIO_GameView.fLoadingStrtTime = Time.time;
 			}
 		}
