@@ -354,7 +354,7 @@ public class MissionInfoScript : MonoBehaviour
 			CALVILIO_GameView.bShowMissionTapToContinue = false;
 			// Mission 13 in game mode 1 is frozen behind the bring-back demo alert. It is unfrozen
 			// here, when the player taps through.
-			if (CALVILIO_GameView.pHero.nGameMode == 1 && CALVILIO_GameView.pHero.nMissionID == 13 && !CALVILIO_GameView.bDailyChallenge)
+			if (CALVILIO_GameView.pHero.nGameMode == (int)GameType.GAME_MISSION && CALVILIO_GameView.pHero.nMissionID == 13 && !CALVILIO_GameView.bDailyChallenge)
 			{
 				CALVILIO_GameView.bBringBackDemoTapToContinueAlert = false;
 				CALVILIO_GameView.freezeGame(false);

@@ -47,10 +47,10 @@ public class PauseAlertScript : MonoBehaviour {
         gameObject.SetActive(false);
         // Life is only consumed on confirmed quits; the direct quit paths in Quit skip this call.
         CALVILIO_GameView.pHero.canDecrease_Life();
-        if (CALVILIO_GameView.pHero.nGameMode == 0) {
+        if (CALVILIO_GameView.pHero.nGameMode == (int)GameType.GAME_CHASE) {
             CALVILIO_GameView.homeScreenButtonEvents();
         }
-        else if (CALVILIO_GameView.pHero.nGameMode == 1) {
+        else if (CALVILIO_GameView.pHero.nGameMode == (int)GameType.GAME_MISSION) {
             CALVILIO_GameView.setScreenMode(9);
         } 
     }
@@ -76,7 +76,7 @@ public class PauseAlertScript : MonoBehaviour {
         if (AbortAlertAnim.isPlaying == true) { return; }
         if (ConfirmQuit.activeInHierarchy == true) { return; }
         CALVILIO_GameView.pHero.playSound(6, 1, isSoundLoop:false);
-        if (CALVILIO_GameView.pHero.nGameMode == 1) {
+        if (CALVILIO_GameView.pHero.nGameMode == (int)GameType.GAME_MISSION) {
             CALVILIO_GameView.pHero.nLastLoadedLevel = 0;
             // Adds the time spent on the pause screen to the start time, so paused seconds are not
             // counted toward the minimum play time below.
@@ -93,15 +93,15 @@ public class PauseAlertScript : MonoBehaviour {
             CALVILIO_GameView.HomeScreenCanvas.SetActive(false);
             CALVILIO_GameView.setScreenMode(22);
         }
-        else if ((CALVILIO_GameView.pHero.nGameMode == 1 && CALVILIO_GameView.pHero.nMissionID < 10)
-            || ((Time.time - CALVILIO_GameView.pHero.dMissionStrtTime <= CALVILIO_Constants.LIFE_DECREASE_MIN_TIME )&& CALVILIO_GameView.pHero.nGameMode == 1)) {
+        else if ((CALVILIO_GameView.pHero.nGameMode == (int)GameType.GAME_MISSION && CALVILIO_GameView.pHero.nMissionID < 10)
+            || ((Time.time - CALVILIO_GameView.pHero.dMissionStrtTime <= CALVILIO_Constants.LIFE_DECREASE_MIN_TIME )&& CALVILIO_GameView.pHero.nGameMode == (int)GameType.GAME_MISSION)) {
             CALVILIO_Hero.bPauseButton =false;
             CALVILIO_Hero.bStrtButton = false;
             gameObject.SetActive(false);
             CALVILIO_GameView.setScreenMode(9);
         }
-         else if ((CALVILIO_GameView.pHero.nGameMode == 0 && CALVILIO_GameView.pHero.nChaseTotAttemps < 5)
-             || ((Time.time - CALVILIO_GameView.pHero.dChaseModeStrtTime <= CALVILIO_Constants.LIFE_DECREASE_MIN_TIME )&& CALVILIO_GameView.pHero.nGameMode == 0)) {
+         else if ((CALVILIO_GameView.pHero.nGameMode == (int)GameType.GAME_CHASE && CALVILIO_GameView.pHero.nChaseTotAttemps < 5)
+             || ((Time.time - CALVILIO_GameView.pHero.dChaseModeStrtTime <= CALVILIO_Constants.LIFE_DECREASE_MIN_TIME )&& CALVILIO_GameView.pHero.nGameMode == (int)GameType.GAME_CHASE)) {
             CALVILIO_Hero.bPauseButton  =false;
             CALVILIO_Hero.bStrtButton  = false;
             gameObject.SetActive(false);
