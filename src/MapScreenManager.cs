@@ -69,8 +69,8 @@ public class MapScreenManager : MonoBehaviour
         CALVILIO_GameView.pHero.playSound(6, 1.0f);
         // The same shop tab is opened with a different scroll target: 322.5917 for keys and 0 for
         // coins.
-        ShopScreenManager.setScrollValInTab(570f, 322.5917f, 0.6f, 0);
-        ShopScreenManager.SetCurrentTab(0);
+        ShopScreenManager.setScrollValInTab(570f, 322.5917f, 0.6f, (int)ShopScreenTab.STORETAB);
+        ShopScreenManager.SetCurrentTab((int)ShopScreenTab.STORETAB);
         CALVILIO_GameView.setScreenMode(6);
         gameObject.SetActive(false);
         CALVILIO_GameView.ShopScreenCanvas.SetActive(true);
@@ -85,8 +85,8 @@ public class MapScreenManager : MonoBehaviour
             return;
 
         CALVILIO_GameView.pHero.playSound(6, 1.0f);
-        ShopScreenManager.setScrollValInTab(570f, 0f, 0.6f, 0);
-        ShopScreenManager.SetCurrentTab(0);
+        ShopScreenManager.setScrollValInTab(570f, 0f, 0.6f, (int)ShopScreenTab.STORETAB);
+        ShopScreenManager.SetCurrentTab((int)ShopScreenTab.STORETAB);
         CALVILIO_GameView.setScreenMode(6);
         gameObject.SetActive(false);
         CALVILIO_GameView.ShopScreenCanvas.SetActive(true);

@@ -214,11 +214,11 @@ public class MenuScreenManager : MonoBehaviour {
 
 
     public void HS_ShopBtn() {
-        ShopScreenManager.SetCurrentTab(0);
+        ShopScreenManager.SetCurrentTab((int)ShopScreenTab.STORETAB);
         CALVILIO_GameView.pHero.playSound(6, 1.0f, false);
         // These arguments set the shop scroll position. The Life and Key buttons pass a different
         // second value than the Coin button.
-        ShopScreenManager.setScrollValInTab(570f, 0f, 0.6f, 0);
+        ShopScreenManager.setScrollValInTab(570f, 0f, 0.6f, (int)ShopScreenTab.STORETAB);
         gameObject.SetActive(false);
         CALVILIO_GameView.setScreenMode(6);
         CALVILIO_GameView.ShopScreenCanvas.SetActive(true);
@@ -310,8 +310,8 @@ public class MenuScreenManager : MonoBehaviour {
         CALVILIO_GameView.pHero.playSound(6, 1.0f, false);
         // Tab 3 is the free-lives tab. The language of its labels is switched after the shop is
         // shown.
-        ShopScreenManager.SetCurrentTab(3);
-        ShopScreenManager.setScrollValInTab(30f, 0f, 0.6f, 3);
+        ShopScreenManager.SetCurrentTab((int)ShopScreenTab.FREETAB);
+        ShopScreenManager.setScrollValInTab(30f, 0f, 0.6f, (int)ShopScreenTab.FREETAB);
         CALVILIO_GameView.setScreenMode(6);
         gameObject.SetActive(false);
         CALVILIO_GameView.ShopScreenCanvas.SetActive(true);
@@ -401,8 +401,8 @@ public class MenuScreenManager : MonoBehaviour {
 
     public void HS_LifeAdd() {
         CALVILIO_GameView.pHero.playSound(6, 1.0f, false);
-        ShopScreenManager.setScrollValInTab(570f, 502.1296f, 0.6f, 0);
-        ShopScreenManager.SetCurrentTab(0);
+        ShopScreenManager.setScrollValInTab(570f, 502.1296f, 0.6f, (int)ShopScreenTab.STORETAB);
+        ShopScreenManager.SetCurrentTab((int)ShopScreenTab.STORETAB);
         CALVILIO_GameView.setScreenMode(6);
         CALVILIO_GameView.MenuScreenCanvas.SetActive(false);
         CALVILIO_GameView.ShopScreenCanvas.SetActive(true);
@@ -411,8 +411,8 @@ public class MenuScreenManager : MonoBehaviour {
 
     public void HS_KeyAdd() {
         CALVILIO_GameView.pHero.playSound(6, 1.0f, false);
-        ShopScreenManager.setScrollValInTab(570f, 322.5917f, 0.6f, 0);
-        ShopScreenManager.SetCurrentTab(0);
+        ShopScreenManager.setScrollValInTab(570f, 322.5917f, 0.6f, (int)ShopScreenTab.STORETAB);
+        ShopScreenManager.SetCurrentTab((int)ShopScreenTab.STORETAB);
         CALVILIO_GameView.setScreenMode(6);
         CALVILIO_GameView.MenuScreenCanvas.SetActive(false);
         CALVILIO_GameView.ShopScreenCanvas.SetActive(true);
@@ -421,8 +421,8 @@ public class MenuScreenManager : MonoBehaviour {
 
     public void HS_CoinAdd() {
         CALVILIO_GameView.pHero.playSound(6, 1.0f, false);
-        ShopScreenManager.setScrollValInTab(570f, 0f, 0.6f, 0);
-        ShopScreenManager.SetCurrentTab(0);
+        ShopScreenManager.setScrollValInTab(570f, 0f, 0.6f, (int)ShopScreenTab.STORETAB);
+        ShopScreenManager.SetCurrentTab((int)ShopScreenTab.STORETAB);
         CALVILIO_GameView.setScreenMode(6);
         CALVILIO_GameView.MenuScreenCanvas.SetActive(false);
         CALVILIO_GameView.ShopScreenCanvas.SetActive(true);

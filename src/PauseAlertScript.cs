@@ -128,8 +128,8 @@ public class PauseAlertScript : MonoBehaviour {
         gameObject.SetActive(false);
         CALVILIO_GameView.pHero.playSound(6, 1, isSoundLoop:false);
         // Tab 2 is the boosts tab; the scroll call and nPurchaseType use the same index.
-        ShopScreenManager.SetCurrentTab(2);//to set boosts tab.
-        ShopScreenManager.setScrollValInTab(299f, 0f, 0.6f, 2);//scrolling To boost Tab
+        ShopScreenManager.SetCurrentTab((int)ShopScreenTab.BOOSTTAB);//to set boosts tab.
+        ShopScreenManager.setScrollValInTab(299f, 0f, 0.6f, (int)ShopScreenTab.BOOSTTAB);//scrolling To boost Tab
         CALVILIO_GameView.setScreenMode(6);
         CALVILIO_GameView.nPurchaseType = 2;
         CALVILIO_GameView.pHero.post_Analytics_Screen_Button_Datas("Pause","Boost", true);
