@@ -15,7 +15,7 @@ public class DailyChallengeScreenEvents : MonoBehaviour
     public static List<GameObject> DailyChallengeTabCloned;
     public Sprite DC_BlueBg, DC_TintBg, GiftBox1, GiftBox2, GiftBox3, ClaimCoin, ClaimSpin, ClaimLife;
     Text NextDC_Time, ComeBackLaterText;
-    Text ChallengeNameGetText;
+    Text CloneTabChallengeName;
     GameObject CloneTabImagePlay, CloneTabClaim, CloneTabClaimed;
     Text CloneTabPlayText, CloneTabClaimText, CloneTabDays, CloneClaimRewardCount;
     Image ClonePlayGiftImg, CloneClaimRewardImg;
@@ -271,7 +271,7 @@ public class DailyChallengeScreenEvents : MonoBehaviour
             DailyChallengeTabCloned.ElementAt(i).name = (i+1)+string.Empty;
             DailyChallengeTabCloned.ElementAt(i).transform.localScale = Vector3.one;
 
-            ChallengeNameGetText = DailyChallengeTabCloned.ElementAt(i).transform.Find("ChallengeName").GetComponent<Text>();
+            CloneTabChallengeName = DailyChallengeTabCloned.ElementAt(i).transform.Find("ChallengeName").GetComponent<Text>();
             CloneTabImagePlay = DailyChallengeTabCloned.ElementAt(i).transform.Find("Play").gameObject;
             CloneTabClaim = DailyChallengeTabCloned.ElementAt(i).transform.Find("Claim").gameObject;
             CloneTabClaimed = DailyChallengeTabCloned.ElementAt(i).transform.Find("Claimed").gameObject;
@@ -300,12 +300,12 @@ public class DailyChallengeScreenEvents : MonoBehaviour
             {
                 if (CALVILIO_GameView.pHero.pCALVILIO_DailyChallenge[i+1].bFinished && CALVILIO_GameView.pHero.pCALVILIO_DailyChallenge[i+1].bClaimed)
                 {
-                    ChallengeNameGetText.color = Color.white;
+                    CloneTabChallengeName.color = Color.white;
                     DailyChallengeTabCloned.ElementAt(i).GetComponent<Image>().sprite = DC_TintBg;
                 }
                 else
                 {
-                    ChallengeNameGetText.color = Color.yellow;
+                    CloneTabChallengeName.color = Color.yellow;
                     DailyChallengeTabCloned.ElementAt(i).GetComponent<Image>().sprite = DC_BlueBg;
                 }
 
@@ -355,7 +355,7 @@ public class DailyChallengeScreenEvents : MonoBehaviour
                         ClonePlayGiftImg.sprite = GiftBox3;
                     }
                 }
-                ChallengeNameGetText.text = CALVILIO_GameView.pHero.pCALVILIO_DailyChallenge[i+1].sDescription.ToString();
+                CloneTabChallengeName.text = CALVILIO_GameView.pHero.pCALVILIO_DailyChallenge[i+1].sDescription.ToString();
                 CloneTabDays.text = CALVILIO_Constants.Day + "\n" + CALVILIO_GameView.pHero.pCALVILIO_DailyChallenge[i+1].nDay.ToString();
 
                 CloneLeftTintForTab.SetActive(true);
@@ -375,7 +375,7 @@ public class DailyChallengeScreenEvents : MonoBehaviour
                 CloneTabClaim.SetActive(false);
                 CloneTabClaimed.SetActive(false);
                 CloneTabDays.enabled = false;
-                ChallengeNameGetText.enabled = false;
+                CloneTabChallengeName.enabled = false;
                 CloneDC_BgImage.sprite = DC_BlueBg;
 
                 CloneTabImagePlay.SetActive(false);
