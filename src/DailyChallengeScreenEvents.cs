@@ -68,8 +68,6 @@ public class DailyChallengeScreenEvents : MonoBehaviour
         FirstTabDays = DailyChallengeTab.transform.Find("Days").GetComponent<Text>();
         FirstDC_BgImage = DailyChallengeTab.GetComponent<Image>();
 
-        FirstTabDays = DailyChallengeTab.transform.Find("Days").GetComponent<Text>();
-
         pDailyAnim = GetComponent<CALVILIO_CollectionAnim>();
 
         dailychallScrollRT=transform.Find("DailyChallengesScroll").transform.Find("Contents").GetComponent<RectTransform>();
