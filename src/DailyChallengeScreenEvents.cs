@@ -100,7 +100,7 @@ public class DailyChallengeScreenEvents : MonoBehaviour
         // When the countdown reads exactly "24 : 00 : 00" the day has rolled over, so the cloned
         // rows are destroyed and rebuilt with the new challenge data. This check runs every frame
         // for as long as that text stays the same.
-        if (TimeZero.Equals(CALVILIO_GameView.pHero.getRemainingTimeFor_DailyChallenge().ToString()))
+        if (TimeZero.Equals(CALVILIO_GameView.pHero.getRemainingTimeFor_DailyChallenge()))
         {
             for (int i = DailyChallengeTabCloned.Count, j = 0; j < i; j++)
             {
@@ -113,7 +113,7 @@ public class DailyChallengeScreenEvents : MonoBehaviour
         }
         // NextDC_Time is only assigned during a rebuild, from the last cloned row, so this needs
         // at least one clone to exist.
-        NextDC_Time.text = CALVILIO_GameView.pHero.getRemainingTimeFor_DailyChallenge().ToString();
+        NextDC_Time.text = CALVILIO_GameView.pHero.getRemainingTimeFor_DailyChallenge();
 
         // Scroll position is reset once on the first Update after Awake, after the layout has had
         // a frame to size the content rect.
@@ -149,7 +149,7 @@ public class DailyChallengeScreenEvents : MonoBehaviour
         // Must run before NextDC_Time is read, because building the rows is what assigns that
         // text.
         CreatingDailyChallengePrefabTab();
-        NextDC_Time.text = CALVILIO_GameView.pHero.getRemainingTimeFor_DailyChallenge().ToString();
+        NextDC_Time.text = CALVILIO_GameView.pHero.getRemainingTimeFor_DailyChallenge();
 
         dailychallScrollRT.transform.localPosition = new Vector2(dailychallScrollRT.transform.localPosition.x, dailychallScrollRT.rect.size.y);
     }
@@ -188,7 +188,7 @@ public class DailyChallengeScreenEvents : MonoBehaviour
         // they stay in the scene without a reference.
         DailyChallengeTabCloned = new List<GameObject>();
 
-        FirstTabChallengeName.text = CALVILIO_GameView.pHero.pCALVILIO_DailyChallenge[0].sDescription.ToString();
+        FirstTabChallengeName.text = CALVILIO_GameView.pHero.pCALVILIO_DailyChallenge[0].sDescription;
         FirstTabDays.text = CALVILIO_Constants.Day+"\n"+CALVILIO_GameView.pHero.pCALVILIO_DailyChallenge[0].nDay.ToString();
         // Finished and claimed rows get the tinted background with white text; all other rows stay
         // blue with yellow text.
@@ -353,7 +353,7 @@ public class DailyChallengeScreenEvents : MonoBehaviour
                         ClonePlayGiftImg.sprite = GiftBox3;
                     }
                 }
-                CloneTabChallengeName.text = CALVILIO_GameView.pHero.pCALVILIO_DailyChallenge[i+1].sDescription.ToString();
+                CloneTabChallengeName.text = CALVILIO_GameView.pHero.pCALVILIO_DailyChallenge[i+1].sDescription;
                 CloneTabDays.text = CALVILIO_Constants.Day + "\n" + CALVILIO_GameView.pHero.pCALVILIO_DailyChallenge[i+1].nDay.ToString();
 
                 CloneLeftTintForTab.SetActive(true);
