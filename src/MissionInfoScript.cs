@@ -90,7 +90,7 @@ public class MissionInfoScript : MonoBehaviour
 	/// </summary>
 	private void Awake()
 	{
-		MasterObj = base.transform.Find("MasterObj").gameObject;
+		MasterObj = transform.Find("MasterObj").gameObject;
 		currAnim = MasterObj.GetComponent<Animation>();
 		CatchRobber = MasterObj.transform.Find("CatchRobber").gameObject;
 		CatchRobTxt = CatchRobber.transform.Find("CatchTxt").GetComponent<Text>();
@@ -167,7 +167,7 @@ public class MissionInfoScript : MonoBehaviour
 	/// </summary>
 	private void MissionInfoBack()
 	{
-		base.gameObject.SetActive(false);
+		gameObject.SetActive(false);
 		if (CALVILIO_GameView.bDailyChallenge)
 		{
 			CALVILIO_GameView.setScreenMode(22);
@@ -232,7 +232,7 @@ public class MissionInfoScript : MonoBehaviour
 		// Backdating the start by 1 s accounts for the second spent in the close animation before
 		// this runs.
 		CALVILIO_GameView.pHero.dMissionStrtTime = Time.time - 1f;
-		base.gameObject.SetActive(false);
+		gameObject.SetActive(false);
 	}
 
 	/// <summary>
@@ -388,6 +388,6 @@ public class MissionInfoScript : MonoBehaviour
 
 	private void closeAlertAfterTime()
 	{
-		base.gameObject.SetActive(false);
+		gameObject.SetActive(false);
 	}
 }
