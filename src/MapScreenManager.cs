@@ -17,9 +17,9 @@ public class MapScreenManager : MonoBehaviour
         /* Get the key,coin and life count GameObject */
         gameViewObj = GameObject.FindGameObjectWithTag("Player").GetComponent<CALVILIO_GameView>();
 
-        keyCount = (transform.Find("HS_KeyCount")).GetComponent<Text>();
-        coinCount = (transform.Find("HS_CoinCount")).GetComponent<Text>();
-        lifeCount = (transform.Find("LifeIcon").transform.Find("LifeCount")).GetComponent<Text>();
+        keyCount = transform.Find("HS_KeyCount").GetComponent<Text>();
+        coinCount = transform.Find("HS_CoinCount").GetComponent<Text>();
+        lifeCount = transform.Find("LifeIcon").transform.Find("LifeCount").GetComponent<Text>();
     }
 
     void OnEnable()
