@@ -11,11 +11,11 @@ public class gestures_mocap_02_follow_player : MonoBehaviour
     /// </summary>
     private void Update()
     {
-        Vector3 nChangeObjPos = Player.transform.position;
-        Debug.Log(nChangeObjPos.x);
-        nChangeObjPos.y = cameraHeight;
-        nChangeObjPos.x = cameraDistance + nChangeObjPos.x;
+        Vector3 newPos = Player.transform.position;
+        Debug.Log(newPos.x);
+        newPos.y = cameraHeight;
+        newPos.x = cameraDistance + newPos.x;
 
-        transform.position = nChangeObjPos;
+        transform.position = newPos;
     }
 }
