@@ -42,7 +42,7 @@ public class TutorialHandTapScript : MonoBehaviour
         // hint but still shows the canvas.
         switch (val)
         {
-            case 0:
+            case (int)TutorialHandTapType.Left:
                 AnimText.text = CALVILIO_Constants.SwipeLeft;
                 LeftObj.SetActive(true);
                 RightObj.SetActive(false);
@@ -50,7 +50,7 @@ public class TutorialHandTapScript : MonoBehaviour
                 SlideObj.SetActive(false);
                 TapObj.SetActive(false);
                 break;
-            case 1:
+            case (int)TutorialHandTapType.Right:
                 AnimText.text = CALVILIO_Constants.SwipeRight;
                 LeftObj.SetActive(false);
                 RightObj.SetActive(true);
@@ -58,7 +58,7 @@ public class TutorialHandTapScript : MonoBehaviour
                 SlideObj.SetActive(false);
                 TapObj.SetActive(false);
                 break;
-            case 2:
+            case (int)TutorialHandTapType.Jump:
                 AnimText.text = CALVILIO_Constants.SwipeUp;
                 LeftObj.SetActive(false);
                 RightObj.SetActive(false);
@@ -66,7 +66,7 @@ public class TutorialHandTapScript : MonoBehaviour
                 SlideObj.SetActive(false);
                 TapObj.SetActive(false);
                 break;
-            case 3:
+            case (int)TutorialHandTapType.Slide:
                 AnimText.text = CALVILIO_Constants.SwipeDown;
                 LeftObj.SetActive(false);
                 RightObj.SetActive(false);
@@ -74,7 +74,7 @@ public class TutorialHandTapScript : MonoBehaviour
                 SlideObj.SetActive(true);
                 TapObj.SetActive(false);
                 break;
-            case 4:
+            case (int)TutorialHandTapType.Tap:
                 AnimText.text = CALVILIO_Constants.DemoTap;
                 LeftObj.SetActive(false);
                 RightObj.SetActive(false);
