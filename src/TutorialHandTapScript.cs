@@ -36,11 +36,11 @@ public class TutorialHandTapScript : MonoBehaviour
         AnimText = transform.Find("AnimText").GetComponent<Text>();
     }
 
-    public static void enableHandTap(int val)
+    public static void enableHandTap(int handTapType)
     {
         // Values follow TutorialHandTapType order, 0 Left to 4 Tap; any other value changes no
         // hint but still shows the canvas.
-        switch (val)
+        switch (handTapType)
         {
             case (int)TutorialHandTapType.Left:
                 AnimText.text = CALVILIO_Constants.SwipeLeft;
