@@ -15,7 +15,7 @@ public class DailyChallengeScreenEvents : MonoBehaviour
     public static List<GameObject> DailyChallengeTabCloned;
     public Sprite DC_BlueBg, DC_TintBg, GiftBox1, GiftBox2, GiftBox3, ClaimCoin, ClaimSpin, ClaimLife;
     Text NextDC_Time, ComeBackLaterText;
-    Text ChallengeNameGetText;
+    Text CloneTabChallengeName;
     GameObject CloneTabImagePlay, CloneTabClaim, CloneTabClaimed;
     Text CloneTabPlayText, CloneTabClaimText, CloneTabDays, CloneClaimRewardCount;
     Image ClonePlayGiftImg, CloneClaimRewardImg;
@@ -68,8 +68,6 @@ public class DailyChallengeScreenEvents : MonoBehaviour
         FirstTabDays = DailyChallengeTab.transform.Find("Days").GetComponent<Text>();
         FirstDC_BgImage = DailyChallengeTab.GetComponent<Image>();
 
-        FirstTabDays = DailyChallengeTab.transform.Find("Days").GetComponent<Text>();
-
         pDailyAnim = GetComponent<CALVILIO_CollectionAnim>();
 
         dailychallScrollRT=transform.Find("DailyChallengesScroll").transform.Find("Contents").GetComponent<RectTransform>();
@@ -102,7 +100,7 @@ public class DailyChallengeScreenEvents : MonoBehaviour
         // When the countdown reads exactly "24 : 00 : 00" the day has rolled over, so the cloned
         // rows are destroyed and rebuilt with the new challenge data. This check runs every frame
         // for as long as that text stays the same.
-        if (TimeZero.Equals(CALVILIO_GameView.pHero.getRemainingTimeFor_DailyChallenge().ToString()))
+        if (TimeZero.Equals(CALVILIO_GameView.pHero.getRemainingTimeFor_DailyChallenge()))
         {
             for (int i = DailyChallengeTabCloned.Count, j = 0; j < i; j++)
             {
@@ -115,7 +113,7 @@ public class DailyChallengeScreenEvents : MonoBehaviour
         }
         // NextDC_Time is only assigned during a rebuild, from the last cloned row, so this needs
         // at least one clone to exist.
-        NextDC_Time.text = CALVILIO_GameView.pHero.getRemainingTimeFor_DailyChallenge().ToString();
+        NextDC_Time.text = CALVILIO_GameView.pHero.getRemainingTimeFor_DailyChallenge();
 
         // Scroll position is reset once on the first Update after Awake, after the layout has had
         // a frame to size the content rect.
@@ -151,7 +149,7 @@ public class DailyChallengeScreenEvents : MonoBehaviour
         // Must run before NextDC_Time is read, because building the rows is what assigns that
         // text.
         CreatingDailyChallengePrefabTab();
-        NextDC_Time.text = CALVILIO_GameView.pHero.getRemainingTimeFor_DailyChallenge().ToString();
+        NextDC_Time.text = CALVILIO_GameView.pHero.getRemainingTimeFor_DailyChallenge();
 
         dailychallScrollRT.transform.localPosition = new Vector2(dailychallScrollRT.transform.localPosition.x, dailychallScrollRT.rect.size.y);
     }
@@ -190,7 +188,7 @@ public class DailyChallengeScreenEvents : MonoBehaviour
         // they stay in the scene without a reference.
         DailyChallengeTabCloned = new List<GameObject>();
 
-        FirstTabChallengeName.text = CALVILIO_GameView.pHero.pCALVILIO_DailyChallenge[0].sDescription.ToString();
+        FirstTabChallengeName.text = CALVILIO_GameView.pHero.pCALVILIO_DailyChallenge[0].sDescription;
         FirstTabDays.text = CALVILIO_Constants.Day+"\n"+CALVILIO_GameView.pHero.pCALVILIO_DailyChallenge[0].nDay.ToString();
         // Finished and claimed rows get the tinted background with white text; all other rows stay
         // blue with yellow text.
@@ -271,7 +269,7 @@ public class DailyChallengeScreenEvents : MonoBehaviour
             DailyChallengeTabCloned.ElementAt(i).name = (i+1)+string.Empty;
             DailyChallengeTabCloned.ElementAt(i).transform.localScale = Vector3.one;
 
-            ChallengeNameGetText = DailyChallengeTabCloned.ElementAt(i).transform.Find("ChallengeName").GetComponent<Text>();
+            CloneTabChallengeName = DailyChallengeTabCloned.ElementAt(i).transform.Find("ChallengeName").GetComponent<Text>();
             CloneTabImagePlay = DailyChallengeTabCloned.ElementAt(i).transform.Find("Play").gameObject;
             CloneTabClaim = DailyChallengeTabCloned.ElementAt(i).transform.Find("Claim").gameObject;
             CloneTabClaimed = DailyChallengeTabCloned.ElementAt(i).transform.Find("Claimed").gameObject;
@@ -300,12 +298,12 @@ public class DailyChallengeScreenEvents : MonoBehaviour
             {
                 if (CALVILIO_GameView.pHero.pCALVILIO_DailyChallenge[i+1].bFinished && CALVILIO_GameView.pHero.pCALVILIO_DailyChallenge[i+1].bClaimed)
                 {
-                    ChallengeNameGetText.color = Color.white;
+                    CloneTabChallengeName.color = Color.white;
                     DailyChallengeTabCloned.ElementAt(i).GetComponent<Image>().sprite = DC_TintBg;
                 }
                 else
                 {
-                    ChallengeNameGetText.color = Color.yellow;
+                    CloneTabChallengeName.color = Color.yellow;
                     DailyChallengeTabCloned.ElementAt(i).GetComponent<Image>().sprite = DC_BlueBg;
                 }
 
@@ -355,7 +353,7 @@ public class DailyChallengeScreenEvents : MonoBehaviour
                         ClonePlayGiftImg.sprite = GiftBox3;
                     }
                 }
-                ChallengeNameGetText.text = CALVILIO_GameView.pHero.pCALVILIO_DailyChallenge[i+1].sDescription.ToString();
+                CloneTabChallengeName.text = CALVILIO_GameView.pHero.pCALVILIO_DailyChallenge[i+1].sDescription;
                 CloneTabDays.text = CALVILIO_Constants.Day + "\n" + CALVILIO_GameView.pHero.pCALVILIO_DailyChallenge[i+1].nDay.ToString();
 
                 CloneLeftTintForTab.SetActive(true);
@@ -375,7 +373,7 @@ public class DailyChallengeScreenEvents : MonoBehaviour
                 CloneTabClaim.SetActive(false);
                 CloneTabClaimed.SetActive(false);
                 CloneTabDays.enabled = false;
-                ChallengeNameGetText.enabled = false;
+                CloneTabChallengeName.enabled = false;
                 CloneDC_BgImage.sprite = DC_BlueBg;
 
                 CloneTabImagePlay.SetActive(false);

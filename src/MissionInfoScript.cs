@@ -90,7 +90,7 @@ public class MissionInfoScript : MonoBehaviour
 	/// </summary>
 	private void Awake()
 	{
-		MasterObj = base.transform.Find("MasterObj").gameObject;
+		MasterObj = transform.Find("MasterObj").gameObject;
 		currAnim = MasterObj.GetComponent<Animation>();
 		CatchRobber = MasterObj.transform.Find("CatchRobber").gameObject;
 		CatchRobTxt = CatchRobber.transform.Find("CatchTxt").GetComponent<Text>();
@@ -167,7 +167,7 @@ public class MissionInfoScript : MonoBehaviour
 	/// </summary>
 	private void MissionInfoBack()
 	{
-		base.gameObject.SetActive(false);
+		gameObject.SetActive(false);
 		if (CALVILIO_GameView.bDailyChallenge)
 		{
 			CALVILIO_GameView.setScreenMode(22);
@@ -232,7 +232,7 @@ public class MissionInfoScript : MonoBehaviour
 		// Backdating the start by 1 s accounts for the second spent in the close animation before
 		// this runs.
 		CALVILIO_GameView.pHero.dMissionStrtTime = Time.time - 1f;
-		base.gameObject.SetActive(false);
+		gameObject.SetActive(false);
 	}
 
 	/// <summary>
@@ -354,7 +354,7 @@ public class MissionInfoScript : MonoBehaviour
 			CALVILIO_GameView.bShowMissionTapToContinue = false;
 			// Mission 13 in game mode 1 is frozen behind the bring-back demo alert. It is unfrozen
 			// here, when the player taps through.
-			if (CALVILIO_GameView.pHero.nGameMode == 1 && CALVILIO_GameView.pHero.nMissionID == 13 && !CALVILIO_GameView.bDailyChallenge)
+			if (CALVILIO_GameView.pHero.nGameMode == (int)GameType.GAME_MISSION && CALVILIO_GameView.pHero.nMissionID == 13 && !CALVILIO_GameView.bDailyChallenge)
 			{
 				CALVILIO_GameView.bBringBackDemoTapToContinueAlert = false;
 				CALVILIO_GameView.freezeGame(false);
@@ -388,6 +388,6 @@ public class MissionInfoScript : MonoBehaviour
 
 	private void closeAlertAfterTime()
 	{
-		base.gameObject.SetActive(false);
+		gameObject.SetActive(false);
 	}
 }
