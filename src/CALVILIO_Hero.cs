@@ -281,8 +281,8 @@ public class CALVILIO_Hero : MonoBehaviour
         }
     }
 
-    /* The level-complete jingle at the end of a run: it takes the music's place once (b1 = loop). */
-    public void playEnvironmentSound(int id, float volume, Vector3 pos, float f1, bool b1, bool b2, float f2, float f3)
+    /* The level-complete jingle at the end of a run: it takes the music's place once. */
+    public void playEnvironmentSound(int id, float volume, Vector3 pos, float f1, bool isLoop, bool b2, float f2, float f3)
     {
         if (nSound == 1)
         {
@@ -292,7 +292,7 @@ public class CALVILIO_Hero : MonoBehaviour
         CancelInvoke("StopMusicWithFade");
         pMusicSource.Stop();
         pMusicSource.clip = _AudioClips[id];
-        pMusicSource.loop = b1;
+        pMusicSource.loop = isLoop;
         pMusicSource.volume = volume;
         pMusicSource.Play();
     }
