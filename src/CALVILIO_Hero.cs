@@ -364,9 +364,9 @@ public class CALVILIO_Hero : MonoBehaviour
         FirebaseAnalytics.LogEvent("Popup", new Parameter[] { new Parameter("name", name) });
     }
 
-    public void post_Analytics_PopupWithDetails(string k1, string v1, string k2, string v2)
+    public void post_Analytics_PopupWithDetails(string key1, string value1, string key2, string value2)
     {
-        FirebaseAnalytics.LogEvent("PopupDetails", new Parameter[] { new Parameter(k1, v1), new Parameter(k2, v2) });
+        FirebaseAnalytics.LogEvent("PopupDetails", new Parameter[] { new Parameter(key1, value1), new Parameter(key2, value2) });
     }
 
     public void post_Analytics_CharacterPurchase(int carouselIndex)
