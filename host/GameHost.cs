@@ -30,7 +30,7 @@ public static class GameHost
         "AchievementAlertCanvas:AchievementAlertScript", "TestingCanvas:TestingScript",
     };
 
-    // The roots the scene has active at load (engine.md §7.1), after Terrian, Main Camera and Player.
+    // The roots the scene has active at load, after Terrian, Main Camera and Player.
     static readonly string[] s_pActiveAtLoad =
     {
         "HomeScreenCanvas", "StartupAlertCanvas", "TutorialHandTapCanvas", "PauseAlertCanvas", "ShopScreenCanvas",

@@ -182,7 +182,7 @@ public class CALVILIO_Hero : MonoBehaviour
 
     /// <summary>
     /// The store's answer. A bought item is credited: in the open shop through the count-up, which
-    /// pays at its end (core §1.7), elsewhere at once.
+    /// pays at its end, elsewhere at once.
     /// </summary>
     public void OnPurchaseResult(string productId, bool success)
     {
