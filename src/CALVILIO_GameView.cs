@@ -733,7 +733,7 @@ public class CALVILIO_GameView : MonoBehaviour
     public void getScoreFromInternet(int which)
     {
         bool bChase = which != 1, bMission = which != 0;
-        int nState = pHero.isConnectedInternet() ? 0 : 1;
+        int nState = pHero.isConnectedInternet() ? (int)LEADERBOARD_STATES.LB_NOT_DISPLAYED : (int)LEADERBOARD_STATES.LB_NO_INTERNET;
         if (bChase)
         {
             nLeaderBoard_Chase_DispState = nState;
@@ -742,7 +742,7 @@ public class CALVILIO_GameView : MonoBehaviour
         {
             nLeaderBoard_Mission_DispState = nState;
         }
-        if (nState == 1)
+        if (nState == (int)LEADERBOARD_STATES.LB_NO_INTERNET)
         {
             openBoardIfAsked();
             return;
@@ -772,11 +772,11 @@ public class CALVILIO_GameView : MonoBehaviour
         }
         if (bChase)
         {
-            nLeaderBoard_Chase_DispState = bOk ? 2 : 3;
+            nLeaderBoard_Chase_DispState = bOk ? (int)LEADERBOARD_STATES.LB_DATA_READY : (int)LEADERBOARD_STATES.LB_CONNECTION_FAILED;
         }
         if (bMission)
         {
-            nLeaderBoard_Mission_DispState = bOk ? 2 : 3;
+            nLeaderBoard_Mission_DispState = bOk ? (int)LEADERBOARD_STATES.LB_DATA_READY : (int)LEADERBOARD_STATES.LB_CONNECTION_FAILED;
         }
         openBoardIfAsked();
     }
@@ -996,8 +996,8 @@ public class CALVILIO_GameView : MonoBehaviour
     public void FBLoginFailed()
     {
         bInviteReLogin = bShareReLogin = bLikeReGamePage = bProcessDeleteAppReqCall = false;
-        nLeaderBoard_Chase_DispState = nLeaderBoard_Chase_DispState == 0 ? 3 : nLeaderBoard_Chase_DispState;
-        nLeaderBoard_Mission_DispState = nLeaderBoard_Mission_DispState == 0 ? 3 : nLeaderBoard_Mission_DispState;
+        nLeaderBoard_Chase_DispState = nLeaderBoard_Chase_DispState == (int)LEADERBOARD_STATES.LB_NOT_DISPLAYED ? (int)LEADERBOARD_STATES.LB_CONNECTION_FAILED : nLeaderBoard_Chase_DispState;
+        nLeaderBoard_Mission_DispState = nLeaderBoard_Mission_DispState == (int)LEADERBOARD_STATES.LB_NOT_DISPLAYED ? (int)LEADERBOARD_STATES.LB_CONNECTION_FAILED : nLeaderBoard_Mission_DispState;
         Start_Toast(CALVILIO_Constants.ConnectionFailed);
     }
 
