@@ -103,7 +103,8 @@ public class CALVILIO_GameView : MonoBehaviour
     /// <summary>Seconds each hand hint of a tutorial mission's intro is shown.</summary>
     const float HAND_HINT_SECS = 3f;
     float fIntroTime;
-    static readonly int[] startupAlertRotation = { 1, 2, 3, 4, 5, 7 };
+    static readonly int[] startupAlertRotation = { (int)StartupAlertType.CoinPack, (int)StartupAlertType.KeyPack, (int)StartupAlertType.LifePack,
+        (int)StartupAlertType.ComboPack, (int)StartupAlertType.FConnect, (int)StartupAlertType.FInvite };
     const string playerPref_StartupAlertIdx = "StartupAlertIdx", playerPref_StartupAlertDay = "StartupAlertDay";
     static readonly DateTime timeBase = new DateTime(2026, 1, 1, 0, 0, 0, DateTimeKind.Utc);
 
