@@ -960,7 +960,7 @@ public class CALVILIO_GameView : MonoBehaviour
         {
             return;
         }
-        bool bMission = linkType == 0;
+        bool bMission = linkType == (int)deLinkURLtype.MissionScreen;
         string strText = bMission ? "I completed mission " + level + " in Street Chaser!" : (string.IsNullOrEmpty(extra) || extra == "0" ? shareMsg : extra);
         pFacebook.FBShare(shareTitle, strText, shareURL + "&deeplink=" + (bMission ? "mission" : "chase") + "&level=" + level, null, null, null);
     }
