@@ -66,9 +66,9 @@ public static class GameHost
         camera.tag = "MainCamera";
         foreach (string s in s_pCanvases)
         {
-            string[] p = s.Split(':');
-            GameObject canvas = Root(p[0], "Canvas", "CanvasScaler", "GraphicRaycaster");
-            if (p[1].Length > 0) AddScript(canvas, p[1]);
+            string[] parts = s.Split(':');
+            GameObject canvas = Root(parts[0], "Canvas", "CanvasScaler", "GraphicRaycaster");
+            if (parts[1].Length > 0) AddScript(canvas, parts[1]);
         }
         // The settings' language tab: one toggle per language, named by its index, its label a direct child.
         for (int i = 0; i < CALVILIO_Constants.strLanguageNames.Length; i++)
@@ -251,15 +251,15 @@ public static class GameHost
     {
         // The longest leading part that names an existing object is the path; the rest is the text.
         string[] tokens = args.Split(' ');
-        int n = 1;
-        for (int i = tokens.Length; i >= 1; i--) if (FindPath(string.Join(" ", tokens.Take(i)), false) != null) { n = i; break; }
-        GameObject g = FindPath(string.Join(" ", tokens.Take(n)), true);
+        int nPathTokens = 1;
+        for (int i = tokens.Length; i >= 1; i--) if (FindPath(string.Join(" ", tokens.Take(i)), false) != null) { nPathTokens = i; break; }
+        GameObject g = FindPath(string.Join(" ", tokens.Take(nPathTokens)), true);
         if (g == null) return "error: no root object " + tokens[0];
         if (!g.activeInHierarchy) { EngineLoop.Step(FRAME); return "type ignored: " + tokens[0] + " is not active"; }
         InputField f = g.GetComponent<InputField>();
         EventSystem.current.currentSelectedGameObject = g;
         f.ActivateInputField();
-        f.text = string.Join(" ", tokens.Skip(n));
+        f.text = string.Join(" ", tokens.Skip(nPathTokens));
         EngineLoop.Step(FRAME);
         return "";
     }
