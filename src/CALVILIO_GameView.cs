@@ -103,7 +103,8 @@ public class CALVILIO_GameView : MonoBehaviour
     /// <summary>Seconds each hand hint of a tutorial mission's intro is shown.</summary>
     const float HAND_HINT_SECS = 3f;
     float fIntroTime;
-    static readonly int[] startupAlertRotation = { 1, 2, 3, 4, 5, 7 };
+    static readonly int[] startupAlertRotation = { (int)StartupAlertType.CoinPack, (int)StartupAlertType.KeyPack, (int)StartupAlertType.LifePack,
+        (int)StartupAlertType.ComboPack, (int)StartupAlertType.FConnect, (int)StartupAlertType.FInvite };
     const string playerPref_StartupAlertIdx = "StartupAlertIdx", playerPref_StartupAlertDay = "StartupAlertDay";
     static readonly DateTime timeBase = new DateTime(2026, 1, 1, 0, 0, 0, DateTimeKind.Utc);
 
@@ -733,7 +734,7 @@ public class CALVILIO_GameView : MonoBehaviour
     public void getScoreFromInternet(int which)
     {
         bool bChase = which != 1, bMission = which != 0;
-        int nState = pHero.isConnectedInternet() ? 0 : 1;
+        int nState = pHero.isConnectedInternet() ? (int)LEADERBOARD_STATES.LB_NOT_DISPLAYED : (int)LEADERBOARD_STATES.LB_NO_INTERNET;
         if (bChase)
         {
             nLeaderBoard_Chase_DispState = nState;
@@ -742,7 +743,7 @@ public class CALVILIO_GameView : MonoBehaviour
         {
             nLeaderBoard_Mission_DispState = nState;
         }
-        if (nState == 1)
+        if (nState == (int)LEADERBOARD_STATES.LB_NO_INTERNET)
         {
             openBoardIfAsked();
             return;
@@ -772,11 +773,11 @@ public class CALVILIO_GameView : MonoBehaviour
         }
         if (bChase)
         {
-            nLeaderBoard_Chase_DispState = bOk ? 2 : 3;
+            nLeaderBoard_Chase_DispState = bOk ? (int)LEADERBOARD_STATES.LB_DATA_READY : (int)LEADERBOARD_STATES.LB_CONNECTION_FAILED;
         }
         if (bMission)
         {
-            nLeaderBoard_Mission_DispState = bOk ? 2 : 3;
+            nLeaderBoard_Mission_DispState = bOk ? (int)LEADERBOARD_STATES.LB_DATA_READY : (int)LEADERBOARD_STATES.LB_CONNECTION_FAILED;
         }
         openBoardIfAsked();
     }
@@ -959,7 +960,7 @@ public class CALVILIO_GameView : MonoBehaviour
         {
             return;
         }
-        bool bMission = linkType == 0;
+        bool bMission = linkType == (int)deLinkURLtype.MissionScreen;
         string strText = bMission ? "I completed mission " + level + " in Street Chaser!" : (string.IsNullOrEmpty(extra) || extra == "0" ? shareMsg : extra);
         pFacebook.FBShare(shareTitle, strText, shareURL + "&deeplink=" + (bMission ? "mission" : "chase") + "&level=" + level, null, null, null);
     }
@@ -996,8 +997,8 @@ public class CALVILIO_GameView : MonoBehaviour
     public void FBLoginFailed()
     {
         bInviteReLogin = bShareReLogin = bLikeReGamePage = bProcessDeleteAppReqCall = false;
-        nLeaderBoard_Chase_DispState = nLeaderBoard_Chase_DispState == 0 ? 3 : nLeaderBoard_Chase_DispState;
-        nLeaderBoard_Mission_DispState = nLeaderBoard_Mission_DispState == 0 ? 3 : nLeaderBoard_Mission_DispState;
+        nLeaderBoard_Chase_DispState = nLeaderBoard_Chase_DispState == (int)LEADERBOARD_STATES.LB_NOT_DISPLAYED ? (int)LEADERBOARD_STATES.LB_CONNECTION_FAILED : nLeaderBoard_Chase_DispState;
+        nLeaderBoard_Mission_DispState = nLeaderBoard_Mission_DispState == (int)LEADERBOARD_STATES.LB_NOT_DISPLAYED ? (int)LEADERBOARD_STATES.LB_CONNECTION_FAILED : nLeaderBoard_Mission_DispState;
         Start_Toast(CALVILIO_Constants.ConnectionFailed);
     }
 

@@ -182,7 +182,7 @@ public class CALVILIO_Hero : MonoBehaviour
 
     /// <summary>
     /// The store's answer. A bought item is credited: in the open shop through the count-up, which
-    /// pays at its end (core §1.7), elsewhere at once.
+    /// pays at its end, elsewhere at once.
     /// </summary>
     public void OnPurchaseResult(string productId, bool success)
     {
@@ -281,8 +281,8 @@ public class CALVILIO_Hero : MonoBehaviour
         }
     }
 
-    /* The level-complete jingle at the end of a run: it takes the music's place once (b1 = loop). */
-    public void playEnvironmentSound(int id, float volume, Vector3 pos, float f1, bool b1, bool b2, float f2, float f3)
+    /* The level-complete jingle at the end of a run: it takes the music's place once. */
+    public void playEnvironmentSound(int id, float volume, Vector3 pos, float f1, bool isLoop, bool b2, float f2, float f3)
     {
         if (nSound == 1)
         {
@@ -292,7 +292,7 @@ public class CALVILIO_Hero : MonoBehaviour
         CancelInvoke("StopMusicWithFade");
         pMusicSource.Stop();
         pMusicSource.clip = _AudioClips[id];
-        pMusicSource.loop = b1;
+        pMusicSource.loop = isLoop;
         pMusicSource.volume = volume;
         pMusicSource.Play();
     }
@@ -364,9 +364,9 @@ public class CALVILIO_Hero : MonoBehaviour
         FirebaseAnalytics.LogEvent("Popup", new Parameter[] { new Parameter("name", name) });
     }
 
-    public void post_Analytics_PopupWithDetails(string k1, string v1, string k2, string v2)
+    public void post_Analytics_PopupWithDetails(string key1, string value1, string key2, string value2)
     {
-        FirebaseAnalytics.LogEvent("PopupDetails", new Parameter[] { new Parameter(k1, v1), new Parameter(k2, v2) });
+        FirebaseAnalytics.LogEvent("PopupDetails", new Parameter[] { new Parameter(key1, value1), new Parameter(key2, value2) });
     }
 
     public void post_Analytics_CharacterPurchase(int carouselIndex)
