@@ -1694,27 +1694,27 @@ public class ShopScreenManager : MonoBehaviour {
     /// </summary>
     public string getTimeStringFromMinutes(double refInterval, double secondsVal)
     {
-        double minVal = (refInterval - secondsVal) / 3600;
-        double secondVal = ((refInterval - secondsVal) / 60) % 60;
-        double milliSecVal = 60 - secondsVal % 60;
-        if (milliSecVal == 60)
+        double hourVal = (refInterval - secondsVal) / 3600;
+        double minuteVal = ((refInterval - secondsVal) / 60) % 60;
+        double secondVal = 60 - secondsVal % 60;
+        if (secondVal == 60)
         {
-            milliSecVal = 0;
+            secondVal = 0;
         }
         // Negative parts are clamped to zero, so an interval that has passed never shows a
         // negative count.
-        if (minVal <= 0)
+        if (hourVal <= 0)
         {
-            minVal = 0;
+            hourVal = 0;
         }
         // When the middle part reaches zero, the short "00:00" form is returned instead of the
         // three-part "xx : xx : xx" form.
-        if (secondVal <= 0)
+        if (minuteVal <= 0)
         {
-            secondVal = 0;
+            minuteVal = 0;
                 return "00:00";
         }
-        return Mathf.Floor((float)minVal).ToString("00") + " : " + Mathf.Floor((float)secondVal).ToString("00") + " : " + Mathf.Floor((float)milliSecVal).ToString("00");
+        return Mathf.Floor((float)hourVal).ToString("00") + " : " + Mathf.Floor((float)minuteVal).ToString("00") + " : " + Mathf.Floor((float)secondVal).ToString("00");
     }
 
     /// <summary>
