@@ -1637,16 +1637,13 @@ public class ShopScreenManager : MonoBehaviour {
 
     public string getRewardedVideoTimeIntervelInShop()
     {
-        double minVal = 0;
-        double secondVal = 0;
-
         // Elapsed seconds since the last shop video are divided by 60 and taken from the total,
         // which is in minutes. With a total of 5 and 90 seconds elapsed, that is 5 - 1.5 = 3.5,
         // which shows as "03".
-        minVal = (SHOP_REWARD_VIDEO_TOTAL_TIME - (CALVILIO_GameView.currentTimeSecs() - CALVILIO_GameView.dRewardedVideoLastShowIntervelSecShop)/60);
+        double minVal = (SHOP_REWARD_VIDEO_TOTAL_TIME - (CALVILIO_GameView.currentTimeSecs() - CALVILIO_GameView.dRewardedVideoLastShowIntervelSecShop)/60);
         // The seconds part is reduced modulo 60 twice. A result of exactly 60 is folded to 0 just
         // below, so the display never reads ":60".
-        secondVal = ((CALVILIO_GameView.dRewardedVideoLastShowTimeIntervelSec - (CALVILIO_GameView.currentTimeSecs() - CALVILIO_GameView.dRewardedVideoLastShowIntervelSecShop) % 60) % 60);
+        double secondVal = ((CALVILIO_GameView.dRewardedVideoLastShowTimeIntervelSec - (CALVILIO_GameView.currentTimeSecs() - CALVILIO_GameView.dRewardedVideoLastShowIntervelSecShop) % 60) % 60);
         if (secondVal == 60)
         {
             secondVal = 0;
