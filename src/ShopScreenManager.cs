@@ -1562,8 +1562,7 @@ public class ShopScreenManager : MonoBehaviour {
 			// bHS_moregames marks the page as opened from here. MoreGamesClose needs it to grant
 			// the coins.
 			CALVILIO_GameView.bHS_moregames= true;
-			string url = "https://moregames.example/mobileads/moregames/an/an_moregames_v2.php?src=streetchaser&insts=";
-			url ="https://moregames.example/mobileads/moregames/an/an_moregames_v2.php?src=streetchaser&insts="+CALVILIO_GameView.pMoregame.androidInstalledApps();
+			string url = "https://moregames.example/mobileads/moregames/an/an_moregames_v2.php?src=streetchaser&insts="+CALVILIO_GameView.pMoregame.androidInstalledApps();
 			Coroutiner.StartCoroutine(CALVILIO_GameView.pMoregame.LoadUrl(url));
 			CALVILIO_GameView.MoreGamesCanvas.SetActive(true);
 		}
