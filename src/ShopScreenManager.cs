@@ -120,7 +120,7 @@ public class ShopScreenManager : MonoBehaviour {
 	void Awake () {
         // The terrain is hidden while the shop is open and shown again in OnDisable.
         terrain = GameObject.Find("Terrian").gameObject;
-        currentTab = 0;
+        currentTab = (int)ShopScreenTab.STORETAB;
 
         // On first run the watched-video flag is created as 0, so later reads in OnEnable always
         // find a stored value.
@@ -276,38 +276,38 @@ public class ShopScreenManager : MonoBehaviour {
         InitPricesAndValues();
 		ChangeShopLanguage();
 		// The last chosen tab is restored when the shop reopens, since currentTab is static.
-		if (currentTab == 0)
+		if (currentTab == (int)ShopScreenTab.STORETAB)
 		{
 			storeContent.SetActive(true);
 			comboContent.SetActive(false);
 			boostContent.SetActive(false);
 			freeContent.SetActive(false);
 		}
-		else if(currentTab == 1)
+		else if(currentTab == (int)ShopScreenTab.COMBOTAB)
 		{
 			storeContent.SetActive(false);
 			comboContent.SetActive(true);
 			boostContent.SetActive(false);
 			freeContent.SetActive(false);
 		}
-		else if (currentTab == 2)
+		else if (currentTab == (int)ShopScreenTab.BOOSTTAB)
 		{
 			storeContent.SetActive(false);
 			comboContent.SetActive(false);
 			boostContent.SetActive(true);
 			freeContent.SetActive(false);
 		}
-		else if (currentTab == 3)
+		else if (currentTab == (int)ShopScreenTab.FREETAB)
 		{
 			storeContent.SetActive(false);
 			comboContent.SetActive(false);
 			boostContent.SetActive(false);
 			freeContent.SetActive(true);
 		}
-		storeHeadingOBJ.transform.localScale = currentTab == 0 ? new Vector3(1.1f,1.1f,1.1f) : new Vector3(1,1,1);
-		comboHeadingOBJ.transform.localScale = currentTab == 1 ? new Vector3(1.1f,1.1f,1.1f) : new Vector3(1,1,1);
-		boostHeadingOBJ.transform.localScale = currentTab == 2 ? new Vector3(1.1f,1.1f,1.1f) : new Vector3(1,1,1);
-		freeHeadingOBJ.transform.localScale = currentTab == 3 ? new Vector3(1.1f,1.1f,1.1f) : new Vector3(1,1,1);
+		storeHeadingOBJ.transform.localScale = currentTab == (int)ShopScreenTab.STORETAB ? new Vector3(1.1f,1.1f,1.1f) : new Vector3(1,1,1);
+		comboHeadingOBJ.transform.localScale = currentTab == (int)ShopScreenTab.COMBOTAB ? new Vector3(1.1f,1.1f,1.1f) : new Vector3(1,1,1);
+		boostHeadingOBJ.transform.localScale = currentTab == (int)ShopScreenTab.BOOSTTAB ? new Vector3(1.1f,1.1f,1.1f) : new Vector3(1,1,1);
+		freeHeadingOBJ.transform.localScale = currentTab == (int)ShopScreenTab.FREETAB ? new Vector3(1.1f,1.1f,1.1f) : new Vector3(1,1,1);
 		
 		if (!CALVILIO_GameView.pHero.bRemoveAds)
 		{
@@ -461,19 +461,19 @@ public class ShopScreenManager : MonoBehaviour {
 			float t = scrollTimer / scrollDuration;
 			
 			float tmp = Mathf.Lerp(srcY,destY,t);
-			if(scrollInTabVal == 0)
+			if(scrollInTabVal == (int)ShopScreenTab.STORETAB)
 			{
 				StoreScrollRT.transform.localPosition = new Vector2(StoreScrollRT.transform.localPosition.x,tmp);
 			}
-			else if(scrollInTabVal == 1)
+			else if(scrollInTabVal == (int)ShopScreenTab.COMBOTAB)
 			{
 				ComboScrollRT.transform.localPosition = new Vector2(ComboScrollRT.transform.localPosition.x,tmp);
 			}
-			else if(scrollInTabVal == 2)
+			else if(scrollInTabVal == (int)ShopScreenTab.BOOSTTAB)
 			{
 				BoostScrollRT.transform.localPosition = new Vector2(BoostScrollRT.transform.localPosition.x,tmp);
 			}
-			else if(scrollInTabVal == 3)
+			else if(scrollInTabVal == (int)ShopScreenTab.FREETAB)
 			{
 				FreeScrollRT.transform.localPosition = new Vector2(FreeScrollRT.transform.localPosition.x,tmp);
 			}
@@ -619,7 +619,7 @@ public class ShopScreenManager : MonoBehaviour {
 
 		// All of the button and timer work below runs only while the free tab is showing. Share
 		// availability therefore does not refresh on the other tabs.
-		if(currentTab != 3)
+		if(currentTab != (int)ShopScreenTab.FREETAB)
 		{
 			return;
 		}
@@ -933,7 +933,7 @@ public class ShopScreenManager : MonoBehaviour {
 
 	public void StorebtnEvent()
 	{
-		if(currentTab == 0)
+		if(currentTab == (int)ShopScreenTab.STORETAB)
 		{
 			return;
 		}
@@ -954,13 +954,13 @@ public class ShopScreenManager : MonoBehaviour {
 		comboHeadingOBJ.transform.localScale = new Vector3(1,1,1);
 		boostHeadingOBJ.transform.localScale = new Vector3(1,1,1);
 		freeHeadingOBJ.transform.localScale = new Vector3(1,1,1);
-		setScrollValInTab(570,0f,0.6f,0);
-		currentTab = 0;
+		setScrollValInTab(570,0f,0.6f,(int)ShopScreenTab.STORETAB);
+		currentTab = (int)ShopScreenTab.STORETAB;
 	}
 	
 	public void CombobtnEvent()
 	{
-		if(currentTab == 1)
+		if(currentTab == (int)ShopScreenTab.COMBOTAB)
 		{
 			return;
 		}
@@ -968,7 +968,7 @@ public class ShopScreenManager : MonoBehaviour {
 		{
 			pCoinAnim.HideCanvas();
 		}
-		setScrollValInTab(79f,0f,0.6f,1);
+		setScrollValInTab(79f,0f,0.6f,(int)ShopScreenTab.COMBOTAB);
 		CALVILIO_GameView.pHero.playSound( 6, 1f, false );										// Playing sound when the combo button is clicked.
 		storeContent.SetActive(false);
 		comboContent.SetActive(true);
@@ -978,7 +978,7 @@ public class ShopScreenManager : MonoBehaviour {
 		comboHeadingOBJ.transform.localScale = new Vector3(1.1f,1.1f,1.1f);
 		boostHeadingOBJ.transform.localScale = new Vector3(1,1,1);
 		freeHeadingOBJ.transform.localScale = new Vector3(1,1,1);
-		currentTab = 1;
+		currentTab = (int)ShopScreenTab.COMBOTAB;
 	}
 	
 	public static int getCurrentTab()
@@ -988,7 +988,7 @@ public class ShopScreenManager : MonoBehaviour {
 
 	public void BoostbtnEvent()
 	{
-		if(currentTab == 2)
+		if(currentTab == (int)ShopScreenTab.BOOSTTAB)
 		{
 			return;
 		}
@@ -996,7 +996,7 @@ public class ShopScreenManager : MonoBehaviour {
 		{
 			pCoinAnim.HideCanvas();
 		}
-		setScrollValInTab(299f,0f,0.6f,2);
+		setScrollValInTab(299f,0f,0.6f,(int)ShopScreenTab.BOOSTTAB);
 		CALVILIO_GameView.pHero.playSound( 6, 1f, false );										// Playing sound when the boost button is clicked.
 		storeContent.SetActive(false);
 		comboContent.SetActive(false);
@@ -1006,12 +1006,12 @@ public class ShopScreenManager : MonoBehaviour {
 		comboHeadingOBJ.transform.localScale = new Vector3(1,1,1);
 		boostHeadingOBJ.transform.localScale = new Vector3(1.1f,1.1f,1.1f);
 		freeHeadingOBJ.transform.localScale = new Vector3(1,1,1);
-		currentTab = 2;
+		currentTab = (int)ShopScreenTab.BOOSTTAB;
 	}
 
 	public void FreebtnEvent()
 	{
-		if(currentTab == 3)
+		if(currentTab == (int)ShopScreenTab.FREETAB)
 		{
 			return;
 		}
@@ -1019,7 +1019,7 @@ public class ShopScreenManager : MonoBehaviour {
 		{
 			pCoinAnim.HideCanvas();
 		}
-		setScrollValInTab(30f,0f,0.6f,3);
+		setScrollValInTab(30f,0f,0.6f,(int)ShopScreenTab.FREETAB);
 		CALVILIO_GameView.pHero.playSound( 6, 1f, false );										// Playing sound when the free button is clicked.
 		storeContent.SetActive(false);
 		comboContent.SetActive(false);
@@ -1029,7 +1029,7 @@ public class ShopScreenManager : MonoBehaviour {
 		comboHeadingOBJ.transform.localScale = new Vector3(1,1,1);
 		boostHeadingOBJ.transform.localScale = new Vector3(1,1,1);
 		freeHeadingOBJ.transform.localScale = new Vector3(1.1f,1.1f,1.1f);
-		currentTab = 3;
+		currentTab = (int)ShopScreenTab.FREETAB;
 	}
 
 	public static void SetCurrentTab(int val)
@@ -1530,20 +1530,20 @@ public class ShopScreenManager : MonoBehaviour {
 		notEnoughAlert.SetActive(false);
 		if(showItemInShopVal == 0)
 		{
-			setScrollValInTab(570f,0f,0.6f,0);
-			SetCurrentTab(0);
+			setScrollValInTab(570f,0f,0.6f,(int)ShopScreenTab.STORETAB);
+			SetCurrentTab((int)ShopScreenTab.STORETAB);
 		}
 		else if(showItemInShopVal == 1)
 		{
 			// Besides the store tab, the keys and lives cases scroll to a lower offset in the
 			// store list.
-			setScrollValInTab(570f,322.5917f,0.6f,0);
-			SetCurrentTab(0);
+			setScrollValInTab(570f,322.5917f,0.6f,(int)ShopScreenTab.STORETAB);
+			SetCurrentTab((int)ShopScreenTab.STORETAB);
 		}
 		else if(showItemInShopVal == 2)
 		{
-			setScrollValInTab(570f,502.1296f,0.6f,0);
-			SetCurrentTab(0);
+			setScrollValInTab(570f,502.1296f,0.6f,(int)ShopScreenTab.STORETAB);
+			SetCurrentTab((int)ShopScreenTab.STORETAB);
 		}
 		storeContent.SetActive(true);
 		comboContent.SetActive(false);
