@@ -200,9 +200,9 @@ public class NoMoreLives : MonoBehaviour
 	public void HS_GetFree()
 	{
 		CALVILIO_GameView.pHero.playSound(6);
-		ShopScreenManager.SetCurrentTab(3);
+		ShopScreenManager.SetCurrentTab((int)ShopScreenTab.FREETAB);
 		// Opens the shop on tab 3, scrolled to the free-lives section.
-		ShopScreenManager.setScrollValInTab(30f, 0f, 0.6f, 3);
+		ShopScreenManager.setScrollValInTab(30f, 0f, 0.6f, (int)ShopScreenTab.FREETAB);
 		CALVILIO_GameView.setScreenMode(6);
 		base.gameObject.SetActive(false);
 		CALVILIO_GameView.MapScreenCanvas.SetActive(false);
