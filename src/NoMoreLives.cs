@@ -183,9 +183,9 @@ public class NoMoreLives : MonoBehaviour
 		// The clicked button's object name must be a number. Button 1 maps to slot 9, button 2 to
 		// slot 10, and any other number to slot 11. A name that isn't a number throws in
 		// int.Parse.
-		int num = int.Parse(EventSystem.current.currentSelectedGameObject.name);
+		int buttonNumber = int.Parse(EventSystem.current.currentSelectedGameObject.name);
 		int num2 = 0;
-		num2 = ((num == 1) ? 9 : ((num != 2) ? 11 : 10));
+		num2 = ((buttonNumber == 1) ? 9 : ((buttonNumber != 2) ? 11 : 10));
 		if (CALVILIO_GameView.pHero.isConnectedInternet())
 		{
 			CALVILIO_GameView.pHero.StartPurchase(CALVILIO_GameView.pHero.pPurchaseItemsData_Store[num2].ProductID_GooglePlayStore);
