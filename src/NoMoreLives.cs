@@ -184,8 +184,7 @@ public class NoMoreLives : MonoBehaviour
 		// slot 10, and any other number to slot 11. A name that isn't a number throws in
 		// int.Parse.
 		int buttonNumber = int.Parse(EventSystem.current.currentSelectedGameObject.name);
-		int num2 = 0;
-		num2 = ((buttonNumber == 1) ? 9 : ((buttonNumber != 2) ? 11 : 10));
+		int num2 = (buttonNumber == 1) ? 9 : ((buttonNumber != 2) ? 11 : 10);
 		if (CALVILIO_GameView.pHero.isConnectedInternet())
 		{
 			CALVILIO_GameView.pHero.StartPurchase(CALVILIO_GameView.pHero.pPurchaseItemsData_Store[num2].ProductID_GooglePlayStore);
