@@ -69,10 +69,10 @@ public class CanvasButtonAnimation : MonoBehaviour {
 		// The override controller replaces the four named states of controllerName with this
 		// button's clips, so controllerName must contain states with exactly those names.
 		AnimOverRider.runtimeAnimatorController = anim.runtimeAnimatorController;
-		AnimOverRider["ButtonOnEnabledAnim"] = (AnimationClip)OnEnabledAnim; 
-		AnimOverRider["ButtonOnPressAnim"] = (AnimationClip)OnPressedAnim; 
-		AnimOverRider["ButtonOnEndAnim"] = (AnimationClip)OnEndAnim; 
-		AnimOverRider["ButtonNoneAnimation"] = (AnimationClip)IdleAnim; 
+		AnimOverRider["ButtonOnEnabledAnim"] = OnEnabledAnim; 
+		AnimOverRider["ButtonOnPressAnim"] = OnPressedAnim; 
+		AnimOverRider["ButtonOnEndAnim"] = OnEndAnim; 
+		AnimOverRider["ButtonNoneAnimation"] = IdleAnim; 
 		anim.runtimeAnimatorController = AnimOverRider;
 
 		anim.SetInteger ("ANIM_STATE", 0);
