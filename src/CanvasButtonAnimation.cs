@@ -75,7 +75,7 @@ public class CanvasButtonAnimation : MonoBehaviour {
 		AnimOverRider["ButtonNoneAnimation"] = IdleAnim; 
 		anim.runtimeAnimatorController = AnimOverRider;
 
-		anim.SetInteger ("ANIM_STATE", 0);
+		anim.SetInteger ("ANIM_STATE", (int)ANIM_STATE.NONE);
 	 
 		enabledCount = 0;
 		transBeforeAnim = GetComponent <RectTransform > ( );
@@ -201,13 +201,13 @@ public class CanvasButtonAnimation : MonoBehaviour {
 		if (currState == (int)ANIM_STATE.NONE && hasNoTouchAnim || EventSystem.current.currentSelectedGameObject == (this.gameObject)) {
 
 			if (currState == (int)ANIM_STATE.NONE) {
-				anim.SetInteger ("ANIM_STATE", 0);
+				anim.SetInteger ("ANIM_STATE", (int)ANIM_STATE.NONE);
 			} else if (currState == (int)ANIM_STATE.BEGAN) {
 				
-				anim.SetInteger ("ANIM_STATE", 1);
+				anim.SetInteger ("ANIM_STATE", (int)ANIM_STATE.BEGAN);
 			} else if (currState == (int)ANIM_STATE.ENDED) {
 				
-				anim.SetInteger ("ANIM_STATE", 2);
+				anim.SetInteger ("ANIM_STATE", (int)ANIM_STATE.ENDED);
 			}
 
 
