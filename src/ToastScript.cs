@@ -15,7 +15,7 @@ public class ToastScript : MonoBehaviour
 
 	private Color TxtClr;
 
-	private float StartTime;
+	private float ElapsedTime;
 
 	void Awake()
 	{
@@ -34,7 +34,7 @@ public class ToastScript : MonoBehaviour
 	/// </summary>
 	void OnEnable()
 	{
-		StartTime = 0f;
+		ElapsedTime = 0f;
 
 		ToastBg.color = BgClr;
 		
@@ -45,7 +45,7 @@ public class ToastScript : MonoBehaviour
 	{
 		CancelInvoke ();
 
-		StartTime = 0f;
+		ElapsedTime = 0f;
 	}
 
 	/// <summary>
@@ -54,18 +54,18 @@ public class ToastScript : MonoBehaviour
 	/// </summary>
 	void Update()
 	{
-		StartTime += Time.deltaTime;
+		ElapsedTime += Time.deltaTime;
 
-		if(StartTime > 3f)
+		if(ElapsedTime > 3f)
 		{
 			this.gameObject.SetActive (false);
 		}
 
-		if(StartTime > 2f)
+		if(ElapsedTime > 2f)
 		{
-			ToastBg.color = new  Color(BgClr.r, BgClr.g, BgClr.b, 0.75f - (StartTime - 2f));
+			ToastBg.color = new  Color(BgClr.r, BgClr.g, BgClr.b, 0.75f - (ElapsedTime - 2f));
 
-			ToastTxt.color = new Color(TxtClr.r, TxtClr.g, TxtClr.b, 0.75f - (StartTime - 2f)); 
+			ToastTxt.color = new Color(TxtClr.r, TxtClr.g, TxtClr.b, 0.75f - (ElapsedTime - 2f)); 
 		}
 	}
 	
