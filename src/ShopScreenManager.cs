@@ -526,9 +526,9 @@ public class ShopScreenManager : MonoBehaviour {
 				// The count-up lasts one second. Mathf.Lerp clamps t at 1, so tmp reaches the
 				// target once a second has passed. With src 100 and des 150, half a second in
 				// shows 125.
-				int timeVal=1;
+				int countUpTime=1;
 				lifetimer += Time.deltaTime;
-				float t = lifetimer / (timeVal);
+				float t = lifetimer / (countUpTime);
 				int tmp = (int)Mathf.Lerp(CALVILIO_GameView.nPurchaseWindow_Anim_Life_Src,CALVILIO_GameView.nPurchaseWindow_Anim_Life_Des,t);
 
 				// The icon scales up to 1.1 within the first 0.1 s and stays there until the
@@ -560,9 +560,9 @@ public class ShopScreenManager : MonoBehaviour {
 			}
 			else
 			{
-				int timeVal=1;
+				int countUpTime=1;
 				keytimer += Time.deltaTime;
-				float t = keytimer / (timeVal);
+				float t = keytimer / (countUpTime);
 
 				float timer2 = keytimer / (0.1f);
 				float scaleValue = Mathf.Lerp(1f,1.1f,timer2);
@@ -595,9 +595,9 @@ public class ShopScreenManager : MonoBehaviour {
 			}
 			else
 			{
-				int timeVal=1;
+				int countUpTime=1;
 				cointimer += Time.deltaTime;
-				float t = cointimer / (timeVal);
+				float t = cointimer / (countUpTime);
 
 				float timer2 = cointimer / (0.1f);
 				float scaleValue = Mathf.Lerp(1f,1.1f,timer2);
