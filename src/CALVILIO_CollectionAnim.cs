@@ -83,7 +83,7 @@ public class CALVILIO_CollectionAnim : MonoBehaviour
     }
 
     public void SetCanvas_CollectionAnimData(Vector2 _vSrc, Vector2 _vCenter, Vector2 _vDst,
-                                                float _fTime, float _fTimeDelay, Sprite _strImage, 
+                                                float _fTime, float _fTimeDelay, Sprite _pSprite, 
                                                 float _fWidth, float _fHeight, int _nTotalCount,int sortOrder=0)
     {
         // Starting a new run first destroys a previous canvas still playing, with its icons, then
@@ -118,7 +118,7 @@ public class CALVILIO_CollectionAnim : MonoBehaviour
             GO_ChildObj[i].transform.parent = GO_ParentObj.transform;
             GO_ChildObj[i].transform.position = new Vector3(0f, 0f, 0f);
             GO_ChildObj[i].AddComponent<Image>();
-            GO_ChildObj[i].GetComponent<Image>().sprite = _strImage;
+            GO_ChildObj[i].GetComponent<Image>().sprite = _pSprite;
             GO_ChildObj[i].transform.localScale = new Vector3(1f, 1f, 1f);
             GO_ChildObj[i].GetComponent<RectTransform>().anchoredPosition = new Vector2(0f, 0f);
             GO_ChildObj[i].GetComponent<RectTransform>().sizeDelta = new Vector2(_fWidth, _fHeight);
@@ -143,7 +143,7 @@ public class CALVILIO_CollectionAnim : MonoBehaviour
     /// auto-sized between 1 and 20 points.
     /// </summary>
     public void SetCanvas_CollectionAnimDataWithText(Vector2 _vSrc, Vector2 _vCenter, Vector2 _vDst,
-                                                float _fTime, float _fTimeDelay, Sprite _strImage,
+                                                float _fTime, float _fTimeDelay, Sprite _pSprite,
                                                 float _fWidth, float _fHeight, int _nTotalCount, string stringVal, Font fontVal, int sortOrder=0)
     {
         HideCanvas();
@@ -191,7 +191,7 @@ public class CALVILIO_CollectionAnim : MonoBehaviour
             rect.transform.position = new Vector3(11.5f, 15.7f, 0f);
             rect.sizeDelta = new Vector2(28.41f, 8.52f);
 
-            GO_ChildObj[i].GetComponent<Image>().sprite = _strImage;
+            GO_ChildObj[i].GetComponent<Image>().sprite = _pSprite;
             GO_ChildObj[i].transform.localScale = new Vector3(1f, 1f, 1f);
             GO_ChildObj[i].GetComponent<RectTransform>().anchoredPosition = new Vector2(0f, 0f);
             GO_ChildObj[i].GetComponent<RectTransform>().sizeDelta = new Vector2(_fWidth, _fHeight);
@@ -213,7 +213,7 @@ public class CALVILIO_CollectionAnim : MonoBehaviour
     /// camera is assigned here.
     /// </summary>
     public void SetCanvas_CollectionAnimData_CameraSpace(Vector2 _vSrc, Vector2 _vCenter, Vector2 _vDst,
-                                                float _fTime, float _fTimeDelay, Sprite _strImage,
+                                                float _fTime, float _fTimeDelay, Sprite _pSprite,
                                                 float _fWidth, float _fHeight, int _nTotalCount, int sortOrder=0)
     {
         HideCanvas();
@@ -244,7 +244,7 @@ public class CALVILIO_CollectionAnim : MonoBehaviour
             GO_ChildObj[i].transform.parent = GO_ParentObj.transform;
             GO_ChildObj[i].transform.position = new Vector3(0f, 0f, 0f);
             GO_ChildObj[i].AddComponent<Image>();
-            GO_ChildObj[i].GetComponent<Image>().sprite = _strImage;
+            GO_ChildObj[i].GetComponent<Image>().sprite = _pSprite;
             GO_ChildObj[i].transform.localScale = new Vector3(1f, 1f, 1f);
             GO_ChildObj[i].GetComponent<RectTransform>().anchoredPosition = new Vector2(0f, 0f);
             GO_ChildObj[i].GetComponent<RectTransform>().sizeDelta = new Vector2(_fWidth, _fHeight);
@@ -268,7 +268,7 @@ public class CALVILIO_CollectionAnim : MonoBehaviour
     /// but not animated in DrawCanvas_CollectionAnim.
     /// </summary>
     public void SetCanvas_CollectionAnimData_WorldSpace(GameObject GO_ParentObj,Vector2 anchor_start, Vector2 anchor_mid, Vector2 anchor_end, Vector2 _vSrc, Vector2 _vCenter, Vector2 _vDst, Vector3 _vSrc_scale, Vector3 _vCenter_scale, Vector3 _vDst_scale, float _fTime,
-                                                float _fTimeDelay, Sprite _strImage, float _fWidth, float _fHeight, int _nTotalCount)
+                                                float _fTimeDelay, Sprite _pSprite, float _fWidth, float _fHeight, int _nTotalCount)
     {
         // Icons of a previous run still playing here are destroyed first, as on disable.
         OnDisable();
@@ -284,7 +284,7 @@ public class CALVILIO_CollectionAnim : MonoBehaviour
             GO_ChildObj[i].name = "childcanvas" + i;
             GO_ChildObj[i].transform.parent = GO_ParentObj.transform;
             GO_ChildObj[i].AddComponent<Image>();
-            GO_ChildObj[i].GetComponent<Image>().sprite = _strImage;
+            GO_ChildObj[i].GetComponent<Image>().sprite = _pSprite;
             GO_ChildObj[i].transform.localScale = _vSrc_scale;
             GO_ChildObj[i].transform.localRotation = Quaternion.Euler(Vector3.zero);
             GO_ChildObj[i].GetComponent<RectTransform>().sizeDelta = new Vector2(_fWidth, _fHeight);
