@@ -69,13 +69,13 @@ public class CanvasButtonAnimation : MonoBehaviour {
 		// The override controller replaces the four named states of controllerName with this
 		// button's clips, so controllerName must contain states with exactly those names.
 		AnimOverRider.runtimeAnimatorController = anim.runtimeAnimatorController;
-		AnimOverRider["ButtonOnEnabledAnim"] = (AnimationClip)OnEnabledAnim; 
-		AnimOverRider["ButtonOnPressAnim"] = (AnimationClip)OnPressedAnim; 
-		AnimOverRider["ButtonOnEndAnim"] = (AnimationClip)OnEndAnim; 
-		AnimOverRider["ButtonNoneAnimation"] = (AnimationClip)IdleAnim; 
+		AnimOverRider["ButtonOnEnabledAnim"] = OnEnabledAnim; 
+		AnimOverRider["ButtonOnPressAnim"] = OnPressedAnim; 
+		AnimOverRider["ButtonOnEndAnim"] = OnEndAnim; 
+		AnimOverRider["ButtonNoneAnimation"] = IdleAnim; 
 		anim.runtimeAnimatorController = AnimOverRider;
 
-		anim.SetInteger ("ANIM_STATE", 0);
+		anim.SetInteger ("ANIM_STATE", (int)ANIM_STATE.NONE);
 	 
 		enabledCount = 0;
 		transBeforeAnim = GetComponent <RectTransform > ( );
@@ -201,13 +201,13 @@ public class CanvasButtonAnimation : MonoBehaviour {
 		if (currState == (int)ANIM_STATE.NONE && hasNoTouchAnim || EventSystem.current.currentSelectedGameObject == (this.gameObject)) {
 
 			if (currState == (int)ANIM_STATE.NONE) {
-				anim.SetInteger ("ANIM_STATE", 0);
+				anim.SetInteger ("ANIM_STATE", (int)ANIM_STATE.NONE);
 			} else if (currState == (int)ANIM_STATE.BEGAN) {
 				
-				anim.SetInteger ("ANIM_STATE", 1);
+				anim.SetInteger ("ANIM_STATE", (int)ANIM_STATE.BEGAN);
 			} else if (currState == (int)ANIM_STATE.ENDED) {
 				
-				anim.SetInteger ("ANIM_STATE", 2);
+				anim.SetInteger ("ANIM_STATE", (int)ANIM_STATE.ENDED);
 			}
 
 

@@ -183,9 +183,8 @@ public class NoMoreLives : MonoBehaviour
 		// The clicked button's object name must be a number. Button 1 maps to slot 9, button 2 to
 		// slot 10, and any other number to slot 11. A name that isn't a number throws in
 		// int.Parse.
-		int num = int.Parse(EventSystem.current.currentSelectedGameObject.name);
-		int num2 = 0;
-		num2 = ((num == 1) ? 9 : ((num != 2) ? 11 : 10));
+		int buttonNumber = int.Parse(EventSystem.current.currentSelectedGameObject.name);
+		int num2 = (buttonNumber == 1) ? 9 : ((buttonNumber != 2) ? 11 : 10);
 		if (CALVILIO_GameView.pHero.isConnectedInternet())
 		{
 			CALVILIO_GameView.pHero.StartPurchase(CALVILIO_GameView.pHero.pPurchaseItemsData_Store[num2].ProductID_GooglePlayStore);
@@ -200,9 +199,9 @@ public class NoMoreLives : MonoBehaviour
 	public void HS_GetFree()
 	{
 		CALVILIO_GameView.pHero.playSound(6);
-		ShopScreenManager.SetCurrentTab(3);
+		ShopScreenManager.SetCurrentTab((int)ShopScreenTab.FREETAB);
 		// Opens the shop on tab 3, scrolled to the free-lives section.
-		ShopScreenManager.setScrollValInTab(30f, 0f, 0.6f, 3);
+		ShopScreenManager.setScrollValInTab(30f, 0f, 0.6f, (int)ShopScreenTab.FREETAB);
 		CALVILIO_GameView.setScreenMode(6);
 		base.gameObject.SetActive(false);
 		CALVILIO_GameView.MapScreenCanvas.SetActive(false);

@@ -120,7 +120,7 @@ public class ShopScreenManager : MonoBehaviour {
 	void Awake () {
         // The terrain is hidden while the shop is open and shown again in OnDisable.
         terrain = GameObject.Find("Terrian").gameObject;
-        currentTab = 0;
+        currentTab = (int)ShopScreenTab.STORETAB;
 
         // On first run the watched-video flag is created as 0, so later reads in OnEnable always
         // find a stored value.
@@ -276,38 +276,38 @@ public class ShopScreenManager : MonoBehaviour {
         InitPricesAndValues();
 		ChangeShopLanguage();
 		// The last chosen tab is restored when the shop reopens, since currentTab is static.
-		if (currentTab == 0)
+		if (currentTab == (int)ShopScreenTab.STORETAB)
 		{
 			storeContent.SetActive(true);
 			comboContent.SetActive(false);
 			boostContent.SetActive(false);
 			freeContent.SetActive(false);
 		}
-		else if(currentTab == 1)
+		else if(currentTab == (int)ShopScreenTab.COMBOTAB)
 		{
 			storeContent.SetActive(false);
 			comboContent.SetActive(true);
 			boostContent.SetActive(false);
 			freeContent.SetActive(false);
 		}
-		else if (currentTab == 2)
+		else if (currentTab == (int)ShopScreenTab.BOOSTTAB)
 		{
 			storeContent.SetActive(false);
 			comboContent.SetActive(false);
 			boostContent.SetActive(true);
 			freeContent.SetActive(false);
 		}
-		else if (currentTab == 3)
+		else if (currentTab == (int)ShopScreenTab.FREETAB)
 		{
 			storeContent.SetActive(false);
 			comboContent.SetActive(false);
 			boostContent.SetActive(false);
 			freeContent.SetActive(true);
 		}
-		storeHeadingOBJ.transform.localScale = currentTab == 0 ? new Vector3(1.1f,1.1f,1.1f) : new Vector3(1,1,1);
-		comboHeadingOBJ.transform.localScale = currentTab == 1 ? new Vector3(1.1f,1.1f,1.1f) : new Vector3(1,1,1);
-		boostHeadingOBJ.transform.localScale = currentTab == 2 ? new Vector3(1.1f,1.1f,1.1f) : new Vector3(1,1,1);
-		freeHeadingOBJ.transform.localScale = currentTab == 3 ? new Vector3(1.1f,1.1f,1.1f) : new Vector3(1,1,1);
+		storeHeadingOBJ.transform.localScale = currentTab == (int)ShopScreenTab.STORETAB ? new Vector3(1.1f,1.1f,1.1f) : new Vector3(1,1,1);
+		comboHeadingOBJ.transform.localScale = currentTab == (int)ShopScreenTab.COMBOTAB ? new Vector3(1.1f,1.1f,1.1f) : new Vector3(1,1,1);
+		boostHeadingOBJ.transform.localScale = currentTab == (int)ShopScreenTab.BOOSTTAB ? new Vector3(1.1f,1.1f,1.1f) : new Vector3(1,1,1);
+		freeHeadingOBJ.transform.localScale = currentTab == (int)ShopScreenTab.FREETAB ? new Vector3(1.1f,1.1f,1.1f) : new Vector3(1,1,1);
 		
 		if (!CALVILIO_GameView.pHero.bRemoveAds)
 		{
@@ -461,19 +461,19 @@ public class ShopScreenManager : MonoBehaviour {
 			float t = scrollTimer / scrollDuration;
 			
 			float tmp = Mathf.Lerp(srcY,destY,t);
-			if(scrollInTabVal == 0)
+			if(scrollInTabVal == (int)ShopScreenTab.STORETAB)
 			{
 				StoreScrollRT.transform.localPosition = new Vector2(StoreScrollRT.transform.localPosition.x,tmp);
 			}
-			else if(scrollInTabVal == 1)
+			else if(scrollInTabVal == (int)ShopScreenTab.COMBOTAB)
 			{
 				ComboScrollRT.transform.localPosition = new Vector2(ComboScrollRT.transform.localPosition.x,tmp);
 			}
-			else if(scrollInTabVal == 2)
+			else if(scrollInTabVal == (int)ShopScreenTab.BOOSTTAB)
 			{
 				BoostScrollRT.transform.localPosition = new Vector2(BoostScrollRT.transform.localPosition.x,tmp);
 			}
-			else if(scrollInTabVal == 3)
+			else if(scrollInTabVal == (int)ShopScreenTab.FREETAB)
 			{
 				FreeScrollRT.transform.localPosition = new Vector2(FreeScrollRT.transform.localPosition.x,tmp);
 			}
@@ -526,9 +526,9 @@ public class ShopScreenManager : MonoBehaviour {
 				// The count-up lasts one second. Mathf.Lerp clamps t at 1, so tmp reaches the
 				// target once a second has passed. With src 100 and des 150, half a second in
 				// shows 125.
-				int timeVal=1;
+				int countUpTime=1;
 				lifetimer += Time.deltaTime;
-				float t = lifetimer / (timeVal);
+				float t = lifetimer / (countUpTime);
 				int tmp = (int)Mathf.Lerp(CALVILIO_GameView.nPurchaseWindow_Anim_Life_Src,CALVILIO_GameView.nPurchaseWindow_Anim_Life_Des,t);
 
 				// The icon scales up to 1.1 within the first 0.1 s and stays there until the
@@ -560,9 +560,9 @@ public class ShopScreenManager : MonoBehaviour {
 			}
 			else
 			{
-				int timeVal=1;
+				int countUpTime=1;
 				keytimer += Time.deltaTime;
-				float t = keytimer / (timeVal);
+				float t = keytimer / (countUpTime);
 
 				float timer2 = keytimer / (0.1f);
 				float scaleValue = Mathf.Lerp(1f,1.1f,timer2);
@@ -595,9 +595,9 @@ public class ShopScreenManager : MonoBehaviour {
 			}
 			else
 			{
-				int timeVal=1;
+				int countUpTime=1;
 				cointimer += Time.deltaTime;
-				float t = cointimer / (timeVal);
+				float t = cointimer / (countUpTime);
 
 				float timer2 = cointimer / (0.1f);
 				float scaleValue = Mathf.Lerp(1f,1.1f,timer2);
@@ -619,7 +619,7 @@ public class ShopScreenManager : MonoBehaviour {
 
 		// All of the button and timer work below runs only while the free tab is showing. Share
 		// availability therefore does not refresh on the other tabs.
-		if(currentTab != 3)
+		if(currentTab != (int)ShopScreenTab.FREETAB)
 		{
 			return;
 		}
@@ -694,7 +694,7 @@ public class ShopScreenManager : MonoBehaviour {
 				whatsappBtnImg.enabled = false;
 			}
 			whatsappBtnImg.GetComponent<Image>().color = new Color(1,1,1,0.3f);
-			whatsappPriceTxt.text = getgetTimeStringFromMinutes(whatsAppInterval,(CALVILIO_GameView.currentTimeSecs()-CALVILIO_GameView.whatsappShareTime));
+			whatsappPriceTxt.text = getTimeStringFromMinutes(whatsAppInterval,(CALVILIO_GameView.currentTimeSecs()-CALVILIO_GameView.whatsappShareTime));
 			whatsappPriceTxt.color = Color.white;
 			whatsappPriceTxt.font = moreGamesLEDFont;
 		}
@@ -718,7 +718,7 @@ public class ShopScreenManager : MonoBehaviour {
 				mailBtnImg.enabled = false;
 			}
 			mailBtnImg.GetComponent<Image>().color = new Color(1,1,1,0.3f);
-			mailPriceTxt.text = getgetTimeStringFromMinutes(mailInterval,(CALVILIO_GameView.currentTimeSecs()-CALVILIO_GameView.mailShareTime));
+			mailPriceTxt.text = getTimeStringFromMinutes(mailInterval,(CALVILIO_GameView.currentTimeSecs()-CALVILIO_GameView.mailShareTime));
 			mailPriceTxt.color = Color.white;
 			mailPriceTxt.font = moreGamesLEDFont;
 		}
@@ -742,7 +742,7 @@ public class ShopScreenManager : MonoBehaviour {
 				msgBtnImg.enabled = false;
 			}
 			msgBtnImg.GetComponent<Image>().color = new Color(1,1,1,0.3f);
-			msgPriceTxt.text = getgetTimeStringFromMinutes(smsInterval,(CALVILIO_GameView.currentTimeSecs()-CALVILIO_GameView.smsShareTime));
+			msgPriceTxt.text = getTimeStringFromMinutes(smsInterval,(CALVILIO_GameView.currentTimeSecs()-CALVILIO_GameView.smsShareTime));
 			msgPriceTxt.color = Color.white;
 			msgPriceTxt.font = moreGamesLEDFont;
 		}
@@ -765,7 +765,7 @@ public class ShopScreenManager : MonoBehaviour {
 				moreGamesBtnImg.enabled = false;
 			}
 			moreGamesText.color = Color.white;
-			moreGamesText.text = getgetTimeStringFromMinutes(moreGameInterVal,(CALVILIO_GameView.currentTimeSecs() - CALVILIO_GameView.dMoregamesLastShownIntervalTimeSec));
+			moreGamesText.text = getTimeStringFromMinutes(moreGameInterVal,(CALVILIO_GameView.currentTimeSecs() - CALVILIO_GameView.dMoregamesLastShownIntervalTimeSec));
 			moreGamesText.font = moreGamesLEDFont;
 		}
 	}
@@ -933,7 +933,7 @@ public class ShopScreenManager : MonoBehaviour {
 
 	public void StorebtnEvent()
 	{
-		if(currentTab == 0)
+		if(currentTab == (int)ShopScreenTab.STORETAB)
 		{
 			return;
 		}
@@ -954,13 +954,13 @@ public class ShopScreenManager : MonoBehaviour {
 		comboHeadingOBJ.transform.localScale = new Vector3(1,1,1);
 		boostHeadingOBJ.transform.localScale = new Vector3(1,1,1);
 		freeHeadingOBJ.transform.localScale = new Vector3(1,1,1);
-		setScrollValInTab(570,0f,0.6f,0);
-		currentTab = 0;
+		setScrollValInTab(570,0f,0.6f,(int)ShopScreenTab.STORETAB);
+		currentTab = (int)ShopScreenTab.STORETAB;
 	}
 	
 	public void CombobtnEvent()
 	{
-		if(currentTab == 1)
+		if(currentTab == (int)ShopScreenTab.COMBOTAB)
 		{
 			return;
 		}
@@ -968,7 +968,7 @@ public class ShopScreenManager : MonoBehaviour {
 		{
 			pCoinAnim.HideCanvas();
 		}
-		setScrollValInTab(79f,0f,0.6f,1);
+		setScrollValInTab(79f,0f,0.6f,(int)ShopScreenTab.COMBOTAB);
 		CALVILIO_GameView.pHero.playSound( 6, 1f, false );										// Playing sound when the combo button is clicked.
 		storeContent.SetActive(false);
 		comboContent.SetActive(true);
@@ -978,7 +978,7 @@ public class ShopScreenManager : MonoBehaviour {
 		comboHeadingOBJ.transform.localScale = new Vector3(1.1f,1.1f,1.1f);
 		boostHeadingOBJ.transform.localScale = new Vector3(1,1,1);
 		freeHeadingOBJ.transform.localScale = new Vector3(1,1,1);
-		currentTab = 1;
+		currentTab = (int)ShopScreenTab.COMBOTAB;
 	}
 	
 	public static int getCurrentTab()
@@ -988,7 +988,7 @@ public class ShopScreenManager : MonoBehaviour {
 
 	public void BoostbtnEvent()
 	{
-		if(currentTab == 2)
+		if(currentTab == (int)ShopScreenTab.BOOSTTAB)
 		{
 			return;
 		}
@@ -996,7 +996,7 @@ public class ShopScreenManager : MonoBehaviour {
 		{
 			pCoinAnim.HideCanvas();
 		}
-		setScrollValInTab(299f,0f,0.6f,2);
+		setScrollValInTab(299f,0f,0.6f,(int)ShopScreenTab.BOOSTTAB);
 		CALVILIO_GameView.pHero.playSound( 6, 1f, false );										// Playing sound when the boost button is clicked.
 		storeContent.SetActive(false);
 		comboContent.SetActive(false);
@@ -1006,12 +1006,12 @@ public class ShopScreenManager : MonoBehaviour {
 		comboHeadingOBJ.transform.localScale = new Vector3(1,1,1);
 		boostHeadingOBJ.transform.localScale = new Vector3(1.1f,1.1f,1.1f);
 		freeHeadingOBJ.transform.localScale = new Vector3(1,1,1);
-		currentTab = 2;
+		currentTab = (int)ShopScreenTab.BOOSTTAB;
 	}
 
 	public void FreebtnEvent()
 	{
-		if(currentTab == 3)
+		if(currentTab == (int)ShopScreenTab.FREETAB)
 		{
 			return;
 		}
@@ -1019,7 +1019,7 @@ public class ShopScreenManager : MonoBehaviour {
 		{
 			pCoinAnim.HideCanvas();
 		}
-		setScrollValInTab(30f,0f,0.6f,3);
+		setScrollValInTab(30f,0f,0.6f,(int)ShopScreenTab.FREETAB);
 		CALVILIO_GameView.pHero.playSound( 6, 1f, false );										// Playing sound when the free button is clicked.
 		storeContent.SetActive(false);
 		comboContent.SetActive(false);
@@ -1029,7 +1029,7 @@ public class ShopScreenManager : MonoBehaviour {
 		comboHeadingOBJ.transform.localScale = new Vector3(1,1,1);
 		boostHeadingOBJ.transform.localScale = new Vector3(1,1,1);
 		freeHeadingOBJ.transform.localScale = new Vector3(1.1f,1.1f,1.1f);
-		currentTab = 3;
+		currentTab = (int)ShopScreenTab.FREETAB;
 	}
 
 	public static void SetCurrentTab(int val)
@@ -1530,20 +1530,20 @@ public class ShopScreenManager : MonoBehaviour {
 		notEnoughAlert.SetActive(false);
 		if(showItemInShopVal == 0)
 		{
-			setScrollValInTab(570f,0f,0.6f,0);
-			SetCurrentTab(0);
+			setScrollValInTab(570f,0f,0.6f,(int)ShopScreenTab.STORETAB);
+			SetCurrentTab((int)ShopScreenTab.STORETAB);
 		}
 		else if(showItemInShopVal == 1)
 		{
 			// Besides the store tab, the keys and lives cases scroll to a lower offset in the
 			// store list.
-			setScrollValInTab(570f,322.5917f,0.6f,0);
-			SetCurrentTab(0);
+			setScrollValInTab(570f,322.5917f,0.6f,(int)ShopScreenTab.STORETAB);
+			SetCurrentTab((int)ShopScreenTab.STORETAB);
 		}
 		else if(showItemInShopVal == 2)
 		{
-			setScrollValInTab(570f,502.1296f,0.6f,0);
-			SetCurrentTab(0);
+			setScrollValInTab(570f,502.1296f,0.6f,(int)ShopScreenTab.STORETAB);
+			SetCurrentTab((int)ShopScreenTab.STORETAB);
 		}
 		storeContent.SetActive(true);
 		comboContent.SetActive(false);
@@ -1562,8 +1562,7 @@ public class ShopScreenManager : MonoBehaviour {
 			// bHS_moregames marks the page as opened from here. MoreGamesClose needs it to grant
 			// the coins.
 			CALVILIO_GameView.bHS_moregames= true;
-			string url = "https://moregames.example/mobileads/moregames/an/an_moregames_v2.php?src=streetchaser&insts=";
-			url ="https://moregames.example/mobileads/moregames/an/an_moregames_v2.php?src=streetchaser&insts="+CALVILIO_GameView.pMoregame.androidInstalledApps();
+			string url = "https://moregames.example/mobileads/moregames/an/an_moregames_v2.php?src=streetchaser&insts="+CALVILIO_GameView.pMoregame.androidInstalledApps();
 			Coroutiner.StartCoroutine(CALVILIO_GameView.pMoregame.LoadUrl(url));
 			CALVILIO_GameView.MoreGamesCanvas.SetActive(true);
 		}
@@ -1637,16 +1636,13 @@ public class ShopScreenManager : MonoBehaviour {
 
     public string getRewardedVideoTimeIntervelInShop()
     {
-        double minVal = 0;
-        double secondVal = 0;
-
         // Elapsed seconds since the last shop video are divided by 60 and taken from the total,
         // which is in minutes. With a total of 5 and 90 seconds elapsed, that is 5 - 1.5 = 3.5,
         // which shows as "03".
-        minVal = (SHOP_REWARD_VIDEO_TOTAL_TIME - (CALVILIO_GameView.currentTimeSecs() - CALVILIO_GameView.dRewardedVideoLastShowIntervelSecShop)/60);
+        double minVal = (SHOP_REWARD_VIDEO_TOTAL_TIME - (CALVILIO_GameView.currentTimeSecs() - CALVILIO_GameView.dRewardedVideoLastShowIntervelSecShop)/60);
         // The seconds part is reduced modulo 60 twice. A result of exactly 60 is folded to 0 just
         // below, so the display never reads ":60".
-        secondVal = ((CALVILIO_GameView.dRewardedVideoLastShowTimeIntervelSec - (CALVILIO_GameView.currentTimeSecs() - CALVILIO_GameView.dRewardedVideoLastShowIntervelSecShop) % 60) % 60);
+        double secondVal = ((CALVILIO_GameView.dRewardedVideoLastShowTimeIntervelSec - (CALVILIO_GameView.currentTimeSecs() - CALVILIO_GameView.dRewardedVideoLastShowIntervelSecShop) % 60) % 60);
         if (secondVal == 60)
         {
             secondVal = 0;
@@ -1692,29 +1688,29 @@ public class ShopScreenManager : MonoBehaviour {
     /// refInterval is in seconds, already multiplied by 60 in OnEnable. secondsVal is the time
     /// elapsed since that share or more-games reward.
     /// </summary>
-    public string getgetTimeStringFromMinutes(double refInterval, double secondsVal)
+    public string getTimeStringFromMinutes(double refInterval, double secondsVal)
     {
-        double minVal = (refInterval - secondsVal) / 3600;
-        double secondVal = ((refInterval - secondsVal) / 60) % 60;
-        double milliSecVal = 60 - secondsVal % 60;
-        if (milliSecVal == 60)
+        double hourVal = (refInterval - secondsVal) / 3600;
+        double minuteVal = ((refInterval - secondsVal) / 60) % 60;
+        double secondVal = 60 - secondsVal % 60;
+        if (secondVal == 60)
         {
-            milliSecVal = 0;
+            secondVal = 0;
         }
         // Negative parts are clamped to zero, so an interval that has passed never shows a
         // negative count.
-        if (minVal <= 0)
+        if (hourVal <= 0)
         {
-            minVal = 0;
+            hourVal = 0;
         }
         // When the middle part reaches zero, the short "00:00" form is returned instead of the
         // three-part "xx : xx : xx" form.
-        if (secondVal <= 0)
+        if (minuteVal <= 0)
         {
-            secondVal = 0;
+            minuteVal = 0;
                 return "00:00";
         }
-        return Mathf.Floor((float)minVal).ToString("00") + " : " + Mathf.Floor((float)secondVal).ToString("00") + " : " + Mathf.Floor((float)milliSecVal).ToString("00");
+        return Mathf.Floor((float)hourVal).ToString("00") + " : " + Mathf.Floor((float)minuteVal).ToString("00") + " : " + Mathf.Floor((float)secondVal).ToString("00");
     }
 
     /// <summary>
