@@ -260,7 +260,7 @@ public class LeaderBoardAlert : MonoBehaviour {
         // CALVILIO_GameView.
         if (bChase)
         {
-            if(CALVILIO_GameView.nLeaderBoard_Chase_DispState == 1)
+            if(CALVILIO_GameView.nLeaderBoard_Chase_DispState == (int)LEADERBOARD_STATES.LB_NO_INTERNET)
             {
                 // The error texts sit at y=47.5 to leave room for the Retry button under them; the
                 // loading text is centred at y=0.
@@ -269,14 +269,14 @@ public class LeaderBoardAlert : MonoBehaviour {
                 LoadingTxt.text = CALVILIO_Constants.NoInternet;
                 LoadingTxt.enabled = true;
             }
-            else if (CALVILIO_GameView.nLeaderBoard_Chase_DispState == 3)
+            else if (CALVILIO_GameView.nLeaderBoard_Chase_DispState == (int)LEADERBOARD_STATES.LB_CONNECTION_FAILED)
             {
                 loadingTxtRect.anchoredPosition = new Vector2(0, 47.5f);
                 LoginWithFB.SetActive(false);
                 LoadingTxt.text = CALVILIO_Constants.ConnectionFailed;
                 LoadingTxt.enabled = true;
             }
-            else if (CALVILIO_GameView.nLeaderBoard_Chase_DispState == 0)
+            else if (CALVILIO_GameView.nLeaderBoard_Chase_DispState == (int)LEADERBOARD_STATES.LB_NOT_DISPLAYED)
             {
                 loadingTxtRect.anchoredPosition = new Vector2(0, 0);
                 LoginWithFB.SetActive(false);
@@ -289,10 +289,10 @@ public class LeaderBoardAlert : MonoBehaviour {
                 // the next frame the Retry button shows.
                 if (Time.time - CALVILIO_GameView.fLoadingStrtTime > CALVILIO_GameView.fLoadingTotTime)
                 {
-                    CALVILIO_GameView.nLeaderBoard_Chase_DispState = 3;
+                    CALVILIO_GameView.nLeaderBoard_Chase_DispState = (int)LEADERBOARD_STATES.LB_CONNECTION_FAILED;
                 }
             }
-            else if(CALVILIO_GameView.nLeaderBoard_Chase_DispState == 2)
+            else if(CALVILIO_GameView.nLeaderBoard_Chase_DispState == (int)LEADERBOARD_STATES.LB_DATA_READY)
             {
                 LoginWithFB.SetActive(false);
                 RetryBtn.SetActive(false);
@@ -305,7 +305,7 @@ public class LeaderBoardAlert : MonoBehaviour {
 
             // States 1 and 3 share the Retry button. This runs after the branch above, so it wins
             // on position and visibility in the same frame.
-            if (CALVILIO_GameView.nLeaderBoard_Chase_DispState == 1 || CALVILIO_GameView.nLeaderBoard_Chase_DispState == 3)
+            if (CALVILIO_GameView.nLeaderBoard_Chase_DispState == (int)LEADERBOARD_STATES.LB_NO_INTERNET || CALVILIO_GameView.nLeaderBoard_Chase_DispState == (int)LEADERBOARD_STATES.LB_CONNECTION_FAILED)
             {
                 loadingTxtRect.anchoredPosition = new Vector2(0, 47.5f);
                 LoginWithFB.SetActive(false);
@@ -316,7 +316,7 @@ public class LeaderBoardAlert : MonoBehaviour {
         }
         else if (bMission)
         {
-            if (CALVILIO_GameView.nLeaderBoard_Mission_DispState == 1)
+            if (CALVILIO_GameView.nLeaderBoard_Mission_DispState == (int)LEADERBOARD_STATES.LB_NO_INTERNET)
             {
                 // In the Mission view, state 1 starts at y=0, but the shared block below moves it
                 // to 47.5 in the same frame.
@@ -325,14 +325,14 @@ public class LeaderBoardAlert : MonoBehaviour {
                 LoadingTxt.text = CALVILIO_Constants.NoInternet;
                 LoadingTxt.enabled = true;
             }
-            else if (CALVILIO_GameView.nLeaderBoard_Mission_DispState == 3)
+            else if (CALVILIO_GameView.nLeaderBoard_Mission_DispState == (int)LEADERBOARD_STATES.LB_CONNECTION_FAILED)
             {
                 loadingTxtRect.anchoredPosition = new Vector2(0, 47.5f);
                 LoginWithFB.SetActive(false);
                 LoadingTxt.text = CALVILIO_Constants.ConnectionFailed;
                 LoadingTxt.enabled = true;
             }
-            else if (CALVILIO_GameView.nLeaderBoard_Mission_DispState == 0)
+            else if (CALVILIO_GameView.nLeaderBoard_Mission_DispState == (int)LEADERBOARD_STATES.LB_NOT_DISPLAYED)
             {
                 loadingTxtRect.anchoredPosition = new Vector2(0, 0);
                 LoginWithFB.SetActive(false);
@@ -343,10 +343,10 @@ public class LeaderBoardAlert : MonoBehaviour {
                 // Same timeout rule as Chase, using the same shared start time and total time.
                 if (Time.time - CALVILIO_GameView.fLoadingStrtTime > CALVILIO_GameView.fLoadingTotTime)
                 {
-                    CALVILIO_GameView.nLeaderBoard_Mission_DispState = 3;
+                    CALVILIO_GameView.nLeaderBoard_Mission_DispState = (int)LEADERBOARD_STATES.LB_CONNECTION_FAILED;
                 }
             }
-            else if (CALVILIO_GameView.nLeaderBoard_Mission_DispState == 2)
+            else if (CALVILIO_GameView.nLeaderBoard_Mission_DispState == (int)LEADERBOARD_STATES.LB_DATA_READY)
             {
                 LoginWithFB.SetActive(false);
                 RetryBtn.SetActive(false);
@@ -356,7 +356,7 @@ public class LeaderBoardAlert : MonoBehaviour {
             }
 
             // Shared error handling for Mission, the same as for Chase.
-            if (CALVILIO_GameView.nLeaderBoard_Mission_DispState == 1 || CALVILIO_GameView.nLeaderBoard_Mission_DispState == 3)
+            if (CALVILIO_GameView.nLeaderBoard_Mission_DispState == (int)LEADERBOARD_STATES.LB_NO_INTERNET || CALVILIO_GameView.nLeaderBoard_Mission_DispState == (int)LEADERBOARD_STATES.LB_CONNECTION_FAILED)
             {
                 loadingTxtRect.anchoredPosition = new Vector2(0, 47.5f);
                 LoginWithFB.SetActive(false);
@@ -1217,7 +1217,7 @@ public class LeaderBoardAlert : MonoBehaviour {
 								// Any other screen mode leaves the display states and the timer as
 								// they were.
 								if (CALVILIO_GameView.nScreenMode == (int)CALVILIO_GameView.SCRN_MSG.HomeScreen || CALVILIO_GameView.nScreenMode == (int)CALVILIO_GameView.SCRN_MSG.GameResult || CALVILIO_GameView.nScreenMode == (int)CALVILIO_GameView.SCRN_MSG.GameInProgress || CALVILIO_GameView.nScreenMode == (int)CALVILIO_GameView.SCRN_MSG.Leaderboard){
-									CALVILIO_GameView.nLeaderBoard_Chase_DispState = CALVILIO_GameView.nLeaderBoard_Mission_DispState = 0; 
+									CALVILIO_GameView.nLeaderBoard_Chase_DispState = CALVILIO_GameView.nLeaderBoard_Mission_DispState = (int)LEADERBOARD_STATES.LB_NOT_DISPLAYED; 
 									CALVILIO_GameView.fLoadingStrtTime = Time.time;
 				}
 			}
