@@ -637,7 +637,7 @@ public class MailBoxCanvasScript : MonoBehaviour
 
                 // Only these screen modes reset the leaderboard display states and restart the
                 // loading timer after login.
-                if (CALVILIO_GameView.nScreenMode == 0 || CALVILIO_GameView.nScreenMode == 12 || CALVILIO_GameView.nScreenMode == 5 || CALVILIO_GameView.nScreenMode == 10)
+                if (CALVILIO_GameView.nScreenMode == (int)CALVILIO_GameView.SCRN_MSG.HomeScreen || CALVILIO_GameView.nScreenMode == (int)CALVILIO_GameView.SCRN_MSG.GameResult || CALVILIO_GameView.nScreenMode == (int)CALVILIO_GameView.SCRN_MSG.GameInProgress || CALVILIO_GameView.nScreenMode == (int)CALVILIO_GameView.SCRN_MSG.Leaderboard)
                 {
                     CALVILIO_GameView.nLeaderBoard_Chase_DispState = (int)LEADERBOARD_STATES.LB_NOT_DISPLAYED;
                     CALVILIO_GameView.nLeaderBoard_Mission_DispState = (int)LEADERBOARD_STATES.LB_NOT_DISPLAYED;
