@@ -167,7 +167,7 @@ public class LeaderBoardAlert : MonoBehaviour {
         // state.
         LoadingTxt.enabled = false;
 
-        currentTab = 0;
+        currentTab = (int)LeaderBoardTab.CHASE_FRIENDS;
 
         LoginWithFB     = this.transform.Find("LoginWithFB").gameObject;
         // HeartIMG sits under LoginWithFB/ConnectBtn, and HeartLifeCountText is the first Text
@@ -374,7 +374,7 @@ public class LeaderBoardAlert : MonoBehaviour {
     public void ChaseBtn()
     {
         CALVILIO_GameView.pHero.playSound(CALVILIO_Sound_Enums.ID_TapButton_1);
-        currentTab = 0;
+        currentTab = (int)LeaderBoardTab.CHASE_FRIENDS;
         MissionSet.SetActive(false);
         ChaseSet.SetActive(true);
 
@@ -406,7 +406,7 @@ public class LeaderBoardAlert : MonoBehaviour {
     public void MissionBtn()
     {
         CALVILIO_GameView.pHero.playSound(CALVILIO_Sound_Enums.ID_TapButton_1);
-        currentTab = 2;
+        currentTab = (int)LeaderBoardTab.MISSION_FRIENDS;
 
         bMission = true;
         bChase = false;
@@ -440,7 +440,7 @@ public class LeaderBoardAlert : MonoBehaviour {
     public void ChsWorld()
     {
         CALVILIO_GameView.pHero.playSound(CALVILIO_Sound_Enums.ID_TapButton_1);
-        currentTab = 1;
+        currentTab = (int)LeaderBoardTab.CHASE_WORLD;
         Chs_World.SetActive(true);
         Chs_Friends.SetActive(false);
 
@@ -462,7 +462,7 @@ public class LeaderBoardAlert : MonoBehaviour {
     public void ChsFriends()
     {
         CALVILIO_GameView.pHero.playSound(CALVILIO_Sound_Enums.ID_TapButton_1);
-        currentTab = 0;
+        currentTab = (int)LeaderBoardTab.CHASE_FRIENDS;
         Chs_World.SetActive(false);
         Chs_Friends.SetActive(true);
 
@@ -486,7 +486,7 @@ public class LeaderBoardAlert : MonoBehaviour {
     public void MsnWorld()
     {
         CALVILIO_GameView.pHero.playSound(CALVILIO_Sound_Enums.ID_TapButton_1);
-        currentTab = 3;
+        currentTab = (int)LeaderBoardTab.MISSION_WORLD;
         Msn_World.SetActive(true);
         Msn_Friends.SetActive(false);
         TabWithDots.SetActive(false);
@@ -504,7 +504,7 @@ public class LeaderBoardAlert : MonoBehaviour {
     public void MsnFriends()
     {
         CALVILIO_GameView.pHero.playSound(CALVILIO_Sound_Enums.ID_TapButton_1);
-        currentTab = 2;
+        currentTab = (int)LeaderBoardTab.MISSION_FRIENDS;
         Msn_World.SetActive(false);
         Msn_Friends.SetActive(true);
         TabWithDots.SetActive(false);
