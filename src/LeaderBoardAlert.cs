@@ -445,7 +445,7 @@ public class LeaderBoardAlert : MonoBehaviour {
         Chs_Friends.SetActive(false);
 
         // Sets the shared scroll type so other screens follow this sub-tab choice.
-        CALVILIO_GameView.nGameoverScrollType = 1;
+        CALVILIO_GameView.nGameoverScrollType = (int)GameoverScrollType.TOPCASE_List;
 
         TabWithDots.SetActive(false);
         TabWithOutDots.SetActive(false);
@@ -466,7 +466,7 @@ public class LeaderBoardAlert : MonoBehaviour {
         Chs_World.SetActive(false);
         Chs_Friends.SetActive(true);
 
-        CALVILIO_GameView.nGameoverScrollType = 0;
+        CALVILIO_GameView.nGameoverScrollType = (int)GameoverScrollType.FRIENDS_List;
 
         TabWithDots.SetActive(false);
         TabWithOutDots.SetActive(false);
@@ -556,7 +556,7 @@ public class LeaderBoardAlert : MonoBehaviour {
         {
             // During play the current game mode decides: mode 0 fetches missions, any other mode
             // fetches chases.
-            if (CALVILIO_GameView.pHero.nGameMode == 0)
+            if (CALVILIO_GameView.pHero.nGameMode == (int)GameType.GAME_CHASE)
             {
                 nenable = 0; //to get only missions datas
             }
