@@ -671,7 +671,7 @@ public class LeaderBoardAlert : MonoBehaviour {
                             {
                                 // A null name falls back to a 1-based label, so row index 0 shows
                                 // "Player_1".
-                                DName[i].text = (("Player_" + (i + 1))).ToString();
+                                DName[i].text = ("Player_" + (i + 1)).ToString();
                             }
 
 
@@ -696,7 +696,7 @@ public class LeaderBoardAlert : MonoBehaviour {
                             }
                             else
                             {
-                                WDName[i].text = (("Player_" + (i + 1))).ToString();
+                                WDName[i].text = ("Player_" + (i + 1)).ToString();
                             }
 
 
@@ -852,7 +852,7 @@ public class LeaderBoardAlert : MonoBehaviour {
                             }
                             else
                             {
-                                DName[i].text = (("Player_" + (i + 1))).ToString();
+                                DName[i].text = ("Player_" + (i + 1)).ToString();
                             }
 
 
@@ -883,7 +883,7 @@ public class LeaderBoardAlert : MonoBehaviour {
                             }
                             else
                             {
-                                WDName[i].text = (("Player_" + (i + 1))).ToString();
+                                WDName[i].text = ("Player_" + (i + 1)).ToString();
                             }
 
 
