@@ -535,33 +535,33 @@ public class MailBoxCanvasScript : MonoBehaviour
     public void ListBtnClick()
     {
         CALVILIO_GameView.pHero.playSound(6, 1.0f);
-        GameObject gameObject = UnityEngine.EventSystems.EventSystem.current.currentSelectedGameObject;
-        int mIdx = int.Parse(gameObject.name);
+        GameObject clickedRow = UnityEngine.EventSystems.EventSystem.current.currentSelectedGameObject;
+        int mIdx = int.Parse(clickedRow.name);
         if (CALVILIO_GameView.listAskSend[mIdx].bCheckbox)
         {
-            gameObject.transform.Find("TickCheckBox").GetComponent<Image>().sprite = WithoutTickImg;
+            clickedRow.transform.Find("TickCheckBox").GetComponent<Image>().sprite = WithoutTickImg;
             CALVILIO_GameView.listAskSend[mIdx].bCheckbox = false;
         }
 
         else
         {
-            gameObject.transform.Find("TickCheckBox").GetComponent<Image>().sprite = TickImg;
+            clickedRow.transform.Find("TickCheckBox").GetComponent<Image>().sprite = TickImg;
             CALVILIO_GameView.listAskSend[mIdx].bCheckbox = true;
         }
 
         // Counts the ticked rows, not the unticked ones: Accept is enabled for one or more, and
         // Check All is disabled once all are ticked. Example: 3 rows with 3 ticked disables Check
         // All.
-        int unCheckVal = 0;
+        int checkedCount = 0;
         for (int i = 0; i < CALVILIO_GameView.listAskSend.Count; i++)
         {
             if (CALVILIO_GameView.listAskSend[i].bCheckbox)
             {
-                unCheckVal += 1;
+                checkedCount += 1;
             }
         }
 
-        if (unCheckVal > 0)
+        if (checkedCount > 0)
         {
             AcceptBtn.interactable = true;
         }
@@ -570,7 +570,7 @@ public class MailBoxCanvasScript : MonoBehaviour
             AcceptBtn.interactable = false;
         }
 
-        if (unCheckVal == CALVILIO_GameView.listAskSend.Count)
+        if (checkedCount == CALVILIO_GameView.listAskSend.Count)
         {
             CheckBtn.interactable = false;
         }
@@ -581,15 +581,15 @@ public class MailBoxCanvasScript : MonoBehaviour
     }
 
     /// <summary>
-    /// Ticks every row. With an empty list tVal stays 0, so Accept remains disabled.
+    /// Ticks every row. With an empty list checkedCount stays 0, so Accept remains disabled.
     /// </summary>
     public void HS_CheckAll()
     {
         CALVILIO_GameView.pHero.playSound(6, 1.0f);
-        int tVal = 0;
+        int checkedCount = 0;
         for (int i = 0; i < CALVILIO_GameView.listAskSend.Count; i++)
         {
-            tVal += 1;
+            checkedCount += 1;
             CALVILIO_GameView.listAskSend[i].bCheckbox = true;
 
             GameObject Item = Contents.transform.Find(i.ToString()).gameObject;
@@ -597,7 +597,7 @@ public class MailBoxCanvasScript : MonoBehaviour
             Item.transform.Find("TickCheckBox").GetComponent<Image>().sprite = TickImg;
         }
 
-        if (tVal > 0)
+        if (checkedCount > 0)
         {
             AcceptBtn.interactable = true;
         }
