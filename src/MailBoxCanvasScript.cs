@@ -654,8 +654,8 @@ public class MailBoxCanvasScript : MonoBehaviour
             {
                 if (CALVILIO_GameView.pFacebook.HaveFrndListPermission)
                 {
-                    CALVILIO_GameView.pFacebook.inviteAppRequest((CALVILIO_Constants.AllShare), CALVILIO_GameView.shareMsg + " " + CALVILIO_GameView.shareURL, "Data",
-                        (gameViewObj.AppInviteSucess), (gameViewObj.AppInviteFailed));
+                    CALVILIO_GameView.pFacebook.inviteAppRequest(CALVILIO_Constants.AllShare, CALVILIO_GameView.shareMsg + " " + CALVILIO_GameView.shareURL, "Data",
+                        gameViewObj.AppInviteSucess, gameViewObj.AppInviteFailed);
                 }
 
                 else
