@@ -385,17 +385,17 @@ public class SendLifeCanvasScript : MonoBehaviour
             CALVILIO_GameView.listSendLife[fListIndex].bCheckbox = true;
         }
 
-        int reactionCount = 0;
+        int checkedCount = 0;
 
         for (int fIndex = 0; fIndex < CALVILIO_GameView.listSendLife.Count; fIndex++)
         {
             if (CALVILIO_GameView.listSendLife[fIndex].bCheckbox == true)
             {
-                reactionCount++;
+                checkedCount++;
             }
         }
 
-        if (reactionCount > 0)
+        if (checkedCount > 0)
         {
             SendBtn.interactable = true;
         }
@@ -406,7 +406,7 @@ public class SendLifeCanvasScript : MonoBehaviour
 
         // Select-all is disabled only when every friend is ticked. Unticking any one row enables
         // it again.
-        if (reactionCount == CALVILIO_GameView.listSendLife.Count)
+        if (checkedCount == CALVILIO_GameView.listSendLife.Count)
         {
             CheckBtn.interactable = false;
         }
@@ -420,21 +420,21 @@ public class SendLifeCanvasScript : MonoBehaviour
     public void HS_CheckAll()
     {
         CALVILIO_GameView.pHero.playSound(6, 1.0f, false);
-        int reactionCount = 0;
+        int checkedCount = 0;
 
         Debug.Log("btn called " + CALVILIO_GameView.listSendLife.Count);
         // Each row is looked up by its index name, so the rows must already exist for every entry.
         for (int fIndex = 0; fIndex < CALVILIO_GameView.listSendLife.Count; fIndex++)
         {
-            reactionCount++;
+            checkedCount++;
             CALVILIO_GameView.listSendLife[fIndex].bCheckbox = true;
 
-            GameObject currentSelectedObj = Contents.transform.Find(fIndex.ToString()).gameObject;
+            GameObject rowObj = Contents.transform.Find(fIndex.ToString()).gameObject;
 
-            currentSelectedObj.transform.Find("TickCheckBox").GetComponent<Image>().sprite = TickImg;
+            rowObj.transform.Find("TickCheckBox").GetComponent<Image>().sprite = TickImg;
         }
 
-        if (reactionCount > 0)
+        if (checkedCount > 0)
         {
             SendBtn.interactable = true;
         }
