@@ -52,7 +52,7 @@ public class AskFriendsCanvasScript : MonoBehaviour {
 		ObjToBeCloned = Contents.transform.Find ("ObjToBeCloned").gameObject;
 		ObjToBeCloned.SetActive (false);
 
-		gameViewObj = GameObject.FindGameObjectWithTag("Player").GetComponent<CALVILIO_GameView>() as CALVILIO_GameView;
+		gameViewObj = GameObject.FindGameObjectWithTag("Player").GetComponent<CALVILIO_GameView>();
 
 		askText = MasterObj.transform.Find ("AskBtn").GetComponentInChildren<Text> ();
 		AskBtn = MasterObj.transform.Find ("AskBtn").GetComponent<Button > ();
@@ -133,7 +133,7 @@ public class AskFriendsCanvasScript : MonoBehaviour {
 
 				if (CALVILIO_GameView.userProfilePicDict != null && CALVILIO_GameView.listAskLife[i].userID != null && CALVILIO_GameView.userProfilePicDict.ContainsKey (CALVILIO_GameView.listAskLife[i].userID))
 				{
-					ListOfProfPic.sprite = Sprite.Create ((Texture2D)CALVILIO_GameView.userProfilePicDict [CALVILIO_GameView.listAskLife[i].userID], new Rect (0.0f, 0.0f, CALVILIO_GameView.userProfilePicDict [CALVILIO_GameView.listAskLife[i].userID].width, CALVILIO_GameView.userProfilePicDict [CALVILIO_GameView.listAskLife[i].userID].height), Vector2.zero);
+					ListOfProfPic.sprite = Sprite.Create (CALVILIO_GameView.userProfilePicDict [CALVILIO_GameView.listAskLife[i].userID], new Rect (0.0f, 0.0f, CALVILIO_GameView.userProfilePicDict [CALVILIO_GameView.listAskLife[i].userID].width, CALVILIO_GameView.userProfilePicDict [CALVILIO_GameView.listAskLife[i].userID].height), Vector2.zero);
 				}
 			}
 
@@ -255,7 +255,7 @@ public class AskFriendsCanvasScript : MonoBehaviour {
 						if (CALVILIO_GameView.userProfilePicDict != null && CALVILIO_GameView.listAskLife[i].userID != null && CALVILIO_GameView.userProfilePicDict.ContainsKey (CALVILIO_GameView.listAskLife[i].userID))
 						{
 							if (ListOfProfPic.sprite == null || ListOfProfPic.sprite.texture != CALVILIO_GameView.userProfilePicDict [CALVILIO_GameView.listAskLife[i].userID])
-								ListOfProfPic.sprite = Sprite.Create ((Texture2D)CALVILIO_GameView.userProfilePicDict [CALVILIO_GameView.listAskLife[i].userID], new Rect (0.0f, 0.0f, CALVILIO_GameView.userProfilePicDict [CALVILIO_GameView.listAskLife[i].userID].width, CALVILIO_GameView.userProfilePicDict [CALVILIO_GameView.listAskLife[i].userID].height), Vector2.zero);
+								ListOfProfPic.sprite = Sprite.Create (CALVILIO_GameView.userProfilePicDict [CALVILIO_GameView.listAskLife[i].userID], new Rect (0.0f, 0.0f, CALVILIO_GameView.userProfilePicDict [CALVILIO_GameView.listAskLife[i].userID].width, CALVILIO_GameView.userProfilePicDict [CALVILIO_GameView.listAskLife[i].userID].height), Vector2.zero);
 						}
 					}
 				}
