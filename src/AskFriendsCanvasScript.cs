@@ -369,40 +369,40 @@ public class AskFriendsCanvasScript : MonoBehaviour {
         GameObject ButtonRef = EventSystem.current.currentSelectedGameObject;
         // The row's name is its index in listAskLife, set in OnEnable; a row with a non-numeric
         // name throws here.
-        int Count = Int32.Parse(ButtonRef.name); //index for checkbox in list
+        int listIndex = Int32.Parse(ButtonRef.name); //index for checkbox in list
 
-        if (CALVILIO_GameView.listAskLife[Count].bCheckbox) // if true tick goes out of visibility
+        if (CALVILIO_GameView.listAskLife[listIndex].bCheckbox) // if true tick goes out of visibility
         {
             ButtonRef.transform.Find("TickCheckBox").GetComponent<Image>().sprite = WithoutTickImg;
-            CALVILIO_GameView.listAskLife[Count].bCheckbox = false;
+            CALVILIO_GameView.listAskLife[listIndex].bCheckbox = false;
         }
         else
         {
             ButtonRef.transform.Find("TickCheckBox").GetComponent<Image>().sprite = TickImg; //visibility of tick
-            CALVILIO_GameView.listAskLife[Count].bCheckbox = true;
+            CALVILIO_GameView.listAskLife[listIndex].bCheckbox = true;
 
         }
 
         // The selected count is recomputed from the whole list after each toggle, so the button
         // states never drift from the data.
-        int tempCount = 0;
+        int checkedCount = 0;
 
         for (int i = 0; i < CALVILIO_GameView.listAskLife.Count; i++)//iterate through the list & check if bCheckbox is true.
         {
             if (CALVILIO_GameView.listAskLife[i].bCheckbox)
             {
-                tempCount++;
+                checkedCount++;
 
             }
         }
-        if (tempCount > 0)//manages the interactiblity of send button.
+        if (checkedCount > 0)//manages the interactiblity of send button.
             AskBtn.interactable = true;
 
         else
             AskBtn.interactable = false;
 
         // Check All turns off only when every entry is ticked; an empty list counts as all ticked.
-        if (tempCount == CALVILIO_GameView.listAskLife.Count)//managing interactiblity of selectAll button
+        if (checkedCount == CALVILIO_GameView.listAskLife.Count)//managing interactiblity of selectAll button
             CheckBtn.interactable = false;
 
         else
@@ -412,14 +412,14 @@ public class AskFriendsCanvasScript : MonoBehaviour {
 	public void HS_CheckAll()
 	{
         CALVILIO_GameView.pHero.playSound(CALVILIO_Sound_Enums.ID_TapButton_1, 1f);
-        int tempCount = 0;
+        int checkedCount = 0;
         Debug.Log("btn called " + CALVILIO_GameView.listAskLife.Count);
 
         for (int i = 0; i < CALVILIO_GameView.listAskLife.Count; i++)
         {
-            // tempCount ends equal to the list size, so Ask is enabled whenever the list is not
+            // checkedCount ends equal to the list size, so Ask is enabled whenever the list is not
             // empty.
-            tempCount++;
+            checkedCount++;
             CALVILIO_GameView.listAskLife[i].bCheckbox = true;
 
 
@@ -427,7 +427,7 @@ public class AskFriendsCanvasScript : MonoBehaviour {
             contentObjects.transform.Find("TickCheckBox").GetComponent<Image>().sprite = TickImg;
         }
 
-        if (tempCount > 0)//manages the interactiblity of send button.
+        if (checkedCount > 0)//manages the interactiblity of send button.
             AskBtn.interactable = true;
 
         else
