@@ -535,33 +535,33 @@ public class MailBoxCanvasScript : MonoBehaviour
     public void ListBtnClick()
     {
         CALVILIO_GameView.pHero.playSound(6, 1.0f);
-        GameObject gameObject = UnityEngine.EventSystems.EventSystem.current.currentSelectedGameObject;
-        int mIdx = int.Parse(gameObject.name);
+        GameObject clickedRow = UnityEngine.EventSystems.EventSystem.current.currentSelectedGameObject;
+        int mIdx = int.Parse(clickedRow.name);
         if (CALVILIO_GameView.listAskSend[mIdx].bCheckbox)
         {
-            gameObject.transform.Find("TickCheckBox").GetComponent<Image>().sprite = WithoutTickImg;
+            clickedRow.transform.Find("TickCheckBox").GetComponent<Image>().sprite = WithoutTickImg;
             CALVILIO_GameView.listAskSend[mIdx].bCheckbox = false;
         }
 
         else
         {
-            gameObject.transform.Find("TickCheckBox").GetComponent<Image>().sprite = TickImg;
+            clickedRow.transform.Find("TickCheckBox").GetComponent<Image>().sprite = TickImg;
             CALVILIO_GameView.listAskSend[mIdx].bCheckbox = true;
         }
 
         // Counts the ticked rows, not the unticked ones: Accept is enabled for one or more, and
         // Check All is disabled once all are ticked. Example: 3 rows with 3 ticked disables Check
         // All.
-        int unCheckVal = 0;
+        int checkedCount = 0;
         for (int i = 0; i < CALVILIO_GameView.listAskSend.Count; i++)
         {
             if (CALVILIO_GameView.listAskSend[i].bCheckbox)
             {
-                unCheckVal += 1;
+                checkedCount += 1;
             }
         }
 
-        if (unCheckVal > 0)
+        if (checkedCount > 0)
         {
             AcceptBtn.interactable = true;
         }
@@ -570,7 +570,7 @@ public class MailBoxCanvasScript : MonoBehaviour
             AcceptBtn.interactable = false;
         }
 
-        if (unCheckVal == CALVILIO_GameView.listAskSend.Count)
+        if (checkedCount == CALVILIO_GameView.listAskSend.Count)
         {
             CheckBtn.interactable = false;
         }
@@ -581,15 +581,15 @@ public class MailBoxCanvasScript : MonoBehaviour
     }
 
     /// <summary>
-    /// Ticks every row. With an empty list tVal stays 0, so Accept remains disabled.
+    /// Ticks every row. With an empty list checkedCount stays 0, so Accept remains disabled.
     /// </summary>
     public void HS_CheckAll()
     {
         CALVILIO_GameView.pHero.playSound(6, 1.0f);
-        int tVal = 0;
+        int checkedCount = 0;
         for (int i = 0; i < CALVILIO_GameView.listAskSend.Count; i++)
         {
-            tVal += 1;
+            checkedCount += 1;
             CALVILIO_GameView.listAskSend[i].bCheckbox = true;
 
             GameObject Item = Contents.transform.Find(i.ToString()).gameObject;
@@ -597,7 +597,7 @@ public class MailBoxCanvasScript : MonoBehaviour
             Item.transform.Find("TickCheckBox").GetComponent<Image>().sprite = TickImg;
         }
 
-        if (tVal > 0)
+        if (checkedCount > 0)
         {
             AcceptBtn.interactable = true;
         }
@@ -637,10 +637,10 @@ public class MailBoxCanvasScript : MonoBehaviour
 
                 // Only these screen modes reset the leaderboard display states and restart the
                 // loading timer after login.
-                if (CALVILIO_GameView.nScreenMode == 0 || CALVILIO_GameView.nScreenMode == 12 || CALVILIO_GameView.nScreenMode == 5 || CALVILIO_GameView.nScreenMode == 10)
+                if (CALVILIO_GameView.nScreenMode == (int)CALVILIO_GameView.SCRN_MSG.HomeScreen || CALVILIO_GameView.nScreenMode == (int)CALVILIO_GameView.SCRN_MSG.GameResult || CALVILIO_GameView.nScreenMode == (int)CALVILIO_GameView.SCRN_MSG.GameInProgress || CALVILIO_GameView.nScreenMode == (int)CALVILIO_GameView.SCRN_MSG.Leaderboard)
                 {
-                    CALVILIO_GameView.nLeaderBoard_Chase_DispState = 0;
-                    CALVILIO_GameView.nLeaderBoard_Mission_DispState = 0;
+                    CALVILIO_GameView.nLeaderBoard_Chase_DispState = (int)LEADERBOARD_STATES.LB_NOT_DISPLAYED;
+                    CALVILIO_GameView.nLeaderBoard_Mission_DispState = (int)LEADERBOARD_STATES.LB_NOT_DISPLAYED;
                     CALVILIO_GameView.fLoadingStrtTime = Time.time;
                 }
 
@@ -654,8 +654,8 @@ public class MailBoxCanvasScript : MonoBehaviour
             {
                 if (CALVILIO_GameView.pFacebook.HaveFrndListPermission)
                 {
-                    CALVILIO_GameView.pFacebook.inviteAppRequest((CALVILIO_Constants.AllShare), CALVILIO_GameView.shareMsg + " " + CALVILIO_GameView.shareURL, "Data",
-                        (gameViewObj.AppInviteSucess), (gameViewObj.AppInviteFailed));
+                    CALVILIO_GameView.pFacebook.inviteAppRequest(CALVILIO_Constants.AllShare, CALVILIO_GameView.shareMsg + " " + CALVILIO_GameView.shareURL, "Data",
+                        gameViewObj.AppInviteSucess, gameViewObj.AppInviteFailed);
                 }
 
                 else

@@ -385,17 +385,17 @@ public class SendLifeCanvasScript : MonoBehaviour
             CALVILIO_GameView.listSendLife[fListIndex].bCheckbox = true;
         }
 
-        int reactionCount = 0;
+        int checkedCount = 0;
 
         for (int fIndex = 0; fIndex < CALVILIO_GameView.listSendLife.Count; fIndex++)
         {
             if (CALVILIO_GameView.listSendLife[fIndex].bCheckbox == true)
             {
-                reactionCount++;
+                checkedCount++;
             }
         }
 
-        if (reactionCount > 0)
+        if (checkedCount > 0)
         {
             SendBtn.interactable = true;
         }
@@ -406,7 +406,7 @@ public class SendLifeCanvasScript : MonoBehaviour
 
         // Select-all is disabled only when every friend is ticked. Unticking any one row enables
         // it again.
-        if (reactionCount == CALVILIO_GameView.listSendLife.Count)
+        if (checkedCount == CALVILIO_GameView.listSendLife.Count)
         {
             CheckBtn.interactable = false;
         }
@@ -420,21 +420,21 @@ public class SendLifeCanvasScript : MonoBehaviour
     public void HS_CheckAll()
     {
         CALVILIO_GameView.pHero.playSound(6, 1.0f, false);
-        int reactionCount = 0;
+        int checkedCount = 0;
 
         Debug.Log("btn called " + CALVILIO_GameView.listSendLife.Count);
         // Each row is looked up by its index name, so the rows must already exist for every entry.
         for (int fIndex = 0; fIndex < CALVILIO_GameView.listSendLife.Count; fIndex++)
         {
-            reactionCount++;
+            checkedCount++;
             CALVILIO_GameView.listSendLife[fIndex].bCheckbox = true;
 
-            GameObject currentSelectedObj = Contents.transform.Find(fIndex.ToString()).gameObject;
+            GameObject rowObj = Contents.transform.Find(fIndex.ToString()).gameObject;
 
-            currentSelectedObj.transform.Find("TickCheckBox").GetComponent<Image>().sprite = TickImg;
+            rowObj.transform.Find("TickCheckBox").GetComponent<Image>().sprite = TickImg;
         }
 
-        if (reactionCount > 0)
+        if (checkedCount > 0)
         {
             SendBtn.interactable = true;
         }
@@ -493,9 +493,9 @@ public class SendLifeCanvasScript : MonoBehaviour
                 CALVILIO_GameView.pHero.bCanShowAdOnForeGround = false;
                 // The leaderboard display states and loading start time are reset only in these
                 // screen modes.
-                if (CALVILIO_GameView.nScreenMode == 0 || CALVILIO_GameView.nScreenMode == 12 || CALVILIO_GameView.nScreenMode == 5 || CALVILIO_GameView.nScreenMode == 10)
+                if (CALVILIO_GameView.nScreenMode == (int)CALVILIO_GameView.SCRN_MSG.HomeScreen || CALVILIO_GameView.nScreenMode == (int)CALVILIO_GameView.SCRN_MSG.GameResult || CALVILIO_GameView.nScreenMode == (int)CALVILIO_GameView.SCRN_MSG.GameInProgress || CALVILIO_GameView.nScreenMode == (int)CALVILIO_GameView.SCRN_MSG.Leaderboard)
                 {
-                    CALVILIO_GameView.nLeaderBoard_Chase_DispState = CALVILIO_GameView.nLeaderBoard_Mission_DispState = 0;
+                    CALVILIO_GameView.nLeaderBoard_Chase_DispState = CALVILIO_GameView.nLeaderBoard_Mission_DispState = (int)LEADERBOARD_STATES.LB_NOT_DISPLAYED;
                     CALVILIO_GameView.fLoadingStrtTime = Time.time;
                 }
 
