@@ -15,7 +15,7 @@ public class AchievementAlertScript : MonoBehaviour {
     {
         if (sound == true)
         {
-            CALVILIO_GameView.pHero.playSound(6, 1.0f, false);
+            CALVILIO_GameView.pHero.playSound(CALVILIO_Sound_Enums.ID_TapButton_1, 1.0f, false);
         }
 
         gameObject.SetActive(false);

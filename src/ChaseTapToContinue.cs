@@ -22,7 +22,7 @@ public class ChaseTapToContinue : MonoBehaviour
 	/// </summary>
 	public void HS_TapToContinue()
 	{
-        CALVILIO_GameView.pHero.playSound(6, 1);
+        CALVILIO_GameView.pHero.playSound(CALVILIO_Sound_Enums.ID_TapButton_1, 1);
         gameObject.SetActive(false);
         CALVILIO_GameView.setScreenMode(20);
 

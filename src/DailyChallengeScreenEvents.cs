@@ -389,7 +389,7 @@ public class DailyChallengeScreenEvents : MonoBehaviour
     /// </summary>
     public void DailyChallengeTabBtnClick()
     {
-        CALVILIO_GameView.pHero.playSound(6, 1);
+        CALVILIO_GameView.pHero.playSound(CALVILIO_Sound_Enums.ID_TapButton_1, 1);
 
         // Throws if the selected object's name is not an integer, so only rows named by index
         // should call this.
@@ -476,7 +476,7 @@ public class DailyChallengeScreenEvents : MonoBehaviour
     {
         if (sound)
         {
-            CALVILIO_GameView.pHero.playSound(6, 1);
+            CALVILIO_GameView.pHero.playSound(CALVILIO_Sound_Enums.ID_TapButton_1, 1);
         }
         this.gameObject.SetActive(false);
         CALVILIO_GameView.setScreenMode(0);

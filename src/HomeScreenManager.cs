@@ -666,7 +666,7 @@ public class HomeScreenManager : MonoBehaviour {
     /// </summary>
     public void HS_KeyAdd()
     {
-        CALVILIO_GameView.pHero.playSound(6, 1, false);
+        CALVILIO_GameView.pHero.playSound(CALVILIO_Sound_Enums.ID_TapButton_1, 1, false);
         ShopScreenManager.setScrollValInTab(570f, 322.5917f, 0.6f, (int)ShopScreenTab.STORETAB);
         ShopScreenManager.SetCurrentTab((int)ShopScreenTab.STORETAB);
         CALVILIO_GameView.setScreenMode(6);
@@ -677,7 +677,7 @@ public class HomeScreenManager : MonoBehaviour {
 
     public void HS_CoinAdd()
     {
-        CALVILIO_GameView.pHero.playSound(6, 1, false);
+        CALVILIO_GameView.pHero.playSound(CALVILIO_Sound_Enums.ID_TapButton_1, 1, false);
         ShopScreenManager.setScrollValInTab(570f, 0f, 0.6f, (int)ShopScreenTab.STORETAB);
         ShopScreenManager.SetCurrentTab((int)ShopScreenTab.STORETAB);
         CALVILIO_GameView.setScreenMode(6);
@@ -688,14 +688,14 @@ public class HomeScreenManager : MonoBehaviour {
 
     public void HS_SettingsBtn()
     {
-        CALVILIO_GameView.pHero.playSound(6, 1, false);
+        CALVILIO_GameView.pHero.playSound(CALVILIO_Sound_Enums.ID_TapButton_1, 1, false);
         Hide8Buttons(true);
         CALVILIO_GameView.SettingsCanvas.SetActive(true);
     }
 
     public void HS_FreeLives()
     {
-        CALVILIO_GameView.pHero.playSound(6, 1, false);
+        CALVILIO_GameView.pHero.playSound(CALVILIO_Sound_Enums.ID_TapButton_1, 1, false);
         ShopScreenManager.SetCurrentTab((int)ShopScreenTab.FREETAB);
         ShopScreenManager.setScrollValInTab(30f, 0f, 0.6f, (int)ShopScreenTab.FREETAB);
         CALVILIO_GameView.setScreenMode(6);
@@ -707,7 +707,7 @@ public class HomeScreenManager : MonoBehaviour {
 
     public void HS_AddLife()
     {
-        CALVILIO_GameView.pHero.playSound(6, 1, false);
+        CALVILIO_GameView.pHero.playSound(CALVILIO_Sound_Enums.ID_TapButton_1, 1, false);
         CALVILIO_GameView.NoMoreLivesCanvas.SetActive(true);
         CALVILIO_GameView.pHero.post_Analytics_Screen_Button_Datas("HomeScreen", "AddLife");
         CALVILIO_GameView.pHero.post_Analytics_Popup("NoMoreLives");
@@ -715,13 +715,13 @@ public class HomeScreenManager : MonoBehaviour {
 
     public void HS_AllShare()
     {
-        CALVILIO_GameView.pHero.playSound(6, 1, false);
+        CALVILIO_GameView.pHero.playSound(CALVILIO_Sound_Enums.ID_TapButton_1, 1, false);
         CALVILIO_GameView.AllShareAlert.SetActive(true);
     }
 
     public void HS_MoreGames()
     {
-        CALVILIO_GameView.pHero.playSound(6, 1, false);
+        CALVILIO_GameView.pHero.playSound(CALVILIO_Sound_Enums.ID_TapButton_1, 1, false);
         if (CALVILIO_GameView.pHero.isConnectedInternet())
         {
             CALVILIO_GameView.bHS_moregames = true;
@@ -747,7 +747,7 @@ public class HomeScreenManager : MonoBehaviour {
 
     public void HS_Achievement()
     {
-        CALVILIO_GameView.pHero.playSound(6, 1, false);
+        CALVILIO_GameView.pHero.playSound(CALVILIO_Sound_Enums.ID_TapButton_1, 1, false);
         // The leaderboard object is created on first use.
         if (CALVILIO_GameView.pLeaderBoard == null)
             CALVILIO_GameView.pLeaderBoard = new CALVILIO_LeaderboardAchievements();
@@ -774,7 +774,7 @@ public class HomeScreenManager : MonoBehaviour {
     {
         ShopScreenManager.setScrollValInTab(570f, 0f, 0.6f, (int)ShopScreenTab.STORETAB);
         ShopScreenManager.SetCurrentTab((int)ShopScreenTab.STORETAB);
-        CALVILIO_GameView.pHero.playSound(6, 1, false);
+        CALVILIO_GameView.pHero.playSound(CALVILIO_Sound_Enums.ID_TapButton_1, 1, false);
         gameObject.SetActive(false);
         CALVILIO_GameView.setScreenMode(6);
         CALVILIO_GameView.ShopScreenCanvas.SetActive(true);
@@ -782,7 +782,7 @@ public class HomeScreenManager : MonoBehaviour {
 
     public void HS_MenuBtn()
     {
-        CALVILIO_GameView.pHero.playSound(6, 1, false);
+        CALVILIO_GameView.pHero.playSound(CALVILIO_Sound_Enums.ID_TapButton_1, 1, false);
 		// The menu opens centred on the character currently being played, and every character's
 		// scale is reset to 1.085.
 		CALVILIO_GameView.selected_character = CALVILIO_GameView.playing_character;
@@ -798,7 +798,7 @@ public class HomeScreenManager : MonoBehaviour {
     }
 
     public void HS_LeaderBoard() {
-        CALVILIO_GameView.pHero.playSound(6, 1, false);
+        CALVILIO_GameView.pHero.playSound(CALVILIO_Sound_Enums.ID_TapButton_1, 1, false);
         LeaderBoardAnimOBJ.SetActive(true);
         LeaderBoardTint.SetActive(true);
 
@@ -808,7 +808,7 @@ public class HomeScreenManager : MonoBehaviour {
             return;
         
         if (sound)
-            CALVILIO_GameView.pHero.playSound(6, 1, false);
+            CALVILIO_GameView.pHero.playSound(CALVILIO_Sound_Enums.ID_TapButton_1, 1, false);
         // Same pattern as the exit alert: the reverse animation plays, and the objects are hidden
         // after 1 second. Returning early when the leaderboard is already hidden avoids scheduling
         // a second close.
@@ -823,7 +823,7 @@ public class HomeScreenManager : MonoBehaviour {
 
     public void HS_GoogleLeaderBoard()
     {
-        CALVILIO_GameView.pHero.playSound(6, 1, false);
+        CALVILIO_GameView.pHero.playSound(CALVILIO_Sound_Enums.ID_TapButton_1, 1, false);
         CALVILIO_GameView.bleaderboardHSbtnClick = false;
         CALVILIO_GameView.bLeaderBoardbtnClick = false;
         if (CALVILIO_GameView.pLeaderBoard == null)
@@ -844,14 +844,14 @@ public class HomeScreenManager : MonoBehaviour {
 
     public void HS_FBLeaderboardBtn()
     {
-        CALVILIO_GameView.pHero.playSound(6, 1, false);
+        CALVILIO_GameView.pHero.playSound(CALVILIO_Sound_Enums.ID_TapButton_1, 1, false);
         gameViewObj.getScoreFromInternet(2);  // Facebook
         CALVILIO_GameView.LeaderBoardCanvasAlert.SetActive(true);
     }
 
     public void HS_FaceBookBtn()
     {
-        CALVILIO_GameView.pHero.playSound(6, 1, false);
+        CALVILIO_GameView.pHero.playSound(CALVILIO_Sound_Enums.ID_TapButton_1, 1, false);
         if (CALVILIO_GameView.pHero.isConnectedInternet())
         {
             if (!CALVILIO_GameView.pFacebook.isFBLoginSucess())
@@ -882,7 +882,7 @@ public class HomeScreenManager : MonoBehaviour {
 
     public void HS_dailyCHallenge()
     {
-        CALVILIO_GameView.pHero.playSound(6, 1, false);
+        CALVILIO_GameView.pHero.playSound(CALVILIO_Sound_Enums.ID_TapButton_1, 1, false);
         // When daily challenges are locked, a toast is shown instead. Resetting UnlockToastTime to
         // 0 restarts its fade timing from the start.
         if (CALVILIO_GameView.pHero.bCanPlayDailyChallenges())
@@ -907,7 +907,7 @@ public class HomeScreenManager : MonoBehaviour {
 
     public void HS_Missions()
     {
-        CALVILIO_GameView.pHero.playSound(6, 1, false);
+        CALVILIO_GameView.pHero.playSound(CALVILIO_Sound_Enums.ID_TapButton_1, 1, false);
         // The nickname editor opens only when the preference flag is 0 and PlayerPrefs has no
         // nickname key. Either one counts as having a nickname.
         if (CALVILIO_Preference.getInstance()._Get<int>(CALVILIO_GameView.kNickNameAvailable) == 0 && !PlayerPrefs.HasKey(CALVILIO_GameView.kGetNickName))
@@ -934,7 +934,7 @@ public class HomeScreenManager : MonoBehaviour {
 
     public void HS_ChaseBtn()
     {
-        CALVILIO_GameView.pHero.playSound(6, 1, false);
+        CALVILIO_GameView.pHero.playSound(CALVILIO_Sound_Enums.ID_TapButton_1, 1, false);
         if (CALVILIO_GameView.pHero.nTutorial == 1)
         {
             // Chase can start when a life is available or when fewer than 5 attempts have been
@@ -959,7 +959,7 @@ public class HomeScreenManager : MonoBehaviour {
 
     public void MoreGamesClose(bool sound = true) {
         if (sound)
-            CALVILIO_GameView.pHero.playSound(6, 1, false);
+            CALVILIO_GameView.pHero.playSound(CALVILIO_Sound_Enums.ID_TapButton_1, 1, false);
         CALVILIO_GameView.pMoregame.OnClose();
         CALVILIO_GameView.bHS_moregames = false;
         CALVILIO_GameView.MoreGamesCanvas.SetActive(false);
@@ -1026,7 +1026,7 @@ public class HomeScreenManager : MonoBehaviour {
     public void HS_ExitAlert_Cancel(bool sound = true)
     {
         if (sound)
-            CALVILIO_GameView.pHero.playSound(6, 1, false);
+            CALVILIO_GameView.pHero.playSound(CALVILIO_Sound_Enums.ID_TapButton_1, 1, false);
         // Plays the closing animation and deactivates the alert 1 second later. OnDisable's
         // CancelInvoke drops this pending close if the screen is hidden first.
         ExitAlert.GetComponent<Animation>().Play("AlertDisappearToBottom");
@@ -1069,7 +1069,7 @@ public class HomeScreenManager : MonoBehaviour {
 
     public void HS_LuckyWheel()
     {
-        CALVILIO_GameView.pHero.playSound(6, 1, false);
+        CALVILIO_GameView.pHero.playSound(CALVILIO_Sound_Enums.ID_TapButton_1, 1, false);
         gameObject.SetActive(false);
         CALVILIO_LuckyWheel.setLuckyWheelActive(true);
         CALVILIO_GameView.LuckyWheel_Setup(true);
@@ -1085,7 +1085,7 @@ public class HomeScreenManager : MonoBehaviour {
 
     public void HS_ChaseUnlockedPlay()
     {
-        CALVILIO_GameView.pHero.playSound(6, 1, false);
+        CALVILIO_GameView.pHero.playSound(CALVILIO_Sound_Enums.ID_TapButton_1, 1, false);
         LeaderBoardTint.SetActive(false);
         ChaseUnlockedAlert.SetActive(false);
         CALVILIO_GameView.pHero.nChaseUnlockAlert = 1;
@@ -1094,14 +1094,14 @@ public class HomeScreenManager : MonoBehaviour {
 
     public void HS_Update()
     {
-        CALVILIO_GameView.pHero.playSound(6, 1, false);
+        CALVILIO_GameView.pHero.playSound(CALVILIO_Sound_Enums.ID_TapButton_1, 1, false);
         CALVILIO_GameView.pHero.bCanShowAdOnForeGround = false;
         Application.OpenURL("market://details?id=com.example.streetchaser");
     }
 
     public void HS_UpdateAlertClose(bool sound = true) {
         if (sound)
-            CALVILIO_GameView.pHero.playSound(6, 1, false);
+            CALVILIO_GameView.pHero.playSound(CALVILIO_Sound_Enums.ID_TapButton_1, 1, false);
         // The alert closes after its 1 second animation. The tint shared with the other popups is
         // cleared along with it.
         UpdateAlert.transform.Find("UpdateBg").GetComponent<Animation>().Play("AlertDisappearToRight");
@@ -1116,7 +1116,7 @@ public class HomeScreenManager : MonoBehaviour {
 
     public void HS_SendLifeBtn()
     {
-        CALVILIO_GameView.pHero.playSound(6, 1, false);
+        CALVILIO_GameView.pHero.playSound(CALVILIO_Sound_Enums.ID_TapButton_1, 1, false);
         gameViewObj.refreshFBListIfneeded();
         if (CALVILIO_GameView.pHero.isConnectedInternet()) {
             Hide8Buttons(true);
@@ -1144,7 +1144,7 @@ public class HomeScreenManager : MonoBehaviour {
    
     public void HS_MailBoxBtn()
     {
-        CALVILIO_GameView.pHero.playSound(6, 1, false);
+        CALVILIO_GameView.pHero.playSound(CALVILIO_Sound_Enums.ID_TapButton_1, 1, false);
         gameViewObj.refreshFBListIfneeded();
         if (CALVILIO_GameView.pHero.isConnectedInternet()) {
             // The app request fetch is skipped while a delete request is being processed. The

@@ -512,7 +512,7 @@ public class MailBoxCanvasScript : MonoBehaviour
     {
         if (sound)
         {
-            CALVILIO_GameView.pHero.playSound(6, 1.0f);
+            CALVILIO_GameView.pHero.playSound(CALVILIO_Sound_Enums.ID_TapButton_1, 1.0f);
         }
 
         if (CALVILIO_GameView.pFacebook.isFBLoginSucess())
@@ -534,7 +534,7 @@ public class MailBoxCanvasScript : MonoBehaviour
     /// </summary>
     public void ListBtnClick()
     {
-        CALVILIO_GameView.pHero.playSound(6, 1.0f);
+        CALVILIO_GameView.pHero.playSound(CALVILIO_Sound_Enums.ID_TapButton_1, 1.0f);
         GameObject clickedRow = UnityEngine.EventSystems.EventSystem.current.currentSelectedGameObject;
         int mIdx = int.Parse(clickedRow.name);
         if (CALVILIO_GameView.listAskSend[mIdx].bCheckbox)
@@ -585,7 +585,7 @@ public class MailBoxCanvasScript : MonoBehaviour
     /// </summary>
     public void HS_CheckAll()
     {
-        CALVILIO_GameView.pHero.playSound(6, 1.0f);
+        CALVILIO_GameView.pHero.playSound(CALVILIO_Sound_Enums.ID_TapButton_1, 1.0f);
         int checkedCount = 0;
         for (int i = 0; i < CALVILIO_GameView.listAskSend.Count; i++)
         {
@@ -614,7 +614,7 @@ public class MailBoxCanvasScript : MonoBehaviour
     /// </summary>
     public void HS_SendBtnEvent()
     {
-        CALVILIO_GameView.pHero.playSound(6, 1.0f);
+        CALVILIO_GameView.pHero.playSound(CALVILIO_Sound_Enums.ID_TapButton_1, 1.0f);
         gameViewObj.MailBoxAcceptEvent();
         HS_CloseAlert(false);
     }
@@ -626,7 +626,7 @@ public class MailBoxCanvasScript : MonoBehaviour
     /// </summary>
     public void HS_FacebookBtn()
     {
-        CALVILIO_GameView.pHero.playSound(6, 1.0f);
+        CALVILIO_GameView.pHero.playSound(CALVILIO_Sound_Enums.ID_TapButton_1, 1.0f);
         if (CALVILIO_GameView.pHero.isConnectedInternet())
         {
             if (!CALVILIO_GameView.pFacebook.isFBLoginSucess())

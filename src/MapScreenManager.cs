@@ -66,7 +66,7 @@ public class MapScreenManager : MonoBehaviour
         if (CALVILIO_GameView.bMapButtonAnim)
             return;
 
-        CALVILIO_GameView.pHero.playSound(6, 1.0f);
+        CALVILIO_GameView.pHero.playSound(CALVILIO_Sound_Enums.ID_TapButton_1, 1.0f);
         // The same shop tab is opened with a different scroll target: 322.5917 for keys and 0 for
         // coins.
         ShopScreenManager.setScrollValInTab(570f, 322.5917f, 0.6f, (int)ShopScreenTab.STORETAB);
@@ -84,7 +84,7 @@ public class MapScreenManager : MonoBehaviour
         if (CALVILIO_GameView.bMapButtonAnim)
             return;
 
-        CALVILIO_GameView.pHero.playSound(6, 1.0f);
+        CALVILIO_GameView.pHero.playSound(CALVILIO_Sound_Enums.ID_TapButton_1, 1.0f);
         ShopScreenManager.setScrollValInTab(570f, 0f, 0.6f, (int)ShopScreenTab.STORETAB);
         ShopScreenManager.SetCurrentTab((int)ShopScreenTab.STORETAB);
         CALVILIO_GameView.setScreenMode(6);
@@ -99,7 +99,7 @@ public class MapScreenManager : MonoBehaviour
         if (CALVILIO_GameView.bMapButtonAnim)
             return;
 
-        CALVILIO_GameView.pHero.playSound(6, 1.0f);
+        CALVILIO_GameView.pHero.playSound(CALVILIO_Sound_Enums.ID_TapButton_1, 1.0f);
         CALVILIO_GameView.NoMoreLivesCanvas.SetActive(true);
         CALVILIO_GameView.pHero.post_Analytics_Screen_Button_Datas("HomeScreen", "AddLife", true);
         CALVILIO_GameView.pHero.post_Analytics_Popup("NoMoreLives");
@@ -112,7 +112,7 @@ public class MapScreenManager : MonoBehaviour
             return;
 
         if (sound)
-            CALVILIO_GameView.pHero.playSound(6, 1.0f);
+            CALVILIO_GameView.pHero.playSound(CALVILIO_Sound_Enums.ID_TapButton_1, 1.0f);
 
         gameObject.SetActive(false);
         CALVILIO_GameView.pMapObj.destroyMapBtnObjs();

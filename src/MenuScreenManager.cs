@@ -215,7 +215,7 @@ public class MenuScreenManager : MonoBehaviour {
 
     public void HS_ShopBtn() {
         ShopScreenManager.SetCurrentTab((int)ShopScreenTab.STORETAB);
-        CALVILIO_GameView.pHero.playSound(6, 1.0f, false);
+        CALVILIO_GameView.pHero.playSound(CALVILIO_Sound_Enums.ID_TapButton_1, 1.0f, false);
         // These arguments set the shop scroll position. The Life and Key buttons pass a different
         // second value than the Coin button.
         ShopScreenManager.setScrollValInTab(570f, 0f, 0.6f, (int)ShopScreenTab.STORETAB);
@@ -225,14 +225,14 @@ public class MenuScreenManager : MonoBehaviour {
     }
 
     public void HS_LeaderBoard() {
-        CALVILIO_GameView.pHero.playSound(6, 1.0f, false);
+        CALVILIO_GameView.pHero.playSound(CALVILIO_Sound_Enums.ID_TapButton_1, 1.0f, false);
         LeaderBoardAnimOBJ.SetActive(true);
         LeaderBoardTint.SetActive(true);
     }
 
     public void HS_LeaderBoardClose(bool sound = true) {
         if(sound)
-            CALVILIO_GameView.pHero.playSound(6, 1.0f, false);
+            CALVILIO_GameView.pHero.playSound(CALVILIO_Sound_Enums.ID_TapButton_1, 1.0f, false);
 
         LeaderBoardAnimOBJ.GetComponent<Animation>().Play("BobbleReverseEffect");
         // The leaderboard panel is deactivated only after the reverse animation has had 1 second
@@ -248,12 +248,12 @@ public class MenuScreenManager : MonoBehaviour {
     }
 
     public void HS_AllShare() {
-        CALVILIO_GameView.pHero.playSound(6, 1.0f, false);
+        CALVILIO_GameView.pHero.playSound(CALVILIO_Sound_Enums.ID_TapButton_1, 1.0f, false);
         CALVILIO_GameView.AllShareAlert.SetActive(true);
     }
 
     public void HS_GoogleLeaderBoard() {
-        CALVILIO_GameView.pHero.playSound(6, 1.0f, false);
+        CALVILIO_GameView.pHero.playSound(CALVILIO_Sound_Enums.ID_TapButton_1, 1.0f, false);
 
         CALVILIO_GameView.bleaderboardHSbtnClick = false;
         CALVILIO_GameView.bLeaderBoardbtnClick = false;
@@ -277,7 +277,7 @@ public class MenuScreenManager : MonoBehaviour {
     }
 
     public  void HS_FacebookLeaderBoard() {
-        CALVILIO_GameView.pHero.playSound(6, 1.0f, false);
+        CALVILIO_GameView.pHero.playSound(CALVILIO_Sound_Enums.ID_TapButton_1, 1.0f, false);
 
         //Only in HS_screen:
         CALVILIO_GameView.bHS_FBbtnClick = true;
@@ -290,7 +290,7 @@ public class MenuScreenManager : MonoBehaviour {
     }
 
     public void HS_Achievement() {
-        CALVILIO_GameView.pHero.playSound(6, 1.0f, false);
+        CALVILIO_GameView.pHero.playSound(CALVILIO_Sound_Enums.ID_TapButton_1, 1.0f, false);
         if (CALVILIO_GameView.pLeaderBoard == null)
             CALVILIO_GameView.pLeaderBoard = new CALVILIO_LeaderboardAchievements();
         if (CALVILIO_GameView.pLeaderBoard.isLogInSucess()) {
@@ -307,7 +307,7 @@ public class MenuScreenManager : MonoBehaviour {
     }
 
     public void HS_FreeLives() {
-        CALVILIO_GameView.pHero.playSound(6, 1.0f, false);
+        CALVILIO_GameView.pHero.playSound(CALVILIO_Sound_Enums.ID_TapButton_1, 1.0f, false);
         // Tab 3 is the free-lives tab. The language of its labels is switched after the shop is
         // shown.
         ShopScreenManager.SetCurrentTab((int)ShopScreenTab.FREETAB);
@@ -320,7 +320,7 @@ public class MenuScreenManager : MonoBehaviour {
     }
 
     public void HS_MoreGames() {
-        CALVILIO_GameView.pHero.playSound(6, 1.0f, false);
+        CALVILIO_GameView.pHero.playSound(CALVILIO_Sound_Enums.ID_TapButton_1, 1.0f, false);
 
         if (CALVILIO_GameView.pHero.isConnectedInternet()) {
             CALVILIO_GameView.bHS_moregames = true;
@@ -341,7 +341,7 @@ public class MenuScreenManager : MonoBehaviour {
 
     public void MoreGamesClose(bool sound = true) {
         if(sound)
-            CALVILIO_GameView.pHero.playSound(6, 1.0f, false);
+            CALVILIO_GameView.pHero.playSound(CALVILIO_Sound_Enums.ID_TapButton_1, 1.0f, false);
         CALVILIO_GameView.pMoregame.OnClose();
         // The flag is cleared together with hiding the canvas, so the two stay consistent.
         CALVILIO_GameView.bHS_moregames = false;
@@ -350,7 +350,7 @@ public class MenuScreenManager : MonoBehaviour {
 
     public void HS_Menubackbtnevent(bool sound = true) {
         if(sound)
-            CALVILIO_GameView.pHero.playSound(6, 1.0f, false);
+            CALVILIO_GameView.pHero.playSound(CALVILIO_Sound_Enums.ID_TapButton_1, 1.0f, false);
 
         CALVILIO_GameView.bleaderboardHSbtnClick = false;
 
@@ -377,7 +377,7 @@ public class MenuScreenManager : MonoBehaviour {
         // 270 is the angle of character 0. The exact float comparison only stops at the end when
         // every move lands exactly on a multiple of the step.
         if (CALVILIO_GameView.HScam_cur_angle != 270f) {
-            CALVILIO_GameView.pHero.playSound(6, 1.0f, false);
+            CALVILIO_GameView.pHero.playSound(CALVILIO_Sound_Enums.ID_TapButton_1, 1.0f, false);
 
             CALVILIO_GameView.btn_SourceAngle = CALVILIO_GameView.HScam_cur_angle;
             CALVILIO_GameView.btn_DestinationAngle = CALVILIO_GameView.HScam_cur_angle - CALVILIO_GameView.ang_btwn_Characters;
@@ -390,7 +390,7 @@ public class MenuScreenManager : MonoBehaviour {
     public void HS_CharRightBtn() {
         // The last character's angle: with array_size 5 this is 4 * 20 + 270 = 350.
         if (CALVILIO_GameView.HScam_cur_angle != ((CALVILIO_GameView.array_size - 1) * 20) + 270) {
-            CALVILIO_GameView.pHero.playSound(6, 1.0f, false);
+            CALVILIO_GameView.pHero.playSound(CALVILIO_Sound_Enums.ID_TapButton_1, 1.0f, false);
             CALVILIO_GameView.btn_SourceAngle = CALVILIO_GameView.HScam_cur_angle;
             CALVILIO_GameView.btn_DestinationAngle = CALVILIO_GameView.HScam_cur_angle + CALVILIO_GameView.ang_btwn_Characters;
             CALVILIO_GameView.mov_btn = true;
@@ -400,7 +400,7 @@ public class MenuScreenManager : MonoBehaviour {
     }
 
     public void HS_LifeAdd() {
-        CALVILIO_GameView.pHero.playSound(6, 1.0f, false);
+        CALVILIO_GameView.pHero.playSound(CALVILIO_Sound_Enums.ID_TapButton_1, 1.0f, false);
         ShopScreenManager.setScrollValInTab(570f, 502.1296f, 0.6f, (int)ShopScreenTab.STORETAB);
         ShopScreenManager.SetCurrentTab((int)ShopScreenTab.STORETAB);
         CALVILIO_GameView.setScreenMode(6);
@@ -410,7 +410,7 @@ public class MenuScreenManager : MonoBehaviour {
     }
 
     public void HS_KeyAdd() {
-        CALVILIO_GameView.pHero.playSound(6, 1.0f, false);
+        CALVILIO_GameView.pHero.playSound(CALVILIO_Sound_Enums.ID_TapButton_1, 1.0f, false);
         ShopScreenManager.setScrollValInTab(570f, 322.5917f, 0.6f, (int)ShopScreenTab.STORETAB);
         ShopScreenManager.SetCurrentTab((int)ShopScreenTab.STORETAB);
         CALVILIO_GameView.setScreenMode(6);
@@ -420,7 +420,7 @@ public class MenuScreenManager : MonoBehaviour {
     }
 
     public void HS_CoinAdd() {
-        CALVILIO_GameView.pHero.playSound(6, 1.0f, false);
+        CALVILIO_GameView.pHero.playSound(CALVILIO_Sound_Enums.ID_TapButton_1, 1.0f, false);
         ShopScreenManager.setScrollValInTab(570f, 0f, 0.6f, (int)ShopScreenTab.STORETAB);
         ShopScreenManager.SetCurrentTab((int)ShopScreenTab.STORETAB);
         CALVILIO_GameView.setScreenMode(6);
@@ -430,7 +430,7 @@ public class MenuScreenManager : MonoBehaviour {
     }
 
     public void HS_About() {
-        CALVILIO_GameView.pHero.playSound(6, 1.0f, false);
+        CALVILIO_GameView.pHero.playSound(CALVILIO_Sound_Enums.ID_TapButton_1, 1.0f, false);
         AboutTab.SetActive(true);
 
 		if (CALVILIO_GameView.pHero.bTestingTeamPurpose) {
@@ -444,7 +444,7 @@ public class MenuScreenManager : MonoBehaviour {
 
     public void HS_CloseAbout(bool sound = true) {
         if(sound)
-            CALVILIO_GameView.pHero.playSound(6, 1.0f, false);
+            CALVILIO_GameView.pHero.playSound(CALVILIO_Sound_Enums.ID_TapButton_1, 1.0f, false);
 
         AboutAnim.Play("AlertDisappearToBottom");
         // The 1.1 second delay leaves time for the disappear animation. The string must match the
@@ -463,7 +463,7 @@ public class MenuScreenManager : MonoBehaviour {
             HS_Menubackbtnevent(true);
         else if (CALVILIO_GameView.Character_Buy_Coins[CALVILIO_GameView.charDisplayMapping(CALVILIO_GameView.centre_character)] <= CALVILIO_Constants.nTotNoOfCoins
             && CALVILIO_GameView.ready_character_idx[CALVILIO_GameView.centre_character] != 1) {
-            CALVILIO_GameView.pHero.playSound(6, 1.0f, false);
+            CALVILIO_GameView.pHero.playSound(CALVILIO_Sound_Enums.ID_TapButton_1, 1.0f, false);
             // Ownership is marked before the coins are taken. Both values are persisted only by
             // the save at the end of this method.
             CALVILIO_GameView.ready_character_idx[CALVILIO_GameView.centre_character] = 1;
@@ -492,7 +492,7 @@ public class MenuScreenManager : MonoBehaviour {
                 35.0f, 35.0f, 10);
         }
         else if (CALVILIO_GameView.ready_character_idx[CALVILIO_GameView.centre_character] == 0) {
-            CALVILIO_GameView.pHero.playSound(6, 1.0f, false);
+            CALVILIO_GameView.pHero.playSound(CALVILIO_Sound_Enums.ID_TapButton_1, 1.0f, false);
             ShopScreenManager.setScrollValInTab(570f, 0f, 0.6f, 0);
             ShopScreenManager.SetCurrentTab(0);
             CALVILIO_GameView.setScreenMode(6);
@@ -543,18 +543,18 @@ public class MenuScreenManager : MonoBehaviour {
     static CALVILIO_CollectionAnim pCoinAnim;
 
     public void HS_SettingsBtn() {
-        CALVILIO_GameView.pHero.playSound(6, 1.0f, false);
+        CALVILIO_GameView.pHero.playSound(CALVILIO_Sound_Enums.ID_TapButton_1, 1.0f, false);
         CALVILIO_GameView.SettingsCanvas.SetActive(true);
     }
 
     public void HS_FBLeaderboardBtn() {
-        CALVILIO_GameView.pHero.playSound(6, 1.0f, false);
+        CALVILIO_GameView.pHero.playSound(CALVILIO_Sound_Enums.ID_TapButton_1, 1.0f, false);
         gameViewObj.getScoreFromInternet(2);
         CALVILIO_GameView.LeaderBoardCanvasAlert.SetActive(true);
     }
 
     public void HS_PrivacyPolicy() {
-        CALVILIO_GameView.pHero.playSound(6, 1.0f, false);
+        CALVILIO_GameView.pHero.playSound(CALVILIO_Sound_Enums.ID_TapButton_1, 1.0f, false);
         if (CALVILIO_GameView.pHero.isConnectedInternet()) {
             PrivacyWebView.SetActive(true);
             Coroutiner.StartCoroutine(CALVILIO_GameView.pMoregame.LoadUrl("https://meldedor.example/fb/app_privacy_policy_noscores.html"));
@@ -565,7 +565,7 @@ public class MenuScreenManager : MonoBehaviour {
     }
 
     public void HS_PrivacyClose() {
-        CALVILIO_GameView.pHero.playSound(6, 1.0f, false);
+        CALVILIO_GameView.pHero.playSound(CALVILIO_Sound_Enums.ID_TapButton_1, 1.0f, false);
         CALVILIO_GameView.pMoregame.OnClose();
         PrivacyWebView.SetActive(false);
     }

@@ -178,7 +178,7 @@ public class MissionEndManager : MonoBehaviour
             CALVILIO_GameView.nLeaderBoard_Mission_DispState = (int)LEADERBOARD_STATES.LB_NOT_DISPLAYED;
             gameViewOBJ.getScoreFromInternet(1);
         }
-		CALVILIO_GameView.pHero.playEnvironmentSound(14, 1, Vector3.zero, 0.6f, false, true, 0, 0);
+		CALVILIO_GameView.pHero.playEnvironmentSound(CALVILIO_Sound_Enums.ID_LevelComplete_M, 1, Vector3.zero, 0.6f, false, true, 0, 0);
 		
 		Star1.SetActive(false);
         Star2.SetActive(false);
@@ -1113,7 +1113,7 @@ public class MissionEndManager : MonoBehaviour
 			{
 				if(!CALVILIO_GameView.pHero._AudioSource2.isPlaying)
 				{
-					CALVILIO_GameView.pHero._AudioSource2.clip=CALVILIO_GameView.pHero._AudioClips[16];
+					CALVILIO_GameView.pHero._AudioSource2.clip=CALVILIO_GameView.pHero._AudioClips[CALVILIO_Sound_Enums.ID_Coin_Count_UI_Animation];
 					CALVILIO_GameView.pHero._AudioSource2.loop=true;
 					CALVILIO_GameView.pHero._AudioSource2.Play();
 					CALVILIO_GameView.pHero._AudioSource2.transform.position=CALVILIO_GameView.pHero.player.transform.position;

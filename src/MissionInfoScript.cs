@@ -378,7 +378,7 @@ public class MissionInfoScript : MonoBehaviour
 	{
 		if (sound)
 		{
-			CALVILIO_GameView.pHero.playSound(6);
+			CALVILIO_GameView.pHero.playSound(CALVILIO_Sound_Enums.ID_TapButton_1);
 		}
 		currAnim.Play("AlertDisappearToTop");
 		// 1.1 s outlasts the 1 s MissionInfoBottomToTopComplete timer, so that handler runs before

@@ -108,7 +108,7 @@ public class NickNameScreenManager : MonoBehaviour
 
 	public void HS_nickNameOk()
 	{
-		CALVILIO_GameView.pHero.playSound(6);
+		CALVILIO_GameView.pHero.playSound(CALVILIO_Sound_Enums.ID_TapButton_1);
 		// The count rises only on empty presses, so the third empty OK (count 3) saves "Guest".
 		// When settings is open, Guest is saved but the prompt stays open and returns at the empty
 		// check below.

@@ -165,7 +165,7 @@ public class NoMoreLives : MonoBehaviour
 	{
 		if (sound)
 		{
-			CALVILIO_GameView.pHero.playSound(6);
+			CALVILIO_GameView.pHero.playSound(CALVILIO_Sound_Enums.ID_TapButton_1);
 		}
 		CurrAnim.Play("AlertDisappearToTop");
 		// The 1 s delay gives the disappear animation time to play before the object is disabled.
@@ -198,7 +198,7 @@ public class NoMoreLives : MonoBehaviour
 
 	public void HS_GetFree()
 	{
-		CALVILIO_GameView.pHero.playSound(6);
+		CALVILIO_GameView.pHero.playSound(CALVILIO_Sound_Enums.ID_TapButton_1);
 		ShopScreenManager.SetCurrentTab((int)ShopScreenTab.FREETAB);
 		// Opens the shop on tab 3, scrolled to the free-lives section.
 		ShopScreenManager.setScrollValInTab(30f, 0f, 0.6f, (int)ShopScreenTab.FREETAB);
@@ -213,7 +213,7 @@ public class NoMoreLives : MonoBehaviour
 
 	public void HS_AskFriends()
 	{
-		CALVILIO_GameView.pHero.playSound(6);
+		CALVILIO_GameView.pHero.playSound(CALVILIO_Sound_Enums.ID_TapButton_1);
 		gameViewObj.refreshFBListIfneeded();
 		if (CALVILIO_GameView.pHero.isConnectedInternet())
 		{

@@ -43,7 +43,7 @@ public class PauseAlertScript : MonoBehaviour {
     public void QuitOk() {
         CALVILIO_Hero.bPauseButton = false;
         CALVILIO_Hero.bStrtButton = false;
-        CALVILIO_GameView.pHero.playSound(6, 1, isSoundLoop:false);
+        CALVILIO_GameView.pHero.playSound(CALVILIO_Sound_Enums.ID_TapButton_1, 1, isSoundLoop:false);
         gameObject.SetActive(false);
         // Life is only consumed on confirmed quits; the direct quit paths in Quit skip this call.
         CALVILIO_GameView.pHero.canDecrease_Life();
@@ -58,7 +58,7 @@ public class PauseAlertScript : MonoBehaviour {
     }
     public void QuitCancel(bool sound = true) {
         if (sound) {
-            CALVILIO_GameView.pHero.playSound(6, 1, isSoundLoop:false);
+            CALVILIO_GameView.pHero.playSound(CALVILIO_Sound_Enums.ID_TapButton_1, 1, isSoundLoop:false);
         }
         AbortAlertAnim.Play("AlertDisappearToRight");
         // The one-second delay lets the disappear animation finish before the panel is hidden.
@@ -75,7 +75,7 @@ public class PauseAlertScript : MonoBehaviour {
         // Ignores repeat taps while the confirmation is animating or already showing.
         if (AbortAlertAnim.isPlaying == true) { return; }
         if (ConfirmQuit.activeInHierarchy == true) { return; }
-        CALVILIO_GameView.pHero.playSound(6, 1, isSoundLoop:false);
+        CALVILIO_GameView.pHero.playSound(CALVILIO_Sound_Enums.ID_TapButton_1, 1, isSoundLoop:false);
         if (CALVILIO_GameView.pHero.nGameMode == (int)GameType.GAME_MISSION) {
             CALVILIO_GameView.pHero.nLastLoadedLevel = 0;
             // Adds the time spent on the pause screen to the start time, so paused seconds are not
@@ -126,7 +126,7 @@ public class PauseAlertScript : MonoBehaviour {
     }
     public void Boost() {
         gameObject.SetActive(false);
-        CALVILIO_GameView.pHero.playSound(6, 1, isSoundLoop:false);
+        CALVILIO_GameView.pHero.playSound(CALVILIO_Sound_Enums.ID_TapButton_1, 1, isSoundLoop:false);
         // Tab 2 is the boosts tab; the scroll call and nPurchaseType use the same index.
         ShopScreenManager.SetCurrentTab((int)ShopScreenTab.BOOSTTAB);//to set boosts tab.
         ShopScreenManager.setScrollValInTab(299f, 0f, 0.6f, (int)ShopScreenTab.BOOSTTAB);//scrolling To boost Tab
@@ -142,7 +142,7 @@ public class PauseAlertScript : MonoBehaviour {
             return;
         }
         if (sound) {
-            CALVILIO_GameView.pHero.playSound(6, 1, isSoundLoop:false);
+            CALVILIO_GameView.pHero.playSound(CALVILIO_Sound_Enums.ID_TapButton_1, 1, isSoundLoop:false);
         }
         CALVILIO_GameView.ResumeButtonEvents();
     }

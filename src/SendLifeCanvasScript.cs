@@ -360,7 +360,7 @@ public class SendLifeCanvasScript : MonoBehaviour
     {
         if (sound)
         {
-            CALVILIO_GameView.pHero.playSound(6, 1.0f, false);
+            CALVILIO_GameView.pHero.playSound(CALVILIO_Sound_Enums.ID_TapButton_1, 1.0f, false);
         }
 
         HomeScreenManager.Hide8Buttons(false);
@@ -369,7 +369,7 @@ public class SendLifeCanvasScript : MonoBehaviour
 
     public void ListBtnClick()
     {
-        CALVILIO_GameView.pHero.playSound(6, 1.0f, false);
+        CALVILIO_GameView.pHero.playSound(CALVILIO_Sound_Enums.ID_TapButton_1, 1.0f, false);
         GameObject currentSelectedObj = EventSystem.current.currentSelectedGameObject;
         // The selected object is the row button, whose name is its listSendLife index.
         int fListIndex = int.Parse(currentSelectedObj.name);
@@ -419,7 +419,7 @@ public class SendLifeCanvasScript : MonoBehaviour
 
     public void HS_CheckAll()
     {
-        CALVILIO_GameView.pHero.playSound(6, 1.0f, false);
+        CALVILIO_GameView.pHero.playSound(CALVILIO_Sound_Enums.ID_TapButton_1, 1.0f, false);
         int checkedCount = 0;
 
         Debug.Log("btn called " + CALVILIO_GameView.listSendLife.Count);
@@ -479,7 +479,7 @@ public class SendLifeCanvasScript : MonoBehaviour
     public void HS_FacebookBtn()
     {
 
-        CALVILIO_GameView.pHero.playSound(6, 1.0f, false);
+        CALVILIO_GameView.pHero.playSound(CALVILIO_Sound_Enums.ID_TapButton_1, 1.0f, false);
 
         if (CALVILIO_GameView.pHero.isConnectedInternet())
         {

@@ -207,7 +207,7 @@ public class SettingsScreenManager : MonoBehaviour
 
     public void HS_MusicBtn()
     {
-        CALVILIO_GameView.pHero.playSound(6, 1.0f, false);
+        CALVILIO_GameView.pHero.playSound(CALVILIO_Sound_Enums.ID_TapButton_1, 1.0f, false);
         // Turning music off sets 1 and fades out; turning it on sets 0, picks a track and then
         // fades into it, so MusicAudioSelector must run before the repeating fade starts.
         if (CALVILIO_GameView.pHero.nMusic == 0)
@@ -233,7 +233,7 @@ public class SettingsScreenManager : MonoBehaviour
 
     public void HS_SoundBtn()
     {
-        CALVILIO_GameView.pHero.playSound(6, 1.0f, false);
+        CALVILIO_GameView.pHero.playSound(CALVILIO_Sound_Enums.ID_TapButton_1, 1.0f, false);
         if (CALVILIO_GameView.pHero.nSound == 0)
         {
             CALVILIO_GameView.pHero.nSound = 1;
@@ -251,7 +251,7 @@ public class SettingsScreenManager : MonoBehaviour
 
     public void HS_NotificationBtn()
     {
-        CALVILIO_GameView.pHero.playSound(6, 1.0f, false);
+        CALVILIO_GameView.pHero.playSound(CALVILIO_Sound_Enums.ID_TapButton_1, 1.0f, false);
         if (CALVILIO_GameView.pHero.nGameNotification == 0)
         {
             CALVILIO_GameView.pHero.nGameNotification = 1;
@@ -273,7 +273,7 @@ public class SettingsScreenManager : MonoBehaviour
 
     public void HS_FB()
     {
-        CALVILIO_GameView.pHero.playSound(6, 1.0f, false);
+        CALVILIO_GameView.pHero.playSound(CALVILIO_Sound_Enums.ID_TapButton_1, 1.0f, false);
 
         if (CALVILIO_GameView.pHero.isConnectedInternet())
         {
@@ -307,7 +307,7 @@ public class SettingsScreenManager : MonoBehaviour
 
     public void HS_Language()
     {
-        CALVILIO_GameView.pHero.playSound(6, 1.0f, false);
+        CALVILIO_GameView.pHero.playSound(CALVILIO_Sound_Enums.ID_TapButton_1, 1.0f, false);
         // Remembered here so OnLanguageOkay can tell whether the choice really changed.
         CALVILIO_GameView.previousLanguageIdx = CALVILIO_GameView.selectedLanguage;
         OnLanguageTabOpen();
@@ -336,7 +336,7 @@ public class SettingsScreenManager : MonoBehaviour
 
     public void OnLanguageSelected()
     {
-        CALVILIO_GameView.pHero.playSound(6, 1.0f, false);
+        CALVILIO_GameView.pHero.playSound(CALVILIO_Sound_Enums.ID_TapButton_1, 1.0f, false);
         GameObject selectedObj = EventSystem.current.currentSelectedGameObject;
         int idx = 0;
         // Each language button's object name is its numeric language index; a selection whose name
@@ -366,7 +366,7 @@ public class SettingsScreenManager : MonoBehaviour
 
     public void OnLanguageOkay()
     {
-        CALVILIO_GameView.pHero.playSound(6, 1.0f, false);
+        CALVILIO_GameView.pHero.playSound(CALVILIO_Sound_Enums.ID_TapButton_1, 1.0f, false);
 
         // The index is stored as a string under the language preference key.
         CALVILIO_Preference.getInstance()._Set<string>(CALVILIO_Constants.playerPref_Language_Idx, CALVILIO_GameView.selectedLanguage.ToString());
@@ -440,13 +440,13 @@ public class SettingsScreenManager : MonoBehaviour
     }
 
     public void HS_RestorePurchase(){
-        CALVILIO_GameView.pHero.playSound(6, 1.0f, false);
+        CALVILIO_GameView.pHero.playSound(CALVILIO_Sound_Enums.ID_TapButton_1, 1.0f, false);
     }
 
 
     public void HS_EditNickName()
     {
-        CALVILIO_GameView.pHero.playSound(6, 1.0f, false);
+        CALVILIO_GameView.pHero.playSound(CALVILIO_Sound_Enums.ID_TapButton_1, 1.0f, false);
         CALVILIO_GameView.EditNickNameCanvas.SetActive(true);
     }
 
@@ -469,7 +469,7 @@ public class SettingsScreenManager : MonoBehaviour
     public void HS_CloseSettings(bool sound = true)
     {
         if(sound)
-            CALVILIO_GameView.pHero.playSound(6, 1.0f, false);
+            CALVILIO_GameView.pHero.playSound(CALVILIO_Sound_Enums.ID_TapButton_1, 1.0f, false);
 
         currAnim.Play("AlertDisappearToLeft");
         Invoke("closeAlertAfterTime", 1.1f);

@@ -941,7 +941,7 @@ public class ShopScreenManager : MonoBehaviour {
 		{
 			pCoinAnim.HideCanvas();
 		}
-		CALVILIO_GameView.pHero.playSound( 6, 1f, false );										// Playing sound when the store button is clicked.
+		CALVILIO_GameView.pHero.playSound(CALVILIO_Sound_Enums.ID_TapButton_1, 1f, false );										// Playing sound when the store button is clicked.
 		// The store list is placed at a fixed start offset before the scroll animation runs from
 		// there.
 		StoreScrollRT.transform.localPosition = new Vector3(0f,-300,0f);
@@ -969,7 +969,7 @@ public class ShopScreenManager : MonoBehaviour {
 			pCoinAnim.HideCanvas();
 		}
 		setScrollValInTab(79f,0f,0.6f,(int)ShopScreenTab.COMBOTAB);
-		CALVILIO_GameView.pHero.playSound( 6, 1f, false );										// Playing sound when the combo button is clicked.
+		CALVILIO_GameView.pHero.playSound(CALVILIO_Sound_Enums.ID_TapButton_1, 1f, false );										// Playing sound when the combo button is clicked.
 		storeContent.SetActive(false);
 		comboContent.SetActive(true);
 		boostContent.SetActive(false);
@@ -997,7 +997,7 @@ public class ShopScreenManager : MonoBehaviour {
 			pCoinAnim.HideCanvas();
 		}
 		setScrollValInTab(299f,0f,0.6f,(int)ShopScreenTab.BOOSTTAB);
-		CALVILIO_GameView.pHero.playSound( 6, 1f, false );										// Playing sound when the boost button is clicked.
+		CALVILIO_GameView.pHero.playSound(CALVILIO_Sound_Enums.ID_TapButton_1, 1f, false );										// Playing sound when the boost button is clicked.
 		storeContent.SetActive(false);
 		comboContent.SetActive(false);
 		boostContent.SetActive(true);
@@ -1020,7 +1020,7 @@ public class ShopScreenManager : MonoBehaviour {
 			pCoinAnim.HideCanvas();
 		}
 		setScrollValInTab(30f,0f,0.6f,(int)ShopScreenTab.FREETAB);
-		CALVILIO_GameView.pHero.playSound( 6, 1f, false );										// Playing sound when the free button is clicked.
+		CALVILIO_GameView.pHero.playSound(CALVILIO_Sound_Enums.ID_TapButton_1, 1f, false );										// Playing sound when the free button is clicked.
 		storeContent.SetActive(false);
 		comboContent.SetActive(false);
 		boostContent.SetActive(false);
@@ -1286,7 +1286,7 @@ public class ShopScreenManager : MonoBehaviour {
 			// ignored apart from returning.
 			if(CALVILIO_GameView.pHero.pPurchaseItemsData_Boost.ElementAt(idx).nCurUpgradeState < 5)
 			{
-				CALVILIO_GameView.pHero.playSound( 6, 1f, false );
+				CALVILIO_GameView.pHero.playSound(CALVILIO_Sound_Enums.ID_TapButton_1, 1f, false );
 				if(canUpgrade(idx))
 				{
 
@@ -1377,12 +1377,12 @@ public class ShopScreenManager : MonoBehaviour {
 			switch(currentTab)
 			{
 			case 0:
-				CALVILIO_GameView.pHero.playSound( 6, 1f, false );												 // Playing sound when the store button is clicked.
+				CALVILIO_GameView.pHero.playSound(CALVILIO_Sound_Enums.ID_TapButton_1, 1f, false );												 // Playing sound when the store button is clicked.
 				CALVILIO_GameView.pHero.StartPurchase(CALVILIO_GameView.pHero.pPurchaseItemsData_Store[idx].ProductID_GooglePlayStore);
 				break;
 				
 			case 1:
-				CALVILIO_GameView.pHero.playSound( 6, 1f, false );												 // Playing sound when the store button is clicked.
+				CALVILIO_GameView.pHero.playSound(CALVILIO_Sound_Enums.ID_TapButton_1, 1f, false );												 // Playing sound when the store button is clicked.
 				CALVILIO_GameView.pHero.StartPurchase(CALVILIO_GameView.pHero.pPurchaseItemsData_Deals[idx].ProductID_GooglePlayStore);
 				break;
 				
@@ -1398,7 +1398,7 @@ public class ShopScreenManager : MonoBehaviour {
 						if (CALVILIO_GameView.pAds.isRewardBasedVideoAvailable())
 						{
 						    rewardVideoFromShop = true;
-						    CALVILIO_GameView.pHero.playSound(6, 1f, false);
+						    CALVILIO_GameView.pHero.playSound(CALVILIO_Sound_Enums.ID_TapButton_1, 1f, false);
 						    CALVILIO_GameView.pAds.ShowRewardBasedVideo();
 						    // The flag is cleared as the video starts, so a second tap cannot
 						    // start another video before the timer is restarted.
@@ -1419,7 +1419,7 @@ public class ShopScreenManager : MonoBehaviour {
 					// cameFromShop lets the wheel know to return here. The shop canvas is hidden
 					// before the wheel opens.
 					CALVILIO_LuckyWheel.cameFromShop= true;
-					CALVILIO_GameView.pHero.playSound( 6, 1f, false );												 // Playing sound when the spin button is clicked.
+					CALVILIO_GameView.pHero.playSound(CALVILIO_Sound_Enums.ID_TapButton_1, 1f, false );												 // Playing sound when the spin button is clicked.
 					CALVILIO_GameView.ShopScreenCanvas.SetActive(false);
 					CALVILIO_LuckyWheel.setLuckyWheelActive(true);
 					CALVILIO_GameView.LuckyWheel_Setup(true); 
@@ -1435,7 +1435,7 @@ public class ShopScreenManager : MonoBehaviour {
 					break;
 				
 				case 3:
-					CALVILIO_GameView.pHero.playSound( 6, 1f, false );												 // Playing sound when the like button is clicked.
+					CALVILIO_GameView.pHero.playSound(CALVILIO_Sound_Enums.ID_TapButton_1, 1f, false );												 // Playing sound when the like button is clicked.
 					CALVILIO_GameView.bLikeReGamePage= true;
 					CALVILIO_GameView.pHero.post_Analytics_PopupWithDetails("Name", "Free Tab", "ID", "FB LIke");
 					if(!CALVILIO_GameView.pFacebook.isFBLoginSucess())
@@ -1451,7 +1451,7 @@ public class ShopScreenManager : MonoBehaviour {
 				case 4:
 					if(CALVILIO_GameView.canwhatsappShare)
 					{
-						CALVILIO_GameView.pHero.playSound( 6, 1f, false );												 // Playing sound when the button is clicked.
+						CALVILIO_GameView.pHero.playSound(CALVILIO_Sound_Enums.ID_TapButton_1, 1f, false );												 // Playing sound when the button is clicked.
 						if(CALVILIO_GameView.pHero.isConnectedInternet())
 						{
 							CALVILIO_GameView.pHero.post_Analytics_PopupWithDetails("Name", "Free Tab", "ID", "WhatsApp");
@@ -1470,7 +1470,7 @@ public class ShopScreenManager : MonoBehaviour {
 				case 5:
 					if(CALVILIO_GameView.canmailShare)
 					{
-						CALVILIO_GameView.pHero.playSound( 6, 1f, false );												 // Playing sound when the button is clicked.
+						CALVILIO_GameView.pHero.playSound(CALVILIO_Sound_Enums.ID_TapButton_1, 1f, false );												 // Playing sound when the button is clicked.
 						if(CALVILIO_GameView.pHero.isConnectedInternet())
 						{
 							CALVILIO_GameView.pHero.post_Analytics_PopupWithDetails("Name", "Free Tab", "ID", "Mail");
@@ -1487,7 +1487,7 @@ public class ShopScreenManager : MonoBehaviour {
 				case 6:
 					if(CALVILIO_GameView.cansmsShare)
 					{
-						CALVILIO_GameView.pHero.playSound( 6, 1f, false );												 // Playing sound when the button is clicked.
+						CALVILIO_GameView.pHero.playSound(CALVILIO_Sound_Enums.ID_TapButton_1, 1f, false );												 // Playing sound when the button is clicked.
 						CALVILIO_GameView.pHero.post_Analytics_PopupWithDetails("Name", "Free Tab", "ID", "SMS");
 						CALVILIO_GameView.pHero.bCanShowAdOnForeGround = false;
 						gameViewShopObj.pSocialShare.shareToMessage(string.Empty,CALVILIO_GameView.shareMsg + " "+CALVILIO_GameView.smsShareUrl, gameViewShopObj.shareSMSSucess);
@@ -1501,7 +1501,7 @@ public class ShopScreenManager : MonoBehaviour {
 		{
 			if(idx != 2 || idx != 4 || idx != 5 || idx != 6 || currentTab != 3 || CALVILIO_GameView.bMoreGameEnableInPurchaseWindow)
 			{
-				CALVILIO_GameView.pHero.playSound( 6, 1f, false );
+				CALVILIO_GameView.pHero.playSound(CALVILIO_Sound_Enums.ID_TapButton_1, 1f, false );
 				CALVILIO_GameView.HS_ShowNoInternetAlert();
 			}
 		}
@@ -1514,7 +1514,7 @@ public class ShopScreenManager : MonoBehaviour {
 	}
     public void CloseNotEnoughAlert()
 	{
-		CALVILIO_GameView.pHero.playSound( 6, 1f, false );												 // Playing sound when the button is clicked.
+		CALVILIO_GameView.pHero.playSound(CALVILIO_Sound_Enums.ID_TapButton_1, 1f, false );												 // Playing sound when the button is clicked.
 		notEnoughAlertAnim.Play("AlertDisappearToRight");
 		// The delay gives the disappear animation time to play before the alert is deactivated.
 		Invoke("closeAlertAfterTime",1.1f);
@@ -1526,7 +1526,7 @@ public class ShopScreenManager : MonoBehaviour {
 	
 	public void AlertStoreBtnEvent()
 	{
-		CALVILIO_GameView.pHero.playSound( 6, 1f, false );												 // Playing sound when the button is clicked.
+		CALVILIO_GameView.pHero.playSound(CALVILIO_Sound_Enums.ID_TapButton_1, 1f, false );												 // Playing sound when the button is clicked.
 		notEnoughAlert.SetActive(false);
 		if(showItemInShopVal == 0)
 		{
@@ -1570,7 +1570,7 @@ public class ShopScreenManager : MonoBehaviour {
 		{
 			CALVILIO_GameView.HS_ShowNoInternetAlert();
 		}
-		CALVILIO_GameView.pHero.playSound( 6, 1f, false );												 // Playing sound when the button is clicked.
+		CALVILIO_GameView.pHero.playSound(CALVILIO_Sound_Enums.ID_TapButton_1, 1f, false );												 // Playing sound when the button is clicked.
 		CALVILIO_GameView.pHero.post_Analytics_Screen_Button_Datas("HomeScreen","MoreGames",true);
 	}
 	
@@ -1578,7 +1578,7 @@ public class ShopScreenManager : MonoBehaviour {
 	{
 		if(sound)
 		{
-			CALVILIO_GameView.pHero.playSound( 6, 1f, false );												 // Playing sound when the button is clicked.
+			CALVILIO_GameView.pHero.playSound(CALVILIO_Sound_Enums.ID_TapButton_1, 1f, false );												 // Playing sound when the button is clicked.
 		}
 		// The more-games reward is paid only if the page stayed open for more than 2 seconds and
 		// the game is still in screen mode 6. Closing sooner grants nothing.

@@ -481,7 +481,7 @@ public class StartUpAlerts : MonoBehaviour
 		}
 
 
-		CALVILIO_GameView.pHero.playSound(6, 1f, false);
+		CALVILIO_GameView.pHero.playSound(CALVILIO_Sound_Enums.ID_TapButton_1, 1f, false);
 
 		CALVILIO_GameView.setScreenMode(6);//Store
 
@@ -496,7 +496,7 @@ public class StartUpAlerts : MonoBehaviour
 	{
 		if(sound)
 		{
-			CALVILIO_GameView.pHero.playSound(6, 1f, false);
+			CALVILIO_GameView.pHero.playSound(CALVILIO_Sound_Enums.ID_TapButton_1, 1f, false);
 		}
 
 		// The panel is deactivated after 1.1 s so that the 'AlertDisappearToRight' animation can
@@ -512,7 +512,7 @@ public class StartUpAlerts : MonoBehaviour
 
 	public void HS_buyOffer()
 	{
-		CALVILIO_GameView.pHero.playSound(6, 1f, false);
+		CALVILIO_GameView.pHero.playSound(CALVILIO_Sound_Enums.ID_TapButton_1, 1f, false);
 		
 		if(CurrentAlert == 1 || CurrentAlert == 2 || CurrentAlert == 3 || CurrentAlert == 4)
 		{
@@ -598,7 +598,7 @@ public class StartUpAlerts : MonoBehaviour
 
 	public void FConnectBtn()
 	{
-		CALVILIO_GameView.pHero.playSound(6, 1f, false);
+		CALVILIO_GameView.pHero.playSound(CALVILIO_Sound_Enums.ID_TapButton_1, 1f, false);
 		
 		if(CALVILIO_GameView.pHero.isConnectedInternet())
 		{	
@@ -643,7 +643,7 @@ public class StartUpAlerts : MonoBehaviour
 
 	public void HS_PrivacyPolicy()
 	{
-		CALVILIO_GameView.pHero.playSound(6, 1f, false);
+		CALVILIO_GameView.pHero.playSound(CALVILIO_Sound_Enums.ID_TapButton_1, 1f, false);
 		
 		
 		if(CALVILIO_GameView.pHero.isConnectedInternet())
@@ -662,7 +662,7 @@ public class StartUpAlerts : MonoBehaviour
 	{
 		if(sound)
 		{
-			CALVILIO_GameView.pHero.playSound(6, 1f, false);
+			CALVILIO_GameView.pHero.playSound(CALVILIO_Sound_Enums.ID_TapButton_1, 1f, false);
 		}
 
 
@@ -673,7 +673,7 @@ public class StartUpAlerts : MonoBehaviour
 
 	public void AskFriendsBtn()
 	{	
-		CALVILIO_GameView.pHero.playSound(6, 1f, false);
+		CALVILIO_GameView.pHero.playSound(CALVILIO_Sound_Enums.ID_TapButton_1, 1f, false);
 		
 		// Activate AskFriends Canvas 
 		CALVILIO_GameView.AskFriendsCanvas.SetActive(true);
@@ -681,7 +681,7 @@ public class StartUpAlerts : MonoBehaviour
 
 	public void GDPR_OK()
 	{
-		CALVILIO_GameView.pHero.playSound(6, 1f, false);
+		CALVILIO_GameView.pHero.playSound(CALVILIO_Sound_Enums.ID_TapButton_1, 1f, false);
 		// Storing 1 records consent, and the alert then closes without sound.
 		CALVILIO_Preference.getInstance()._Set<int>(CALVILIO_Constants.GDPR_String, 1);	
 		CloseStartUpAlert (false);
