@@ -374,7 +374,7 @@ public class CALVILIO_GameView : MonoBehaviour
 
     public static void homeScreenButtonEvents()
     {
-        setScreenMode(0);
+        setScreenMode((int)SCRN_MSG.HomeScreen);
         pHero.ReducingPlayerAlphaWhileUsingUseKey(true);
         pHero.Chase_RobbScene_DataSel();
         bDailyChallenge = false;

@@ -479,7 +479,7 @@ public class DailyChallengeScreenEvents : MonoBehaviour
             CALVILIO_GameView.pHero.playSound(CALVILIO_Sound_Enums.ID_TapButton_1, 1);
         }
         this.gameObject.SetActive(false);
-        CALVILIO_GameView.setScreenMode(0);
+        CALVILIO_GameView.setScreenMode((int)CALVILIO_GameView.SCRN_MSG.HomeScreen);
         CALVILIO_GameView.HomeScreenCanvas.SetActive(true);
         CALVILIO_GameView.pHero.ReducingPlayerAlphaWhileUsingUseKey(true);
         CALVILIO_GameView.pHero.Chase_RobbScene_DataSel();

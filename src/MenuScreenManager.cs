@@ -363,7 +363,7 @@ public class MenuScreenManager : MonoBehaviour {
         // The playing character is persisted before the screen mode changes back to home.
         CALVILIO_Preference.getInstance()._Set(CALVILIO_Constants.playerPref_hero_menu, CALVILIO_GameView.playing_character);
         CALVILIO_Preference.getInstance()._SaveAll();
-        CALVILIO_GameView.setScreenMode(0);
+        CALVILIO_GameView.setScreenMode((int)CALVILIO_GameView.SCRN_MSG.HomeScreen);
 
         // The model is reloaded only when the displayed hero differs from the playing one.
         if (CALVILIO_GameView.pHero.nHeroIndex != CALVILIO_GameView.playing_character)

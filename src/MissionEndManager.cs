@@ -542,7 +542,7 @@ public class MissionEndManager : MonoBehaviour
 				}
 				else
 				{
-					CALVILIO_GameView.setScreenMode(9);
+					CALVILIO_GameView.setScreenMode((int)CALVILIO_GameView.SCRN_MSG.MissionScreen);
 				}
 
 				gameObject.SetActive(false);
@@ -570,7 +570,7 @@ public class MissionEndManager : MonoBehaviour
     /// </summary>
     public static void homeScreenButtonEvents()
     {
-        CALVILIO_GameView.setScreenMode(22);
+        CALVILIO_GameView.setScreenMode((int)CALVILIO_GameView.SCRN_MSG.DailyChallenges);
         CALVILIO_GameView.HomeScreenCanvas.SetActive(false);
         CALVILIO_GameView.DailyChallengeScreenCanvas.SetActive(true);
         CALVILIO_GameView.pHero.ReducingPlayerAlphaWhileUsingUseKey(true);

@@ -170,11 +170,11 @@ public class MissionInfoScript : MonoBehaviour
 		gameObject.SetActive(false);
 		if (CALVILIO_GameView.bDailyChallenge)
 		{
-			CALVILIO_GameView.setScreenMode(22);
+			CALVILIO_GameView.setScreenMode((int)CALVILIO_GameView.SCRN_MSG.DailyChallenges);
 		}
 		else
 		{
-			CALVILIO_GameView.setScreenMode(9);
+			CALVILIO_GameView.setScreenMode((int)CALVILIO_GameView.SCRN_MSG.MissionScreen);
 			CALVILIO_GameView.pHero.nLastLoadedLevel = 0;
 		}
 	}

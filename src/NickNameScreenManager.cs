@@ -81,10 +81,10 @@ public class NickNameScreenManager : MonoBehaviour
 				{
 					CALVILIO_GameView.HomeScreenCanvas.SetActive(false);
 					CALVILIO_GameView.pHero.nGameMode = (int)GameType.GAME_MISSION;
-					CALVILIO_GameView.setScreenMode(9);
+					CALVILIO_GameView.setScreenMode((int)CALVILIO_GameView.SCRN_MSG.MissionScreen);
 					base.gameObject.SetActive(false);
-					// setScreenMode(9) may leave the mode at 0. In that case the home screen is
-					// turned back on so the screen is not blank.
+					// setScreenMode(MissionScreen) may leave the mode at HomeScreen. In that case the home
+					// screen is turned back on so the screen is not blank.
 					if (CALVILIO_GameView.nScreenMode == (int)CALVILIO_GameView.SCRN_MSG.HomeScreen)
 					{
 						CALVILIO_GameView.HomeScreenCanvas.SetActive(true);
@@ -125,7 +125,7 @@ public class NickNameScreenManager : MonoBehaviour
 			{
 				CALVILIO_GameView.HomeScreenCanvas.SetActive(false);
 				CALVILIO_GameView.pHero.nGameMode = (int)GameType.GAME_MISSION;
-				CALVILIO_GameView.setScreenMode(9);
+				CALVILIO_GameView.setScreenMode((int)CALVILIO_GameView.SCRN_MSG.MissionScreen);
 				base.gameObject.SetActive(false);
 				return;
 			}
@@ -143,7 +143,7 @@ public class NickNameScreenManager : MonoBehaviour
 			{
 				CALVILIO_GameView.HomeScreenCanvas.SetActive(false);
 				CALVILIO_GameView.pHero.nGameMode = (int)GameType.GAME_MISSION;
-				CALVILIO_GameView.setScreenMode(9);
+				CALVILIO_GameView.setScreenMode((int)CALVILIO_GameView.SCRN_MSG.MissionScreen);
 			}
 			CALVILIO_GameView.strNickName = textField.text;
 			CALVILIO_Preference.getInstance()._Set(CALVILIO_GameView.kNickNameAvailable, 1);

@@ -51,7 +51,7 @@ public class PauseAlertScript : MonoBehaviour {
             CALVILIO_GameView.homeScreenButtonEvents();
         }
         else if (CALVILIO_GameView.pHero.nGameMode == (int)GameType.GAME_MISSION) {
-            CALVILIO_GameView.setScreenMode(9);
+            CALVILIO_GameView.setScreenMode((int)CALVILIO_GameView.SCRN_MSG.MissionScreen);
         } 
     }
     public void HS_BackBtnEvent() {
@@ -91,14 +91,14 @@ public class PauseAlertScript : MonoBehaviour {
             gameObject.SetActive(false);
             CALVILIO_GameView.homeScreenButtonEvents();
             CALVILIO_GameView.HomeScreenCanvas.SetActive(false);
-            CALVILIO_GameView.setScreenMode(22);
+            CALVILIO_GameView.setScreenMode((int)CALVILIO_GameView.SCRN_MSG.DailyChallenges);
         }
         else if ((CALVILIO_GameView.pHero.nGameMode == (int)GameType.GAME_MISSION && CALVILIO_GameView.pHero.nMissionID < 10)
             || ((Time.time - CALVILIO_GameView.pHero.dMissionStrtTime <= CALVILIO_Constants.LIFE_DECREASE_MIN_TIME )&& CALVILIO_GameView.pHero.nGameMode == (int)GameType.GAME_MISSION)) {
             CALVILIO_Hero.bPauseButton =false;
             CALVILIO_Hero.bStrtButton = false;
             gameObject.SetActive(false);
-            CALVILIO_GameView.setScreenMode(9);
+            CALVILIO_GameView.setScreenMode((int)CALVILIO_GameView.SCRN_MSG.MissionScreen);
         }
          else if ((CALVILIO_GameView.pHero.nGameMode == (int)GameType.GAME_CHASE && CALVILIO_GameView.pHero.nChaseTotAttemps < 5)
              || ((Time.time - CALVILIO_GameView.pHero.dChaseModeStrtTime <= CALVILIO_Constants.LIFE_DECREASE_MIN_TIME )&& CALVILIO_GameView.pHero.nGameMode == (int)GameType.GAME_CHASE)) {

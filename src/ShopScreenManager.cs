@@ -1053,7 +1053,7 @@ public class ShopScreenManager : MonoBehaviour {
 		}
 		else if(CALVILIO_GameView.nPrevScreenMode == 6 && CALVILIO_GameView.nScreenMode == 6 && !CALVILIO_Hero.bPauseButton)
 		{
-			CALVILIO_GameView.setScreenMode(0);
+			CALVILIO_GameView.setScreenMode((int)CALVILIO_GameView.SCRN_MSG.HomeScreen);
 			CALVILIO_GameView.HomeScreenCanvas.SetActive(true);
 		}
 		else
@@ -1070,12 +1070,12 @@ public class ShopScreenManager : MonoBehaviour {
 			// If the shop was opened from the lucky wheel, the wheel is reopened instead.
 			if(CALVILIO_GameView.bLuckyWheel)
 			{			 
-				CALVILIO_GameView.setScreenMode(0);
+				CALVILIO_GameView.setScreenMode((int)CALVILIO_GameView.SCRN_MSG.HomeScreen);
 				CALVILIO_LuckyWheel.setLuckyWheelActive(true);
 				CALVILIO_GameView.LuckyWheel_Setup(true);
 				gameObject.SetActive(false);
 			}
-			else if(CALVILIO_GameView.nScreenMode == 0)
+			else if(CALVILIO_GameView.nScreenMode == (int)CALVILIO_GameView.SCRN_MSG.HomeScreen)
 			{
 				CALVILIO_GameView.homeScreenButtonEvents();		//Home Screen Buttons Events
 			}
