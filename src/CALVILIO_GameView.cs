@@ -581,7 +581,7 @@ public class CALVILIO_GameView : MonoBehaviour
     public static bool isFbFriendListCompleted;
     public static Dictionary<string, Texture2D> userProfilePicDict;
     public static List<MailBoxAskSendInfo> listAskSend, listSendLife, listAskLife;
-    public static bool dMailBoxisLoading, bProcessDeleteAppReqCall, bInviteReLogin, bShareReLogin, bAppNotInstalledAlert;
+    public static bool bMailBoxisLoading, bProcessDeleteAppReqCall, bInviteReLogin, bShareReLogin, bAppNotInstalledAlert;
     public static string shareMsg, shareTitle, shareURL, whatappShareUrl, twitterShareUrl, smsShareUrl, mailShareUrl;
     public static bool canpostFeedStory;
     public static string feedString;
@@ -621,7 +621,7 @@ public class CALVILIO_GameView : MonoBehaviour
         fLoadingStrtTime = 0;
         fLoadingTotTime = 15f;
         isFbFriendListCompleted = bFriendsLoading = bFBLBglobal = bHS_FBbtnClick = bFBbtnClick = bleaderboardHSbtnClick = bLeaderBoardbtnClick = false;
-        dMailBoxisLoading = bProcessDeleteAppReqCall = bInviteReLogin = bShareReLogin = bAppNotInstalledAlert = canpostFeedStory = false;
+        bMailBoxisLoading = bProcessDeleteAppReqCall = bInviteReLogin = bShareReLogin = bAppNotInstalledAlert = canpostFeedStory = false;
         bHS_moregames = bLikeReGamePage = bMoreGameEnableInPurchaseWindow = false;
         canwhatsappShare = cantwitterShare = cansmsShare = canmailShare = false;
         isPendingwhatsappShare = isPendingtwitterShare = isPendingsmsShare = isPendingmailShare = 0;
@@ -666,7 +666,7 @@ public class CALVILIO_GameView : MonoBehaviour
         if (pFacebook.isFBLoginSucess())
         {
             bProcessDeleteAppReqCall = false;
-            dMailBoxisLoading = true;
+            bMailBoxisLoading = true;
             pFacebook.ProcessAppRequest(ProcessAppRequestComplete);
         }
         getScoreFromInternet(2);
@@ -915,7 +915,7 @@ public class CALVILIO_GameView : MonoBehaviour
     public static void ProcessAppRequestComplete()
     {
         processAppReqDataHandling();
-        dMailBoxisLoading = false;
+        bMailBoxisLoading = false;
     }
 
     /// <summary>Ticked "life~Send~n": n lives added. Ticked "life~Ask~n": a life sent back. Both deleted.</summary>

@@ -1150,7 +1150,7 @@ public class HomeScreenManager : MonoBehaviour {
             // The app request fetch is skipped while a delete request is being processed. The
             // mailbox still opens, showing the data already held.
             if (CALVILIO_GameView.pFacebook.isFBLoginSucess() && !CALVILIO_GameView.bProcessDeleteAppReqCall) {
-                CALVILIO_GameView.dMailBoxisLoading = true;
+                CALVILIO_GameView.bMailBoxisLoading = true;
                 CALVILIO_GameView.pFacebook.ProcessAppRequest(CALVILIO_GameView.ProcessAppRequestComplete);
             }
             Hide8Buttons(true);

@@ -84,7 +84,7 @@ public class MailBoxCanvasScript : MonoBehaviour
 
         if (CALVILIO_GameView.pHero.isConnectedInternet())
         {
-            for (int i = 0; i < CALVILIO_GameView.listAskSend.Count && !CALVILIO_GameView.dMailBoxisLoading; i++)
+            for (int i = 0; i < CALVILIO_GameView.listAskSend.Count && !CALVILIO_GameView.bMailBoxisLoading; i++)
             {
                 listObj[i] = Instantiate(ObjToBeCloned);
                 listObj[i].transform.SetParent(Contents.transform);
@@ -231,7 +231,7 @@ public class MailBoxCanvasScript : MonoBehaviour
         {
             // Builds rows only when data is ready and Contents holds just the template (childCount
             // <= 1), which happens when the list arrives after the screen opened.
-            if (CALVILIO_GameView.listAskSend != null && CALVILIO_GameView.listAskSend.Count > 0 && !CALVILIO_GameView.dMailBoxisLoading && Contents.transform.childCount <= 1)
+            if (CALVILIO_GameView.listAskSend != null && CALVILIO_GameView.listAskSend.Count > 0 && !CALVILIO_GameView.bMailBoxisLoading && Contents.transform.childCount <= 1)
             {
                 Debug.Log("called 1");
 
@@ -300,7 +300,7 @@ public class MailBoxCanvasScript : MonoBehaviour
 
                 Debug.Log("called 5");
                 // Clears the loading flag set by HS_CloseAlert once the rows exist.
-                CALVILIO_GameView.dMailBoxisLoading = false;
+                CALVILIO_GameView.bMailBoxisLoading = false;
             }
 
             else if (CALVILIO_GameView.listAskSend != null && CALVILIO_GameView.listAskSend.Count > 0)
@@ -314,7 +314,7 @@ public class MailBoxCanvasScript : MonoBehaviour
 
                 FConnectBtn.SetActive(false);
 
-                if (!CALVILIO_GameView.dMailBoxisLoading)
+                if (!CALVILIO_GameView.bMailBoxisLoading)
                 {
                     if (!CheckBtn.gameObject.activeInHierarchy)
                     {
@@ -519,7 +519,7 @@ public class MailBoxCanvasScript : MonoBehaviour
         {
             if (!CALVILIO_GameView.bProcessDeleteAppReqCall)
             {
-                CALVILIO_GameView.dMailBoxisLoading = true;
+                CALVILIO_GameView.bMailBoxisLoading = true;
                 CALVILIO_GameView.pFacebook.ProcessAppRequest(CALVILIO_GameView.ProcessAppRequestComplete);
             }
         }
