@@ -694,7 +694,7 @@ public class ShopScreenManager : MonoBehaviour {
 				whatsappBtnImg.enabled = false;
 			}
 			whatsappBtnImg.GetComponent<Image>().color = new Color(1,1,1,0.3f);
-			whatsappPriceTxt.text = getTimeStringFromMinutes(whatsAppInterval,(CALVILIO_GameView.currentTimeSecs()-CALVILIO_GameView.whatsappShareTime));
+			whatsappPriceTxt.text = getTimeStringFromSeconds(whatsAppInterval,(CALVILIO_GameView.currentTimeSecs()-CALVILIO_GameView.whatsappShareTime));
 			whatsappPriceTxt.color = Color.white;
 			whatsappPriceTxt.font = moreGamesLEDFont;
 		}
@@ -718,7 +718,7 @@ public class ShopScreenManager : MonoBehaviour {
 				mailBtnImg.enabled = false;
 			}
 			mailBtnImg.GetComponent<Image>().color = new Color(1,1,1,0.3f);
-			mailPriceTxt.text = getTimeStringFromMinutes(mailInterval,(CALVILIO_GameView.currentTimeSecs()-CALVILIO_GameView.mailShareTime));
+			mailPriceTxt.text = getTimeStringFromSeconds(mailInterval,(CALVILIO_GameView.currentTimeSecs()-CALVILIO_GameView.mailShareTime));
 			mailPriceTxt.color = Color.white;
 			mailPriceTxt.font = moreGamesLEDFont;
 		}
@@ -742,7 +742,7 @@ public class ShopScreenManager : MonoBehaviour {
 				msgBtnImg.enabled = false;
 			}
 			msgBtnImg.GetComponent<Image>().color = new Color(1,1,1,0.3f);
-			msgPriceTxt.text = getTimeStringFromMinutes(smsInterval,(CALVILIO_GameView.currentTimeSecs()-CALVILIO_GameView.smsShareTime));
+			msgPriceTxt.text = getTimeStringFromSeconds(smsInterval,(CALVILIO_GameView.currentTimeSecs()-CALVILIO_GameView.smsShareTime));
 			msgPriceTxt.color = Color.white;
 			msgPriceTxt.font = moreGamesLEDFont;
 		}
@@ -765,7 +765,7 @@ public class ShopScreenManager : MonoBehaviour {
 				moreGamesBtnImg.enabled = false;
 			}
 			moreGamesText.color = Color.white;
-			moreGamesText.text = getTimeStringFromMinutes(moreGameInterVal,(CALVILIO_GameView.currentTimeSecs() - CALVILIO_GameView.dMoregamesLastShownIntervalTimeSec));
+			moreGamesText.text = getTimeStringFromSeconds(moreGameInterVal,(CALVILIO_GameView.currentTimeSecs() - CALVILIO_GameView.dMoregamesLastShownIntervalTimeSec));
 			moreGamesText.font = moreGamesLEDFont;
 		}
 	}
@@ -1688,7 +1688,7 @@ public class ShopScreenManager : MonoBehaviour {
     /// refInterval is in seconds, already multiplied by 60 in OnEnable. secondsVal is the time
     /// elapsed since that share or more-games reward.
     /// </summary>
-    public string getTimeStringFromMinutes(double refInterval, double secondsVal)
+    public string getTimeStringFromSeconds(double refInterval, double secondsVal)
     {
         double hourVal = (refInterval - secondsVal) / 3600;
         double minuteVal = ((refInterval - secondsVal) / 60) % 60;
