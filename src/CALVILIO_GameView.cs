@@ -1013,7 +1013,7 @@ public class CALVILIO_GameView : MonoBehaviour
         getScoreFromInternet(2);
     }
 
-    // Invite reward: two lives, once per K.dFBInviteTime minutes.
+    // Invite reward: two lives, once per CALVILIO_Constants.dFBInviteTime minutes.
     public void AppInviteSucess()
     {
         CALVILIO_Preference pPref = CALVILIO_Preference.getInstance();

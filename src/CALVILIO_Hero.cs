@@ -162,7 +162,7 @@ public class CALVILIO_Hero : MonoBehaviour
         }
     }
 
-    /* The boost levels live in the shop rows and in K.nUpgrade_CurState; the shop changes the rows. */
+    /* The boost levels live in the shop rows and in CALVILIO_Constants.nUpgrade_CurState; the shop changes the rows. */
     public void update_UpgradeInfo()
     {
         for (int i = 0; i < pPurchaseItemsData_Boost.Count && i < CALVILIO_Constants.nUpgrade_CurState.Length; i++)
