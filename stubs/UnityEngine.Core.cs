@@ -250,7 +250,7 @@ namespace UnityEngine
         public void SetAsFirstSibling() => SetSiblingIndex(0);
         public void SetAsLastSibling() => SetSiblingIndex(int.MaxValue);
 
-        // No scene is written: a missing child is created (DESIGN.md).
+        // No scene is written: a missing child is created.
         public Transform Find(string n)
         {
             Transform t = this;

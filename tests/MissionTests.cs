@@ -8,7 +8,7 @@ using static Scene;
 using K = CALVILIO_Constants;
 using GV = CALVILIO_GameView;
 
-/// <summary>Missions, map, briefing, results, daily challenges, pause, startup and small alerts (issue 6).</summary>
+/// <summary>Missions, map, briefing, results, daily challenges, pause, startup and small alerts.</summary>
 public class MissionTests
 {
     static CALVILIO_Hero H => GV.pHero;
