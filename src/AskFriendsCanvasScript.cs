@@ -254,8 +254,7 @@ public class AskFriendsCanvasScript : MonoBehaviour {
 							ListOfFriendNameTxt.text = CALVILIO_GameView.fbList[CALVILIO_GameView.listAskLife[i].userID].userName;
 						if (CALVILIO_GameView.userProfilePicDict != null && CALVILIO_GameView.listAskLife[i].userID != null && CALVILIO_GameView.userProfilePicDict.ContainsKey (CALVILIO_GameView.listAskLife[i].userID))
 						{
-							if (ListOfProfPic.sprite == null || ListOfProfPic.sprite.texture != CALVILIO_GameView.userProfilePicDict [CALVILIO_GameView.listAskLife[i].userID])
-								ListOfProfPic.sprite = Sprite.Create (CALVILIO_GameView.userProfilePicDict [CALVILIO_GameView.listAskLife[i].userID], new Rect (0.0f, 0.0f, CALVILIO_GameView.userProfilePicDict [CALVILIO_GameView.listAskLife[i].userID].width, CALVILIO_GameView.userProfilePicDict [CALVILIO_GameView.listAskLife[i].userID].height), Vector2.zero);
+							CALVILIO_GameView.setProfileSprite(ListOfProfPic, CALVILIO_GameView.userProfilePicDict [CALVILIO_GameView.listAskLife[i].userID]);
 						}
 					}
 				}

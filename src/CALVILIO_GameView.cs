@@ -730,6 +730,13 @@ public class CALVILIO_GameView : MonoBehaviour
         });
     }
 
+    /// <summary>Shows the texture on a row's picture; a sprite is made only when the picture changes, not every frame.</summary>
+    public static void setProfileSprite(Image pImage, Texture2D pTexture)
+    {
+        if (pImage.sprite == null || pImage.sprite.texture != pTexture)
+            pImage.sprite = Sprite.Create(pTexture, new Rect(0, 0, pTexture.width, pTexture.height), Vector2.zero);
+    }
+
     /// <summary>0 = chase, 1 = mission, 2 = both.</summary>
     public void getScoreFromInternet(int which)
     {

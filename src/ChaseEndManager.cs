@@ -509,8 +509,7 @@ public class ChaseEndManager : MonoBehaviour {
                                 // entries 0,1,3,4 of the data.
                                 if (i == 2)
                                     continue;
-                                if (Chs_LB_DotListImage[i].sprite == null || Chs_LB_DotListImage[i].sprite.texture != CALVILIO_GameView.pCALVILIO_ScrollData_GameOver_Fb.ElementAt(i).pTexture)
-                                    Chs_LB_DotListImage[i].sprite = Sprite.Create(CALVILIO_GameView.pCALVILIO_ScrollData_GameOver_Fb.ElementAt(i).pTexture, new Rect(0f, 0f, CALVILIO_GameView.pCALVILIO_ScrollData_GameOver_Fb.ElementAt(i).pTexture.width, CALVILIO_GameView.pCALVILIO_ScrollData_GameOver_Fb.ElementAt(i).pTexture.height), Vector2.zero);
+                                CALVILIO_GameView.setProfileSprite(Chs_LB_DotListImage[i], CALVILIO_GameView.pCALVILIO_ScrollData_GameOver_Fb.ElementAt(i).pTexture);
                                 
                                 Chs_LB_DotListRank[i].text = CALVILIO_GameView.pCALVILIO_ScrollData_GameOver_Fb.ElementAt(i).Rank;
 
@@ -538,8 +537,7 @@ public class ChaseEndManager : MonoBehaviour {
                             }
                             else
                             {
-                                if (Chs_LB_ListImage[i].sprite == null || Chs_LB_ListImage[i].sprite.texture != CALVILIO_GameView.pCALVILIO_ScrollData_GameOver_Fb.ElementAt(i).pTexture)
-                                    Chs_LB_ListImage[i].sprite = Sprite.Create(CALVILIO_GameView.pCALVILIO_ScrollData_GameOver_Fb.ElementAt(i).pTexture, new Rect(0f, 0f, CALVILIO_GameView.pCALVILIO_ScrollData_GameOver_Fb.ElementAt(i).pTexture.width, CALVILIO_GameView.pCALVILIO_ScrollData_GameOver_Fb.ElementAt(i).pTexture.height), Vector2.zero);
+                                CALVILIO_GameView.setProfileSprite(Chs_LB_ListImage[i], CALVILIO_GameView.pCALVILIO_ScrollData_GameOver_Fb.ElementAt(i).pTexture);
                                 
                                 Chs_LB_ListRank[i].text = CALVILIO_GameView.pCALVILIO_ScrollData_GameOver_Fb.ElementAt(i).Rank;
 
@@ -685,8 +683,7 @@ public class ChaseEndManager : MonoBehaviour {
                                     if (!Chs_LB_DotListImage[i].enabled)
                                         Chs_LB_DotListImage[i].enabled = true;
                                     if (CALVILIO_GameView.pCALVILIO_ScrollData_GameOver_Topchase.ElementAt(i).pTexture != null)
-                                        if (Chs_LB_DotListImage[i].sprite == null || Chs_LB_DotListImage[i].sprite.texture != CALVILIO_GameView.pCALVILIO_ScrollData_GameOver_Topchase.ElementAt(i).pTexture)
-                                            Chs_LB_DotListImage[i].sprite = Sprite.Create(CALVILIO_GameView.pCALVILIO_ScrollData_GameOver_Topchase.ElementAt(i).pTexture, new Rect(0f, 0f, CALVILIO_GameView.pCALVILIO_ScrollData_GameOver_Topchase.ElementAt(i).pTexture.width, CALVILIO_GameView.pCALVILIO_ScrollData_GameOver_Topchase.ElementAt(i).pTexture.height), Vector2.zero);
+                                        CALVILIO_GameView.setProfileSprite(Chs_LB_DotListImage[i], CALVILIO_GameView.pCALVILIO_ScrollData_GameOver_Topchase.ElementAt(i).pTexture);
                                 }
                                 else
                                 {
@@ -722,8 +719,7 @@ public class ChaseEndManager : MonoBehaviour {
                                 if (CALVILIO_GameView.pFacebook.isFBLoginSucess())
                                 {
                                     if (CALVILIO_GameView.pCALVILIO_ScrollData_GameOver_Topchase.ElementAt(i).pTexture != null)
-                                        if (Chs_LB_ListImage[i].sprite == null || Chs_LB_ListImage[i].sprite.texture != CALVILIO_GameView.pCALVILIO_ScrollData_GameOver_Topchase.ElementAt(i).pTexture)
-                                            Chs_LB_ListImage[i].sprite = Sprite.Create(CALVILIO_GameView.pCALVILIO_ScrollData_GameOver_Topchase.ElementAt(i).pTexture, new Rect(0f, 0f, CALVILIO_GameView.pCALVILIO_ScrollData_GameOver_Topchase.ElementAt(i).pTexture.width, CALVILIO_GameView.pCALVILIO_ScrollData_GameOver_Topchase.ElementAt(i).pTexture.height), Vector2.zero);
+                                        CALVILIO_GameView.setProfileSprite(Chs_LB_ListImage[i], CALVILIO_GameView.pCALVILIO_ScrollData_GameOver_Topchase.ElementAt(i).pTexture);
                                 }
                                 Chs_LB_ListRank[i].text = CALVILIO_GameView.pCALVILIO_ScrollData_GameOver_Topchase.ElementAt(i).Rank;
                                 

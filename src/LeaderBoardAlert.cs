@@ -659,8 +659,7 @@ public class LeaderBoardAlert : MonoBehaviour {
                             DPic[i].enabled = true;
                             // Sprite.Create throws if pTexture is null. The friend rows here have
                             // no null check, unlike the world rows further down.
-                            if (DPic[i].sprite == null || DPic[i].sprite.texture != CALVILIO_GameView.pCALVILIO_ScrollData_GameOver_Fb.ElementAt(i).pTexture)
-                                DPic[i].sprite = Sprite.Create(CALVILIO_GameView.pCALVILIO_ScrollData_GameOver_Fb.ElementAt(i).pTexture, new Rect(0, 0, CALVILIO_GameView.pCALVILIO_ScrollData_GameOver_Fb.ElementAt(i).pTexture.width, CALVILIO_GameView.pCALVILIO_ScrollData_GameOver_Fb.ElementAt(i).pTexture.height), Vector2.zero);
+                            CALVILIO_GameView.setProfileSprite(DPic[i], CALVILIO_GameView.pCALVILIO_ScrollData_GameOver_Fb.ElementAt(i).pTexture);
                             DRank[i].text = (CALVILIO_GameView.pCALVILIO_ScrollData_GameOver_Fb.ElementAt(i).Rank + string.Empty).ToString();
 
                             if (CALVILIO_GameView.pCALVILIO_ScrollData_GameOver_Fb.ElementAt(i).Name != null)
@@ -686,8 +685,7 @@ public class LeaderBoardAlert : MonoBehaviour {
                             WDTab[i].SetActive(true);
 
                             WDPic[i].enabled = true;
-                            if (WDPic[i].sprite == null || WDPic[i].sprite.texture != CALVILIO_GameView.pCALVILIO_ScrollData_GameOver_Fb.ElementAt(i).pTexture)
-                                WDPic[i].sprite = Sprite.Create(CALVILIO_GameView.pCALVILIO_ScrollData_GameOver_Fb.ElementAt(i).pTexture, new Rect(0, 0, CALVILIO_GameView.pCALVILIO_ScrollData_GameOver_Fb.ElementAt(i).pTexture.width, CALVILIO_GameView.pCALVILIO_ScrollData_GameOver_Fb.ElementAt(i).pTexture.height), Vector2.zero);
+                            CALVILIO_GameView.setProfileSprite(WDPic[i], CALVILIO_GameView.pCALVILIO_ScrollData_GameOver_Fb.ElementAt(i).pTexture);
                             WDRank[i].text = (CALVILIO_GameView.pCALVILIO_ScrollData_GameOver_Fb.ElementAt(i).Rank + string.Empty).ToString();
 
                             if (CALVILIO_GameView.pCALVILIO_ScrollData_GameOver_Fb.ElementAt(i).Name != null)
@@ -834,8 +832,7 @@ public class LeaderBoardAlert : MonoBehaviour {
 											if (CALVILIO_GameView.pFacebook.isFBLoginSucess()){
                             DPic[i].enabled = true;
 			                					if(CALVILIO_GameView.pCALVILIO_ScrollData_GameOver_Topchase.ElementAt(i).pTexture != null){
-													if (DPic[i].sprite == null || DPic[i].sprite.texture != CALVILIO_GameView.pCALVILIO_ScrollData_GameOver_Topchase.ElementAt(i).pTexture)
-														DPic[i].sprite = Sprite.Create(CALVILIO_GameView.pCALVILIO_ScrollData_GameOver_Topchase.ElementAt(i).pTexture, new Rect(0, 0, CALVILIO_GameView.pCALVILIO_ScrollData_GameOver_Topchase.ElementAt(i).pTexture.width, CALVILIO_GameView.pCALVILIO_ScrollData_GameOver_Topchase.ElementAt(i).pTexture.height), Vector2.zero);
+													CALVILIO_GameView.setProfileSprite(DPic[i], CALVILIO_GameView.pCALVILIO_ScrollData_GameOver_Topchase.ElementAt(i).pTexture);
 												}
 											}else{
 												DPic[i].enabled = false;
@@ -867,8 +864,7 @@ public class LeaderBoardAlert : MonoBehaviour {
 											if (CALVILIO_GameView.pFacebook.isFBLoginSucess()){
                             WDPic[i].enabled = true;
                                                 if(CALVILIO_GameView.pCALVILIO_ScrollData_GameOver_Topchase.ElementAt(i).pTexture != null){
-													if (WDPic[i].sprite == null || WDPic[i].sprite.texture != CALVILIO_GameView.pCALVILIO_ScrollData_GameOver_Topchase.ElementAt(i).pTexture)
-														WDPic[i].sprite =Sprite.Create(CALVILIO_GameView.pCALVILIO_ScrollData_GameOver_Topchase.ElementAt(i).pTexture, new Rect(0, 0, CALVILIO_GameView.pCALVILIO_ScrollData_GameOver_Topchase.ElementAt(i).pTexture.width, CALVILIO_GameView.pCALVILIO_ScrollData_GameOver_Topchase.ElementAt(i).pTexture.height), Vector2.zero);
+													CALVILIO_GameView.setProfileSprite(WDPic[i], CALVILIO_GameView.pCALVILIO_ScrollData_GameOver_Topchase.ElementAt(i).pTexture);
 												}
 											}else{
 												 WDPic[i].enabled = false;
@@ -966,8 +962,7 @@ public class LeaderBoardAlert : MonoBehaviour {
                                 DTab[i].SetActive(true);
 
                                 DPic[i].enabled = true;
-                                if (DPic[i].sprite == null || DPic[i].sprite.texture != CALVILIO_GameView.pCALVILIO_ScrollData_MC_FbFriends.ElementAt(i).pTexture)
-                                    DPic[i].sprite = Sprite.Create(CALVILIO_GameView.pCALVILIO_ScrollData_MC_FbFriends.ElementAt(i).pTexture, new Rect(0, 0, CALVILIO_GameView.pCALVILIO_ScrollData_MC_FbFriends.ElementAt(i).pTexture.width, CALVILIO_GameView.pCALVILIO_ScrollData_MC_FbFriends.ElementAt(i).pTexture.height), Vector2.zero);
+                                CALVILIO_GameView.setProfileSprite(DPic[i], CALVILIO_GameView.pCALVILIO_ScrollData_MC_FbFriends.ElementAt(i).pTexture);
                                 // Rank is used without appending string.Empty here, so a null Rank
                                 // would throw on ToString.
                                 DRank[i].text = (CALVILIO_GameView.pCALVILIO_ScrollData_MC_FbFriends.ElementAt(i).Rank).ToString();
@@ -990,8 +985,7 @@ public class LeaderBoardAlert : MonoBehaviour {
                                 WDTab[i].SetActive(true);
 
                                 WDPic[i].enabled = true;
-                                if (WDPic[i].sprite == null || WDPic[i].sprite.texture != CALVILIO_GameView.pCALVILIO_ScrollData_MC_FbFriends.ElementAt(i).pTexture)
-                                    WDPic[i].sprite = Sprite.Create(CALVILIO_GameView.pCALVILIO_ScrollData_MC_FbFriends.ElementAt(i).pTexture, new Rect(0, 0, CALVILIO_GameView.pCALVILIO_ScrollData_MC_FbFriends.ElementAt(i).pTexture.width, CALVILIO_GameView.pCALVILIO_ScrollData_MC_FbFriends.ElementAt(i).pTexture.height), Vector2.zero);
+                                CALVILIO_GameView.setProfileSprite(WDPic[i], CALVILIO_GameView.pCALVILIO_ScrollData_MC_FbFriends.ElementAt(i).pTexture);
                                 WDRank[i].text = (CALVILIO_GameView.pCALVILIO_ScrollData_MC_FbFriends.ElementAt(i).Rank).ToString();
 
                                 if (CALVILIO_GameView.pCALVILIO_ScrollData_MC_FbFriends.ElementAt(i).Name != null)
@@ -1124,8 +1118,7 @@ public class LeaderBoardAlert : MonoBehaviour {
                                 if (CALVILIO_GameView.pFacebook.isFBLoginSucess()){
                             DPic[i].enabled = true;
                                                     if(CALVILIO_GameView.pCALVILIO_ScrollData_MC_FbGlobal.ElementAt(i).pTexture != null){
-                                                        if (DPic[i].sprite == null || DPic[i].sprite.texture != CALVILIO_GameView.pCALVILIO_ScrollData_MC_FbGlobal.ElementAt(i).pTexture)
-                                                            DPic[i].sprite = Sprite.Create(CALVILIO_GameView.pCALVILIO_ScrollData_MC_FbGlobal.ElementAt(i).pTexture, new Rect(0, 0, CALVILIO_GameView.pCALVILIO_ScrollData_MC_FbGlobal.ElementAt(i).pTexture.width, CALVILIO_GameView.pCALVILIO_ScrollData_MC_FbGlobal.ElementAt(i).pTexture.height), Vector2.zero);
+                                                        CALVILIO_GameView.setProfileSprite(DPic[i], CALVILIO_GameView.pCALVILIO_ScrollData_MC_FbGlobal.ElementAt(i).pTexture);
                                                     }
 												}else{
                                                     DPic[i].enabled = false;
@@ -1153,8 +1146,7 @@ public class LeaderBoardAlert : MonoBehaviour {
                                 if (CALVILIO_GameView.pFacebook.isFBLoginSucess()){
                                     WDPic[i].enabled = true;
                                 if(CALVILIO_GameView.pCALVILIO_ScrollData_MC_FbGlobal.ElementAt(i).pTexture != null){
-                                    if (WDPic[i].sprite == null || WDPic[i].sprite.texture != CALVILIO_GameView.pCALVILIO_ScrollData_MC_FbGlobal.ElementAt(i).pTexture)
-                                        WDPic[i].sprite = Sprite.Create(CALVILIO_GameView.pCALVILIO_ScrollData_MC_FbGlobal.ElementAt(i).pTexture, new Rect(0, 0, CALVILIO_GameView.pCALVILIO_ScrollData_MC_FbGlobal.ElementAt(i).pTexture.width, CALVILIO_GameView.pCALVILIO_ScrollData_MC_FbGlobal.ElementAt(i).pTexture.height), Vector2.zero);
+                                    CALVILIO_GameView.setProfileSprite(WDPic[i], CALVILIO_GameView.pCALVILIO_ScrollData_MC_FbGlobal.ElementAt(i).pTexture);
                                 }
                             	}else{
 								    WDPic[i].enabled = false;

@@ -367,8 +367,7 @@ public class MailBoxCanvasScript : MonoBehaviour
                                 {
                                     if (CALVILIO_GameView.userProfilePicDict.ContainsKey(CALVILIO_GameView.listAskSend[i].userID))
                                     {
-                                        if (ListOfProfPic.sprite == null || ListOfProfPic.sprite.texture != CALVILIO_GameView.userProfilePicDict[CALVILIO_GameView.listAskSend[i].userID])
-                                            ListOfProfPic.sprite = Sprite.Create(CALVILIO_GameView.userProfilePicDict[CALVILIO_GameView.listAskSend[i].userID], new Rect(0, 0, CALVILIO_GameView.userProfilePicDict[CALVILIO_GameView.listAskSend[i].userID].width, CALVILIO_GameView.userProfilePicDict[CALVILIO_GameView.listAskSend[i].userID].height), Vector2.zero);
+                                        CALVILIO_GameView.setProfileSprite(ListOfProfPic, CALVILIO_GameView.userProfilePicDict[CALVILIO_GameView.listAskSend[i].userID]);
                                     }
                                 }
                             }

@@ -810,8 +810,7 @@ public class MissionEndManager : MonoBehaviour
 									// An entry without a texture keeps the sprite it had, as on the
 									// world tab.
 									if (CALVILIO_GameView.pCALVILIO_ScrollData_MC_FbFriends.ElementAt (i).pTexture != null) {
-										if (Msn_LB_DotListImage [i].sprite == null || Msn_LB_DotListImage [i].sprite.texture != CALVILIO_GameView.pCALVILIO_ScrollData_MC_FbFriends.ElementAt (i).pTexture)
-											Msn_LB_DotListImage [i].sprite = Sprite.Create (CALVILIO_GameView.pCALVILIO_ScrollData_MC_FbFriends.ElementAt (i).pTexture, new Rect (0, 0, CALVILIO_GameView.pCALVILIO_ScrollData_MC_FbFriends.ElementAt (i).pTexture.width, CALVILIO_GameView.pCALVILIO_ScrollData_MC_FbFriends.ElementAt (i).pTexture.height), Vector2.zero);
+										CALVILIO_GameView.setProfileSprite(Msn_LB_DotListImage [i], CALVILIO_GameView.pCALVILIO_ScrollData_MC_FbFriends.ElementAt (i).pTexture);
 									}
 									if(CALVILIO_GameView.pCALVILIO_ScrollData_MC_FbFriends.ElementAt (i)!=null && CALVILIO_GameView.pCALVILIO_ScrollData_MC_FbFriends.ElementAt (i).Id.Equals(fbUserId))
 									{
@@ -848,8 +847,7 @@ public class MissionEndManager : MonoBehaviour
 								else 
 								{
 									if (CALVILIO_GameView.pCALVILIO_ScrollData_MC_FbFriends.ElementAt (i).pTexture != null) {
-										if (Msn_LB_ListImage [i].sprite == null || Msn_LB_ListImage [i].sprite.texture != CALVILIO_GameView.pCALVILIO_ScrollData_MC_FbFriends.ElementAt (i).pTexture)
-											Msn_LB_ListImage [i].sprite = Sprite.Create (CALVILIO_GameView.pCALVILIO_ScrollData_MC_FbFriends.ElementAt (i).pTexture, new Rect (0, 0, CALVILIO_GameView.pCALVILIO_ScrollData_MC_FbFriends.ElementAt (i).pTexture.width, CALVILIO_GameView.pCALVILIO_ScrollData_MC_FbFriends.ElementAt (i).pTexture.height), Vector2.zero);
+										CALVILIO_GameView.setProfileSprite(Msn_LB_ListImage [i], CALVILIO_GameView.pCALVILIO_ScrollData_MC_FbFriends.ElementAt (i).pTexture);
 									}
 									if(CALVILIO_GameView.pCALVILIO_ScrollData_MC_FbFriends.ElementAt (i)!=null && CALVILIO_GameView.pCALVILIO_ScrollData_MC_FbFriends.ElementAt (i).Id.Equals(fbUserId))
 									{
@@ -1007,8 +1005,7 @@ public class MissionEndManager : MonoBehaviour
 										if(!Msn_LB_DotListImage[i].enabled)
 											Msn_LB_DotListImage[i].enabled=true;
 										if (CALVILIO_GameView.pCALVILIO_ScrollData_MC_FbGlobal.ElementAt (i).pTexture != null) {
-											if (Msn_LB_DotListImage [i].sprite == null || Msn_LB_DotListImage [i].sprite.texture != CALVILIO_GameView.pCALVILIO_ScrollData_MC_FbGlobal.ElementAt (i).pTexture)
-												Msn_LB_DotListImage [i].sprite = Sprite.Create (CALVILIO_GameView.pCALVILIO_ScrollData_MC_FbGlobal.ElementAt (i).pTexture, new Rect (0, 0, CALVILIO_GameView.pCALVILIO_ScrollData_MC_FbGlobal.ElementAt (i).pTexture.width, CALVILIO_GameView.pCALVILIO_ScrollData_MC_FbGlobal.ElementAt (i).pTexture.height), Vector2.zero);
+											CALVILIO_GameView.setProfileSprite(Msn_LB_DotListImage [i], CALVILIO_GameView.pCALVILIO_ScrollData_MC_FbGlobal.ElementAt (i).pTexture);
 										}
 									}
 									else
@@ -1048,8 +1045,7 @@ public class MissionEndManager : MonoBehaviour
 										if(!Msn_LB_ListImage[i].enabled)
 											Msn_LB_ListImage[i].enabled=true;
 										if (CALVILIO_GameView.pCALVILIO_ScrollData_MC_FbGlobal.ElementAt (i).pTexture != null) {
-											if (Msn_LB_ListImage [i].sprite == null || Msn_LB_ListImage [i].sprite.texture != CALVILIO_GameView.pCALVILIO_ScrollData_MC_FbGlobal.ElementAt (i).pTexture)
-												Msn_LB_ListImage [i].sprite = Sprite.Create (CALVILIO_GameView.pCALVILIO_ScrollData_MC_FbGlobal.ElementAt (i).pTexture, new Rect (0, 0, CALVILIO_GameView.pCALVILIO_ScrollData_MC_FbGlobal.ElementAt (i).pTexture.width, CALVILIO_GameView.pCALVILIO_ScrollData_MC_FbGlobal.ElementAt (i).pTexture.height), Vector2.zero);
+											CALVILIO_GameView.setProfileSprite(Msn_LB_ListImage [i], CALVILIO_GameView.pCALVILIO_ScrollData_MC_FbGlobal.ElementAt (i).pTexture);
 										}
 									}
 									else

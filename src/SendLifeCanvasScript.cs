@@ -258,8 +258,7 @@ public class SendLifeCanvasScript : MonoBehaviour
 
                             // The rect covers the whole texture, and Vector2.zero puts the pivot
                             // at the bottom-left corner.
-                            if (ListOfProfPic.sprite == null || ListOfProfPic.sprite.texture != CALVILIO_GameView.userProfilePicDict[CALVILIO_GameView.listSendLife[fIndex].userID])
-                                ListOfProfPic.sprite = Sprite.Create(CALVILIO_GameView.userProfilePicDict[CALVILIO_GameView.listSendLife[fIndex].userID], new Rect(0, 0, CALVILIO_GameView.userProfilePicDict[CALVILIO_GameView.listSendLife[fIndex].userID].width, CALVILIO_GameView.userProfilePicDict[CALVILIO_GameView.listSendLife[fIndex].userID].height), Vector2.zero);
+                            CALVILIO_GameView.setProfileSprite(ListOfProfPic, CALVILIO_GameView.userProfilePicDict[CALVILIO_GameView.listSendLife[fIndex].userID]);
                         }
                     }
 
