@@ -201,9 +201,7 @@ public class ChaseTests
         Assert.Contains("Name2 \"Me\"", s);
         Assert.Contains("Score2 \"1006\"", s);
         Assert.Equal(Color.yellow, Obj("ChaseEndCanvas/List2/Name2").GetComponent<Text>().color);
-        Sprite pPic = Img("ChaseEndCanvas/List1/Image1").sprite;
-        Scene.Run("wait 0.1");
-        Assert.Same(pPic, Img("ChaseEndCanvas/List1/Image1").sprite);   // made once, not every frame
+        SameSprite("ChaseEndCanvas/List1/Image1");   // made once, not every frame
         Assert.Contains("Invite \"" + CALVILIO_Constants.Invite + "\"", s);
         Assert.False(On("ChaseEndCanvas/FConnectBtn"));
         Scene.Run("tap ChaseEndCanvas/FInviteBtn ChaseEndManager.FB_InviteBtn", "wait 1");

@@ -259,10 +259,7 @@ public class MissionTests
         StartRun(0);
         Scene.Run(LevelUp);
         Assert.True(On("MissionEndCanvas/FInviteBtn"));
-        Sprite pPic = MissionEndManager.Msn_LB_ListImage[0].sprite;
-        Scene.Run("wait 0.1");
-        Assert.NotNull(pPic);
-        Assert.Same(pPic, MissionEndManager.Msn_LB_ListImage[0].sprite);
+        SameSprite("MissionEndCanvas/List1/Image1");
         Environment.SetEnvironmentVariable("GAME_SERVER_URL", null);
         Scene.Run("tap MissionEndCanvas/FInviteBtn MissionEndManager.FB_InviteBtn", "wait 1");
         Assert.Equal(3, GV.nLeaderBoard_Mission_DispState);

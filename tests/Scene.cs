@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using Xunit;
 
 /// <summary>The scene as the host builds it, on a fresh saved state; settings other than those given are unset.</summary>
 static class Scene
@@ -24,6 +25,16 @@ static class Scene
 
     /// <summary>Runs host commands; returns what they printed.</summary>
     public static string Run(params string[] commands) => string.Join("\n", commands.Select(GameHost.Run).Where(s => s.Length > 0));
+
+    /// <summary>A picture keeps its sprite object from frame to frame.</summary>
+    public static void SameSprite(string strPath)
+    {
+        Func<UnityEngine.Sprite> Sprite = () => GameHost.FindPath(strPath, false).GetComponent<UnityEngine.UI.Image>().sprite;
+        UnityEngine.Sprite pSprite = Sprite();
+        Run("wait 0.1");
+        Assert.NotNull(pSprite);
+        Assert.Same(pSprite, Sprite());
+    }
 
     /// <summary>A temporary folder holding the given files (name, text); for file:/// servers and account files.</summary>
     public static string Folder(params (string name, string text)[] files)

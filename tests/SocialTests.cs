@@ -52,10 +52,7 @@ public class SocialTests
         string strFriends = Scene.Run("wait 1", "show " + LB);
         Assert.Equal("1 Bob 900|2 Me 500|3 Cid 300", Rows(strFriends));
         Assert.Contains("Text \"Invite\"", strFriends);
-        var pPic = GameHost.FindPath(LB + "/TabsWithOutDot/Tab0/ProfPic0", false).GetComponent<UnityEngine.UI.Image>();
-        var pSprite = pPic.sprite;
-        Scene.Run("wait 0.1");
-        Assert.Same(pSprite, pPic.sprite);   // the row's sprite is made once, not every frame
+        Scene.SameSprite(LB + "/TabsWithOutDot/Tab0/ProfPic0");   // the row's sprite is made once, not every frame
 
         string strWorld = Scene.Run("tap " + LB + " LeaderBoardAlert.ChsWorld", "wait 0.2", "show " + LB + "/TabsWithDot");
         Assert.Equal("1 Wolf 5000|2 Fox 4000|3 Owl 3000|7 Emu 800|8 Me 500", Rows(strWorld));
@@ -128,7 +125,7 @@ public class SocialTests
         string strRows = Scene.Run("wait 0.5", "show MailBoxCanvas");
         Assert.Equal("Bob|Cid", Names(strRows));
         Assert.Contains("frienddesc \"asked a life\"", strRows);
-        SameSprite(MB + "/FriendsListScroll/Contents/0/DP_Pic");
+        Scene.SameSprite(MB + "/FriendsListScroll/Contents/0/DP_Pic");
 
         string strTicked = Scene.Run("tap " + MB + "/FriendsListScroll/Contents/0 MailBoxCanvasScript.ListBtnClick", "show " + MB + "/FriendsListScroll");
         Assert.Matches("friendName \"Bob\"[^0-9]*TickCheckBox \\[TickImg\\][\\s\\S]*friendName \"Cid\"\\s+frienddesc[^\\n]*\\s+TickCheckBox \\[WithoutTickImg\\]", strTicked);
@@ -146,16 +143,6 @@ public class SocialTests
         Assert.Matches("friendName \"Cid\"\\s+frienddesc \"asked a life\"\\s+TickCheckBox[\\s\\S]*friendName \"Bob\"\\s+frienddesc \"sent a life\"\\s+TickCheckBox",
                        Scene.Run("tap HomeScreenCanvas/mailbox HomeScreenManager.HS_MailBoxBtn", "wait 0.5", "show MailBoxCanvas"));
         Assert.Empty(UnityEngine.Debug.Errors);
-    }
-
-    /// <summary>A picture keeps its sprite object from frame to frame.</summary>
-    static void SameSprite(string strPath)
-    {
-        Func<UnityEngine.Sprite> Sprite = () => GameHost.FindPath(strPath, false).GetComponent<UnityEngine.UI.Image>().sprite;
-        UnityEngine.Sprite pSprite = Sprite();
-        Scene.Run("wait 0.1");
-        Assert.NotNull(pSprite);
-        Assert.Same(pSprite, Sprite());
     }
 
     [Fact]
@@ -204,7 +191,7 @@ public class SocialTests
         Assert.True(CALVILIO_GameView.pFacebook.isFBLoginSucess());
         string strRows = Scene.Run("tap HomeScreenCanvas/SendLifeBtn HomeScreenManager.HS_SendLifeBtn", "wait 0.5", "show SendLifeCanvas");
         Assert.Equal("Bob|Cid", Names(strRows));
-        SameSprite("SendLifeCanvas/MasterObj/FriendsListScroll/Contents/0/DP_Pic");
+        Scene.SameSprite("SendLifeCanvas/MasterObj/FriendsListScroll/Contents/0/DP_Pic");
 
         Scene.Run("tap SendLifeCanvas/MasterObj/FriendsListScroll/Contents/1 SendLifeCanvasScript.ListBtnClick",
                   "tap SendLifeCanvas/MasterObj/SendBtn SendLifeCanvasScript.HS_SendBtnEvent", "wait 0.5");
@@ -250,7 +237,7 @@ public class SocialTests
         Assert.Equal("", Names(strOpening));
         string strRows = Scene.Run("wait 1", "show AskFriendsCanvas");
         Assert.Equal("Bea|Cid", Names(strRows));
-        SameSprite("AskFriendsCanvas/MasterObj/FriendsListScroll/Contents/0/DP_Pic");
+        Scene.SameSprite("AskFriendsCanvas/MasterObj/FriendsListScroll/Contents/0/DP_Pic");
 
         Scene.Run("tap AskFriendsCanvas/MasterObj/CheckAll AskFriendsCanvasScript.HS_CheckAll",
                   "tap AskFriendsCanvas/MasterObj/AskBtn AskFriendsCanvasScript.HS_SendBtnEvent", "wait 0.5");
